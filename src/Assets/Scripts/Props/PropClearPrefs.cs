@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PropClearPrefs : PropModule 
+{
+    public PropClearPrefs() { }
+    public override string getSummary() { return "remove all pprefs (only if #debug is active)"; }
+    protected override void launch()
+    {
+        base.launch();
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PropCopyOlfactif : MachinePropCopy
+{
+    protected override void process()
+    {
+        base.process();
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[ CreateAssetMenu( fileName = "ScriptableCarrouselData" , menuName = "Data/ScriptableCarrouselData" ) ]
+public class ScriptableCarrouselData : ScriptableObject {
+
+	public CarrouselRoom[] rooms;
+
+}

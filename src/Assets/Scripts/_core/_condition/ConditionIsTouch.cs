@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ConditionIsTouch : ConditionTouchBase
+{
+    public override float checkCondition()
+    {
+        if( !isTouching() ) return CONDITION_UNCOMPLETE;
+
+        return (InputTouchBridge.get().hasFingers()) ? 1 : 0;
+    }
+
+}

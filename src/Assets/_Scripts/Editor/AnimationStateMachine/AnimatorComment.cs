@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class AnimatorComment : StateMachineBehaviour
+{
+	[TextArea(2,10)]
+	public string comment;
+}

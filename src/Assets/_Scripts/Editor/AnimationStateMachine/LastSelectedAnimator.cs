@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Data/LastSelectedAnimator")]
+public class LastSelectedAnimator : ScriptableObject
+{
+
+    public Animator animator;
+    public RuntimeAnimatorController controller;
+
+}

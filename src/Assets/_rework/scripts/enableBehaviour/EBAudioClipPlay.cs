@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class EBAudioClipPlay : EBehaviourAudioClip
+{
+
+    override protected void onEnable()
+    {
+        base.onEnable();
+        AudioManager.playAudioClip(audioClip, audioType);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class EBehaviourAudioClip : EnableBehaviour
+{
+    public AudioClip audioClip;
+    public eAudioType audioType;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DebugSelection : MonoBehaviour
+{
+	public GameObject target = null;
+}
