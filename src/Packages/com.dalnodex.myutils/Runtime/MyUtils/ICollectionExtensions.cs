@@ -1,0 +1,17 @@
+using System.Collections.Generic;
+
+public static class ICollectionExtensions
+{
+	public static bool isNullOrEmpty<T>(this ICollection<T> collection)
+	{
+		return collection == null || collection.Count == 0;
+	}
+	public static int getRandomIndex<T>(this ICollection<T> collection)
+	{
+		return UnityEngine.Random.Range(0, collection.Count);
+	}
+	public static int getLastIndex<T>(this ICollection<T> collection)
+	{
+		return collection.Count - 1;
+	}
+}

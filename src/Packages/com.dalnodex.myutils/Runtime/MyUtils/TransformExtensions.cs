@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public static class TransformExtensions
+{
+	// names from relativeTo (excluded, null for the scene root) down to the transform
+	public static string getHierarchyPath(this Transform transform, Transform relativeTo, bool includeSelf)
+	{
+		string path = includeSelf ? transform.name : string.Empty;
+		for (Transform t = transform.parent; t != null && t != relativeTo; t = t.parent)
+		{
+			path = path.Length > 0 ? t.name + "/" + path : t.name;
+		}
+		return path;
+	}
+}

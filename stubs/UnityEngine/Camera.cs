@@ -1,0 +1,60 @@
+// Plain stand-in of Unity (UnityEngine): Camera with an orthographic projection (perspective answers as if orthographic); it draws nothing.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+    public class Camera : Behaviour
+    {
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.enabled);
+        public static Camera current => main;
+        public static Camera[] allCameras => Object.FindObjectsOfType<Camera>().Where(c => c.enabled).ToArray();
+        public static Action<Camera> onPreRender, onPreCull, onPostRender;
+
+        public bool orthographic = true;
+        public float orthographicSize = 5f;
+        public float fieldOfView = 60f;
+        public float nearClipPlane = 0.3f;
+        public float farClipPlane = 1000f;
+        public float depth;
+        public int cullingMask = -1;
+        public Color backgroundColor = Color.black;
+        public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
+        public Rect rect = new Rect(0, 0, 1, 1);
+        public RenderTexture targetTexture;
+
+        public int pixelWidth => targetTexture != null ? targetTexture.width : Mathf.RoundToInt(Screen.width * rect.width);
+        public int pixelHeight => targetTexture != null ? targetTexture.height : Mathf.RoundToInt(Screen.height * rect.height);
+        public Rect pixelRect => new Rect(rect.x * Screen.width, rect.y * Screen.height, pixelWidth, pixelHeight);
+        public float aspect { get => (float)pixelWidth / Mathf.Max(1, pixelHeight); set { } }
+
+        Vector2 halfSize => new Vector2(orthographicSize * aspect, orthographicSize);
+
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            Vector3 local = new Vector3((v.x - 0.5f) * 2f * halfSize.x, (v.y - 0.5f) * 2f * halfSize.y, v.z);
+            return transform.position + transform.rotation * local;
+        }
+        public Vector3 WorldToViewportPoint(Vector3 w)
+        {
+            Vector3 local = Quaternion.Inverse(transform.rotation) * (w - transform.position);
+            return new Vector3(local.x / (2f * halfSize.x) + 0.5f, local.y / (2f * halfSize.y) + 0.5f, local.z);
+        }
+        public Vector3 ScreenToViewportPoint(Vector3 s) => new Vector3((s.x - pixelRect.x) / pixelWidth, (s.y - pixelRect.y) / pixelHeight, s.z);
+        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * pixelWidth + pixelRect.x, v.y * pixelHeight + pixelRect.y, v.z);
+        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(ScreenToViewportPoint(s));
+        public Vector3 WorldToScreenPoint(Vector3 w) => ViewportToScreenPoint(WorldToViewportPoint(w));
+        public Ray ScreenPointToRay(Vector3 s) => new Ray(ScreenToWorldPoint(new Vector3(s.x, s.y, nearClipPlane)), transform.forward);
+        public void Render() { onPreRender?.Invoke(this); onPostRender?.Invoke(this); }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin { get; set; }
+        public Vector3 direction { get; set; }
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
+    }
+}
