@@ -41,15 +41,35 @@ static class Program
         Host.registerScene("debug", () => new GameObject("[debug]"));
 
         Host.start();
-        PropBase door = null;
-        Host.stepUntil(() => (door = PropBase.getPropByName("door")) != null && door.isAtState("ajar"), 300);
-        Debug.Log("example | frame " + Time.frameCount + " | loaded scenes : " + string.Join(", ", SceneFetcher.getHomoScenesNames()));
-        Debug.Log("example | door is at state " + door.getCurrentState()?.name + ", pressing space");
+        Debug.Log("example | started on scene " + UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 
-        Host.key(KeyCode.Space, true);
-        Host.step(2);
-        Host.key(KeyCode.Space, false);
-        Host.stepUntil(() => door.isAtState("open"), 60);
-        Debug.Log("example | frame " + Time.frameCount + " | door is at state " + door.getCurrentState()?.name);
+        // the player loop; the example prints what changes, and presses space once the door is ajar
+        PropBase door = null;
+        string last = null;
+        bool setUp = false;
+        for (int frame = 0; frame < 120; frame++)
+        {
+            Host.step();
+            door = door ?? PropBase.getPropByName("door");
+            string state = door?.getCurrentState()?.name;
+            if (door != null && door.isLive() && !setUp)
+            {
+                setUp = true;
+                Debug.Log("example | frame " + Time.frameCount + " | scenes : " + string.Join(", ", SceneFetcher.getHomoScenesNames())
+                    + " | live engine objects : " + EngineManager.get().list.Count);
+            }
+            if (state != last && state != null)
+            {
+                Debug.Log("example | frame " + Time.frameCount + " | " + door.name + " is at " + state);
+            }
+            last = state ?? last;
+            if (state == "state-ajar" && !Input.GetKey(KeyCode.Space))
+            {
+                Debug.Log("example | frame " + Time.frameCount + " | pressing space");
+                Host.key(KeyCode.Space, true);
+            }
+            if (state == "state-open") Host.key(KeyCode.Space, false);
+        }
+        Debug.Log("example | frame " + Time.frameCount + " | " + door.name + " ended at " + last + " (previous state " + door.getPreviousState()?.name + ")");
     }
 }

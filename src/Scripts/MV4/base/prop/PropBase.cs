@@ -166,7 +166,7 @@ public class PropBase : EngineObject {
             return "already";
         }
         bool updateState = true;
-        if( prioLevel < _nextStatePrio) updateState = true;
+        if( prioLevel < _nextStatePrio) updateState = false;
 
         if( updateState) {
             _nextState = stateName;
