@@ -26,7 +26,7 @@ public class InteractorTreadmill : InteractorBase {
     public override void setFreeze(bool value) {
         base.setFreeze(value);
         if (value) {
-            onReleaseMyFinger();
+            releaseMyFinger();
             lastFingerDelta = default(Vector2);
         }
     }

@@ -139,3 +139,31 @@ namespace UnityEngine
         }
     }
 }
+
+namespace UnityEngine
+{
+    // 3D physics: the game is 2D, so the stand-in's 3D queries answer nothing
+    public struct RaycastHit
+    {
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Collider collider { get; set; }
+    }
+    public class Collider : Component { public bool enabled { get; set; } = true; }
+    public static class Physics
+    {
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity) { hit = default; return false; }
+    }
+    // gizmos draw nothing
+    public static class Gizmos
+    {
+        public static Color color { get; set; }
+        public static Matrix4x4 matrix { get; set; }
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+}

@@ -305,6 +305,10 @@ public abstract class PropModule : EngineObject, ISummaryInspector {
 
     #region Methods scope (public)
     
+    protected T getPropBaseComponent<T>(string path) where T : Component {
+        return PropBase.getPropBaseComponent<T>(this, path);
+    }
+
     public void assignNext(PropModule next)
     {
         nextModule = next;

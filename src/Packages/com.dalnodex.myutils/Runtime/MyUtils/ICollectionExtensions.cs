@@ -14,4 +14,8 @@ public static class ICollectionExtensions
 	{
 		return collection.Count - 1;
 	}
+	public static bool contains<T>(this ICollection<T> collection, T item)
+	{
+		return collection.Contains(item);
+	}
 }

@@ -10,4 +10,11 @@ public static class Vector2Extensions
 		float cos = Mathf.Cos(rad);
 		return new Vector2(v.x * cos - v.y * sin, v.x * sin + v.y * cos);
 	}
+	// where p stands along a -> b, 0 at a and 1 at b (clamped)
+	public static float inverseLerp(Vector2 a, Vector2 b, Vector2 p)
+	{
+		Vector2 ab = b - a;
+		float sqr = ab.sqrMagnitude;
+		return sqr > 0f ? Mathf.Clamp01(Vector2.Dot(p - a, ab) / sqr) : 0f;
+	}
 }

@@ -12,6 +12,12 @@ public class ConditionEngineRangesCheckProgress : Condition
 
 
 
+    protected override void engineSetupOnce()
+    {
+        base.engineSetupOnce();
+        for (int i = 0; i < engineRangesCheck.Length; i++) engineRangesCheck[i].setup(this);
+    }
+
     public override float checkCondition()
     {
         bool conditionComplete = MathTools.comparisonCheck(

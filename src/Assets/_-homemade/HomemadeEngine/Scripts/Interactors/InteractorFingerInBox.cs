@@ -107,6 +107,12 @@ public class InteractorFingerInBox : InteractorBase {
             Gizmos.DrawLine(d, c);
         }
     }
+    protected override void engineSetupOnce()
+    {
+        base.engineSetupOnce();
+        for (int i = 0; i < targets.Length; i++) targets[i].start(target);
+    }
+
     protected override void update_finger()
     {
         for (int i = 0; i < targets.Length; i++)
