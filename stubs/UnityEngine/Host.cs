@@ -81,6 +81,15 @@ namespace UnityEngine
         public static void scroll(float delta) => Input.nextScroll = new Vector2(0f, delta);
         public static void key(KeyCode key, bool down) { if (down) Input.nextKeys.Add(key); else Input.nextKeys.Remove(key); }
         public static void clickGui(Vector2 guiPoint) => click = guiPoint;
+        // the application losing or gaining focus, as the device tells it
+        public static void focus(bool hasFocus)
+        {
+            foreach (MonoBehaviour b in Object.FindObjectsOfType<MonoBehaviour>(true))
+            {
+                Engine.call(b, "OnApplicationFocus", hasFocus);
+                Engine.call(b, "OnApplicationPause", !hasFocus);
+            }
+        }
 
         internal static void guiPass()
         {

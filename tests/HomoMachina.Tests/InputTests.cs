@@ -1,0 +1,194 @@
+using UnityEngine;
+using Xunit;
+
+// [input] J07-J09, J13, J14: touches become fingers, interactors react, modules watch and command them
+public class InputTests
+{
+    static readonly int inputLayer = LayerMask.NameToLayer("input");
+
+    static Vector2 screen(Vector2 world) => Camera.main.WorldToScreenPoint(world);
+    static void press(Vector2 world) { Host.touchBegin(0, screen(world)); Host.step(); }
+    static void move(Vector2 world) { Host.touchMove(0, screen(world)); Host.step(); }
+    static void release() { Host.touchEnd(0); Host.step(); }
+
+    // an interactor of type T on a state object holding a box collider of the input layer at position
+    static T interactor<T>(GameObject state, Vector2 position, float size = 1f) where T : InteractorBase
+    {
+        state.layer = inputLayer;
+        state.transform.position = position;
+        state.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+        return state.AddComponent<T>();
+    }
+
+    [Fact]
+    public void J07_a_touch_reaches_the_interactor_under_it_and_a_locker_blocks_it()
+    {
+        InteractorButton button = null;
+        InteractionLocker locker = null;
+        Game.load(l =>
+        {
+            PropBase prop = Game.prop(l, "prop-button");
+            button = interactor<InteractorButton>(Game.state(prop, "state-default"), new Vector2(1f, 2f));
+            locker = Game.child(l, "locker").AddComponent<InteractionLocker>();
+        });
+        press(new Vector2(-1.5f, -3f));
+        Assert.False(button.isTouching());
+        InputTouchFinger finger = InputTouchBridge.get().getFingerByIndex(0);
+        Assert.Equal(-1.5f, finger.worldPosition.x, 2);
+        Assert.Empty(finger.touchedObjects);
+        release();
+
+        press(new Vector2(1.2f, 2.3f));
+        Game.frames(1);
+        Assert.True(button.isTouching());
+        Assert.True(button.isFull());
+        Assert.Same(button, InputTouchBridge.get().getFingerByIndex(0).captured);
+        release();
+        Game.frames(1);
+        Assert.False(button.isTouching());
+        Assert.True(button.isEmpty());
+
+        locker.eventVisibility(null, true);
+        press(new Vector2(1f, 2f));
+        Assert.False(button.isTouching());
+        release();
+        locker.eventVisibility(null, false);
+    }
+
+    [Fact]
+    public void J07_focus_module_waits_for_the_application_focus()
+    {
+        PropBase prop = null;
+        Game.load(l =>
+        {
+            new GameObject("[focus]").AddComponent<FocusManager>();
+            prop = Game.prop(l, "prop-app");
+            Game.state(prop, "state-default").AddComponent<PropWait>().waitingTime = 10f;
+            GameObject s = Game.state(prop, "state-paused");
+            s.AddComponent<PropModFocus>();
+            s.AddComponent<PropChangeStateNext>();
+            Game.state(prop, "state-resumed").AddComponent<PropWait>().waitingTime = 10f;
+        });
+        Host.focus(false);
+        prop.queueState("paused");
+        Game.frames(5);
+        Assert.Equal("state-paused", Game.stateOf(prop));
+        Host.focus(true);
+        Game.until(() => prop.isAtState("resumed"), 10);
+    }
+
+    [Fact]
+    public void J08_a_switch_flips_on_each_touch_and_a_tap_calls_back()
+    {
+        InteractorSwitch lamp = null;
+        InteractorTap bell = null;
+        int taps = 0;
+        Game.load(l =>
+        {
+            PropBase prop = Game.prop(l, "prop-panel");
+            GameObject s = Game.state(prop, "state-default");
+            lamp = interactor<InteractorSwitch>(Game.child(s, "lamp"), new Vector2(-1f, 0f));
+            bell = interactor<InteractorTap>(Game.child(s, "bell"), new Vector2(1f, 0f));
+        });
+        bell.onTap = count => taps = count;
+        press(new Vector2(-1f, 0f)); release();
+        Game.frames(2);
+        Assert.True(lamp.isFull());
+        press(new Vector2(-1f, 0f)); release();
+        Game.frames(2);
+        Assert.True(lamp.isEmpty());
+
+        press(new Vector2(1f, 0f)); release();
+        Assert.Equal(1, taps);
+        press(new Vector2(1f, 0f)); Game.frames(10); release();
+        Assert.Equal(1, taps);
+    }
+
+    [Fact]
+    public void J09_a_drag_moves_its_target_and_a_slider_gives_its_progress()
+    {
+        PropBase box = null;
+        InteractorSlider slider = null;
+        Game.load(l =>
+        {
+            box = Game.prop(l, "prop-box");
+            box.transform.position = new Vector3(0f, 2f, 0f);
+            interactor<InteractorDrag>(Game.state(box, "state-default"), new Vector2(0f, 2f));
+            PropBase rail = Game.prop(l, "prop-rail");
+            slider = interactor<InteractorSlider>(Game.state(rail, "state-default"), new Vector2(0f, -2f), 0.5f);
+            slider.target = Game.child(rail.gameObject, "knob").transform;
+            slider.target.localPosition = new Vector3(-1f, -2f, 0f);
+            slider.target.gameObject.layer = inputLayer;
+            slider.target.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
+        });
+        press(new Vector2(0f, 2f));
+        move(new Vector2(1f, 3f));
+        Game.frames(1);
+        Assert.True(Vector3.Distance(new Vector3(1f, 3f, 0f), box.transform.position) < 0.01f);
+        release();
+
+        press(new Vector2(-1f, -2f));
+        move(new Vector2(0f, -2f));
+        Game.frames(2);
+        Assert.Equal(0.5f, slider.getProgress(), 1);
+        Assert.Equal(0f, slider.target.localPosition.x, 1);
+        release();
+    }
+
+    [Fact]
+    public void J13_interactor_watching_modules_end_their_chain_on_a_touch_and_a_click()
+    {
+        PropBase door = null;
+        Game.load(l =>
+        {
+            door = Game.prop(l, "prop-door");
+            GameObject s = Game.state(door, "state-default");
+            var handle = interactor<InteractorDrag>(Game.child(s, "handle"), new Vector2(0f, 0f));
+            s.AddComponent<PropInteractor>().interactor = handle;
+            s.AddComponent<PropChangeStateNext>();
+            GameObject ajar = Game.state(door, "state-ajar");
+            ajar.AddComponent<PropInteractorClick>().interactor = handle;
+            ajar.AddComponent<PropChangeStateNext>();
+            Game.state(door, "state-open").AddComponent<PropWait>().waitingTime = 10f;
+        });
+        press(Vector2.zero);
+        Game.until(() => door.isAtState("ajar"), 10);
+        Game.frames(30);
+        release();
+        Game.frames(3);
+        Assert.Equal("state-ajar", Game.stateOf(door));   // held too long : not a click
+        press(Vector2.zero);
+        Game.frames(2);
+        release();
+        Game.until(() => door.isAtState("open"), 10);
+    }
+
+    [Fact]
+    public void J14_interactor_commanding_modules_deactivate_add_range_and_freeze()
+    {
+        PropBase panel = null;
+        InteractorButton button = null;
+        Game.load(l =>
+        {
+            panel = Game.prop(l, "prop-panel");
+            GameObject s = Game.state(panel, "state-default");
+            button = interactor<InteractorButton>(Game.child(s, "button"), new Vector2(0f, 0f));
+            s.AddComponent<PropWait>().waitingTime = 10f;
+            GameObject off = Game.state(panel, "state-off");
+            var add = off.AddComponent<PropInteractorAddRange>();
+            add.target = button;
+            add.qtyToAdd = 0.5f;
+            off.AddComponent<PropWait>().waitingTime = 0.1f;
+            var deactivate = off.AddComponent<PropInteractorActivation>();
+            deactivate.interactor = button;
+            deactivate.activeState = false;
+            off.AddComponent<PropWait>().waitingTime = 10f;
+        });
+        panel.queueState("off");
+        Game.frames(10);
+        Assert.Equal(0.5f, button.getProgress(), 2);
+        press(Vector2.zero);
+        Assert.False(button.isTouching());
+        release();
+    }
+}
