@@ -16,7 +16,7 @@ public class InputTouchFinger
     public List<RaycastHit2D> touchedObjects = new List<RaycastHit2D>();
 
     protected const int momentumFrames = 5;
-    protected Queue<Vector2> _momentums = new Queue<Vector2>();
+    protected Queue<float> _momentums = new Queue<float>();
 
     public InputTouchFinger(int id)
     {
@@ -39,10 +39,9 @@ public class InputTouchFinger
         phase = touchPhase;
 
         Vector3 world = cam != null ? cam.ScreenToWorldPoint(new Vector3(position.x, position.y, 0f)) : (Vector3)position;
-        Vector2 previous = began ? (Vector2)world : worldPosition2;
         worldPosition = new Vector3(world.x, world.y, 0f);
 
-        _momentums.Enqueue(worldPosition2 - previous);
+        _momentums.Enqueue(deltaPosition.magnitude);
         while (_momentums.Count > momentumFrames) _momentums.Dequeue();
 
         touchedObjects.Clear();
@@ -52,20 +51,20 @@ public class InputTouchFinger
         }
     }
 
-    // world move of the last frame
-    public Vector2 getMomentum()
+    // pixels moved in the last frame
+    public float getMomentum()
     {
-        Vector2 last = Vector2.zero;
-        foreach (Vector2 m in _momentums) last = m;
+        float last = 0f;
+        foreach (float m in _momentums) last = m;
         return last;
     }
 
-    // world move averaged on the last frames
-    public Vector2 getMomentumAverage()
+    // pixels moved a frame, averaged on the last frames
+    public float getMomentumAverage()
     {
-        if (_momentums.Count == 0) return Vector2.zero;
-        Vector2 sum = Vector2.zero;
-        foreach (Vector2 m in _momentums) sum += m;
+        if (_momentums.Count == 0) return 0f;
+        float sum = 0f;
+        foreach (float m in _momentums) sum += m;
         return sum / _momentums.Count;
     }
 
