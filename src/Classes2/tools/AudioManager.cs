@@ -45,7 +45,7 @@ public class FmodAudioManager : EngineObject
 		{
 			if (loadedPaths[i] == path)
 			{
-				loadedEvents[i].getPlaybackState(ref state);
+				loadedEvents[i].getPlaybackState(out state);
 				if (state != PLAYBACK_STATE.PLAYING)
 				{
 					return loadedEvents[i];

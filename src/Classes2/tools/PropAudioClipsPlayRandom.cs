@@ -8,6 +8,7 @@ public class PropAudioClipsPlayRandom : PropAudioClipsPlay
 
 	protected override void launch()
 	{
+		setActivity(true);
 		if (count == 1)
 		{
 			AudioManager.playAudioClip(audioClips[audioClips.getRandomIndex()], audioType);

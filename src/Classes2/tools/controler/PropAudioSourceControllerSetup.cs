@@ -17,7 +17,7 @@ public class PropAudioSourceControllerSetup : PropModule
 		base.launch();
 		if (!string.IsNullOrEmpty(controlerName))
 		{
-			controller = getPropBaseComponent<AudioSourceController>(this, controlerName);
+			controller = PropBase.getPropBaseComponent<AudioSourceController>(this, controlerName);
 		}
 		switch (controllerSetup)
 		{

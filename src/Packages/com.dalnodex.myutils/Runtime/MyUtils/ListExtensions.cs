@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public static class ListExtensions
+{
+	public static T getRandomValue<T>(this List<T> list)
+	{
+		return list[list.getRandomIndex()];
+	}
+}

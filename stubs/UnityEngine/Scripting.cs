@@ -1,0 +1,5 @@
+// Plain stand-in of Unity (UnityEngine.Scripting): the Preserve attribute, kept as a plain attribute.
+namespace UnityEngine.Scripting
+{
+    public class PreserveAttribute : System.Attribute { }
+}
