@@ -13,6 +13,10 @@ static class Program
 
     static void Main()
     {
+        // the local stand-in of the data server; the setting points the game's data tracking at it
+        using DataServer dataServer = new DataServer();
+        System.Environment.SetEnvironmentVariable("HOMO_DATA_SERVER", dataServer.address);
+
         // the opening scene: a camera and a small level, a door prop whose states run modules
         Host.registerScene("mainMenu", () =>
         {
@@ -71,5 +75,6 @@ static class Program
             if (state == "state-open") Host.key(KeyCode.Space, false);
         }
         Debug.Log("example | frame " + Time.frameCount + " | " + door.name + " ended at " + last + " (previous state " + door.getPreviousState()?.name + ")");
+        Debug.Log("example | build " + BuildVersionTools.getVersion() + " | data server pinged " + dataServer.pings + " time(s), received " + dataServer.received.Length + " level(s)");
     }
 }

@@ -47,3 +47,9 @@ namespace UnityEngine.Profiling
         public static long GetTotalUnusedReservedMemoryLong() => System.Math.Max(0L, GetTotalReservedMemoryLong() - GetTotalAllocatedMemoryLong());
     }
 }
+
+namespace UnityEngine.Networking
+{
+    // the namespace is imported by the game (DataVersion) though nothing of it is called; a namespace needs a type to exist
+    internal static class NetworkingNamespace { }
+}

@@ -214,7 +214,8 @@ public class DataManager : EngineObject {
 	protected WWW www;
 	protected float timeoutTimer;
 
-	private string global_address = "http://game-data.example/data/";
+	// the data server; the setting HOMO_DATA_SERVER points it elsewhere (the local stand-in of a run or a test)
+	private string global_address => System.Environment.GetEnvironmentVariable("HOMO_DATA_SERVER") ?? "http://game-data.example/data/";
 	private string address_send = "send.php";
 	private string address_get = "get.php";
 
@@ -265,8 +266,7 @@ public class DataManager : EngineObject {
 		base.build();
 		if ( _datas == null ) _datas = new List<DataInfos>();
 
-		address_send = global_address + address_send;
-		address_get = global_address + address_get;
+		load();
 	}
 
 	protected override void engineSetupOnce() {
@@ -376,7 +376,7 @@ public class DataManager : EngineObject {
 
 	public IEnumerator SendToDatabase( DataInfos data, System.Action<DataInfos> callback ) {
         WWWForm form = data.getForm();
-        string url = address_send;
+        string url = global_address + address_send;
 
 		LogHomo.tracking("SendToDatabase() | url : " + url);
 		yield return null;
@@ -432,7 +432,7 @@ public class DataManager : EngineObject {
      */
 	private IEnumerator GetData() {
 		LogHomo.tracking("GetData | Starting gather of data", this);
-		WWW datas = new WWW( address_get );
+		WWW datas = new WWW( global_address + address_get );
 		float loadingTimer = 0f;
 		while (!datas.isDone){
 			loadingTimer += Time.deltaTime;
@@ -516,7 +516,7 @@ public class DataManager : EngineObject {
 	}
 
 	public bool isRecordingTouches(){
-		return false;
+		return _recordTouches;
 	}
 
 	public void toggleRecording() {
@@ -524,10 +524,11 @@ public class DataManager : EngineObject {
 	}
 
     public void toggleRecording(bool state, bool startData = false) {
+		_record = state;
     }
 
     public bool isRecording() {
-        return false;
+        return _record;
     }
 
 	public DataInfos[] getDatas() {
@@ -539,6 +540,9 @@ public class DataManager : EngineObject {
 	}
 
 	protected void load() {
+		_datas.Clear();
+		for ( int i=0; i<countPp(); ++i )
+			_datas.Add( new DataInfos( i ) );
 	}
 
 	public void save() {
@@ -553,6 +557,9 @@ public class DataManager : EngineObject {
 
 	public void stopTracking() {
 		if ( _data == null ) return;
+		LogHomo.tracking( "tracking stopped for level " + _data.getStringValue( DataInfos.DataLabelsString.level_name ), this );
+		save();
+		_data = null;
 	}
 
 	public void assignAsk(){
@@ -570,6 +577,11 @@ public class DataManager : EngineObject {
 	}
 
 	public void startTracking(PropScenario scenario){
+		_data = new DataInfos( scenario.gameObject.scene.name );
+		_datas.Add( _data );
+		save();
+		InputTouchBridge.get().onTouch -= tracking_touch;
+		InputTouchBridge.get().onTouch += tracking_touch; // after the level's input objects, which capture the fingers they hold
 	}
 
 	protected bool isActiveData(){
@@ -583,6 +595,7 @@ public class DataManager : EngineObject {
 	}
 
 	public static void send_datas() {
+		if ( get().getDatas().Length > 0 ) get().launchSendDatas();
     }
 
 }
