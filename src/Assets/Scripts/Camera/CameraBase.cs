@@ -194,6 +194,7 @@ public class CameraBase : EngineObject
 		{
 			// not ready yet
 			Debug.LogError("no cam ??");
+			return;
 		}
 
 		Vector3 realDestination = newPosition;
@@ -247,6 +248,7 @@ public class CameraBase : EngineObject
 			if(zones[i] == null)
 			{
 				Debug.LogWarning("<CameraDragZone> A zone is null in array ?");
+				continue;
 			}
 
 			if(zones[i].bounds.Contains(pos))

@@ -79,11 +79,11 @@ public class CameraFollow : EngineObject
 	{
 		if(freeCamera)
 		{
-			camBase.setCameraPosition(offset);
+			camBase.setCameraPosition(target.position + offset);
 		}
 		else
 		{
-			camBase.setCameraPositionWithinZones(offset);
+			camBase.setCameraPositionWithinZones(target.position + offset);
 		}
 	}
 

@@ -14,7 +14,7 @@ public class InputTouchBridge : MonoBehaviour
     public Action<InputTouchFinger> onOver;
     public Action<InputTouchFinger> onRelease;
 
-    public float deltaPinch;
+    public float deltaPinch;    // pixels the fingers closed in since the last frame (the wheel down off mobile)
 
     protected List<InputTouchFinger> _fingers = new List<InputTouchFinger>();
     protected float _lastPinchDistance = -1f;
@@ -68,7 +68,7 @@ public class InputTouchBridge : MonoBehaviour
             {
                 processTouch(0, Input.mousePosition, phase, cam);
             }
-            deltaPinch = Input.mouseScrollDelta.y;
+            deltaPinch = -Input.mouseScrollDelta.y;
         }
 
         updatePinch();
@@ -113,7 +113,7 @@ public class InputTouchBridge : MonoBehaviour
         float dist = Vector2.Distance(_fingers[0].position, _fingers[1].position);
         if (_lastPinchDistance >= 0f)
         {
-            deltaPinch = dist - _lastPinchDistance;
+            deltaPinch = _lastPinchDistance - dist;
         }
         _lastPinchDistance = dist;
     }
