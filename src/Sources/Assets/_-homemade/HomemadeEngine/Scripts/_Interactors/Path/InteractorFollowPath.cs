@@ -17,11 +17,10 @@ public class InteractorFollowPath : InteractorPoints {
 		progress += Time.deltaTime * dir * 4f;
 		progress = Mathf.Clamp01(progress);
 
-		if ( progress >= 1){
-			pathIdx++;
-		}
-		if ( progress <= 0){
-			pathIdx--;
+		if ( progress >= 1 && pathIdx < pts.Length - 2){
+			pathIdx++; progress = 0f;
+		}else if ( progress <= 0 && pathIdx > 0){
+			pathIdx--; progress = 1f;
 		}
 
 		if ( pathIdx < 0 ){
@@ -36,7 +35,7 @@ public class InteractorFollowPath : InteractorPoints {
 		Vector2 dir = getSegment(segm);
 		dir *= prg;
 
-		return dir;
+		return getSegmentOrigin(segm) + dir;
 	}
 
 }
