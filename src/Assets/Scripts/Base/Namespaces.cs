@@ -4,6 +4,10 @@ namespace Prop_picker {
     internal static class PropPickers { }
 }
 
+namespace Scene_picker {
+    public class SceneNamePickerAttribute : UnityEngine.PropertyAttribute { }
+}
+
 namespace Dorbelio.ListenerSystem {
     internal static class Listeners { }
 }

@@ -35,6 +35,19 @@ public class SceneFetcher {
 		}
 
 		addCurrentToRoadster();
+
+		SceneManager.sceneLoaded += onSceneLoaded;
+	}
+
+	// a scene loaded in single mode (PropSwapScene, PreloadManager) replaced all the others :
+	// it is now the only scene of the roadster, and is set up the way SceneStartuper sets up new scenes
+	protected void onSceneLoaded( Scene sc, LoadSceneMode mode ) {
+		if(mode != LoadSceneMode.Single) return;
+
+		Log.loading("~Fetcher~ scene '"+sc.name+"' loaded in single mode, it replaces every scene");
+		scenes.Clear();
+		addCurrentToRoadster();
+		loadingCompleted();
 	}
 
 	protected void addCurrentToRoadster() {
@@ -516,7 +529,7 @@ public class SceneFetcher {
 			string [] pathEnd = scenePath.Split("/"[0]);
 
 			string [] sepath = new string[2];
-			sepath[1] = pathEnd[1];
+			sepath[1] = pathEnd[pathEnd.Length-1];
 			return sepath;
 		}
 

@@ -7,5 +7,8 @@ public class PropClearPrefs : PropModule
     protected override void launch()
     {
         base.launch();
+#if DEBUG
+        PlayerPrefs.DeleteAll();
+#endif
     }
 }

@@ -188,6 +188,7 @@ public class PropScenario : PropBase
 
                 if (mustWait) {
                     SceneFetcher.get().preloadScenes(missingScenesNames_Preload, onPreloadDone);
+                    return;
                 }
                 else {
                     SceneFetcher.get().preloadScenes(missingScenesNames_Preload, null);
@@ -195,12 +196,7 @@ public class PropScenario : PropBase
             }
         }
 
-        if (mustWait) {
-            return;
-        }
-        else {
-            onPreloadDone();
-        }
+        onPreloadDone();
 
     }
     void onPreloadDone() {
