@@ -8,8 +8,4 @@ public static class ArrayExtensions
 	{
 		return array[array.getLastIndex()];
 	}
-	public static bool contains<T>(this T[] array, T value)
-	{
-		return System.Array.IndexOf(array, value) > -1;
-	}
 }
