@@ -114,6 +114,7 @@ namespace UnityEngine
             Input.beginFrame();
             callAll("Update");
             resume(y => y == null || y is WaitForSeconds || y is Routine || y is AsyncOperation || y is CustomYieldInstruction);
+            Animator.updateAll();
             callAll("LateUpdate");
             Host.guiPass();
             resume(y => y is WaitForEndOfFrame);

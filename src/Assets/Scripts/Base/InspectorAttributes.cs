@@ -12,7 +12,13 @@ public class ComponentNamePickerAttribute : PropertyAttribute {
     }
 }
 
-public class ComponentPickerAttribute : PropertyAttribute { }
+public class ComponentPickerAttribute : PropertyAttribute {
+    public Type[] types;
+    public ComponentPickerAttribute() { }
+    public ComponentPickerAttribute(Type[] types) {
+        this.types = types;
+    }
+}
 
 public class ComponentMemberPropertyPickerAttribute : PropertyAttribute {
     public string componentName;

@@ -12,4 +12,19 @@ public static class TransformExtensions
 		}
 		return path;
 	}
+
+	public enum eScaleAxis
+	{
+		XAxis,
+		YAxis,
+		ZAxis
+	}
+
+	// sets one axis of the local scale, keeping the others
+	public static void setLocalScale(this Transform transform, eScaleAxis axis, float value)
+	{
+		Vector3 scale = transform.localScale;
+		scale[(int)axis] = value;
+		transform.localScale = scale;
+	}
 }
