@@ -89,6 +89,7 @@ namespace UnityEngine
         {
             public RuntimeAnimatorController.State current, pending;
             public float time, pendingTime;
+            public bool entered;
         }
         sealed class Runtime
         {
@@ -124,7 +125,9 @@ namespace UnityEngine
             if (_controller == null) return null;
             if (_runtime == null || !ReferenceEquals(_runtime.owner, this) || !ReferenceEquals(_runtime.controller, _controller))
             {
-                _runtime = new Runtime { owner = this, controller = _controller, layers = _controller.layers.Select(_ => new Layer()).ToArray() };
+                // each layer stands in its default state from the start; its behaviours are told at the first update
+                _runtime = new Runtime { owner = this, controller = _controller };
+                _runtime.layers = _controller.layers.Select((_, i) => new Layer { current = _controller.states.FirstOrDefault(s => s.layer == i) }).ToArray();
                 foreach (AnimatorControllerParameter p in _controller.parameterList) _runtime.values[StringToHash(p.name)] = 0f;
                 foreach (var s in _controller.states) _runtime.behaviours[s] = s.behaviours.Select(b => Instantiate(b)).ToArray();
             }
@@ -208,10 +211,10 @@ namespace UnityEngine
                     go(r, l, i, to, l.pendingTime);
                     continue;
                 }
-                if (l.current == null)
+                if (l.current == null) continue;
+                if (!l.entered)
                 {
-                    var first = _controller.states.FirstOrDefault(s => s.layer == i);
-                    if (first != null) go(r, l, i, first, 0f);
+                    go(r, l, i, l.current, l.time);
                     continue;
                 }
                 var t = l.current.transitions.FirstOrDefault(tr => tr.parameter == null ? l.time >= 1f : getValue(StringToHash(tr.parameter)) != 0f);
@@ -233,7 +236,8 @@ namespace UnityEngine
 
         void go(Runtime r, Layer l, int layer, RuntimeAnimatorController.State to, float time)
         {
-            var from = l.current;
+            var from = l.entered ? l.current : null;
+            l.entered = true;
             if (from != to && from != null) foreach (StateMachineBehaviour b in r.behaviours[from]) b.OnStateExit(this, info(from, l.time), layer);
             l.current = to;
             l.time = time;

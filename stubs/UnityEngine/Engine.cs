@@ -113,7 +113,7 @@ namespace UnityEngine
             }
             Input.beginFrame();
             callAll("Update");
-            resume(y => y == null || y is WaitForSeconds || y is Routine || y is AsyncOperation || y is CustomYieldInstruction);
+            resume(y => y == null || y is int || y is WaitForSeconds || y is Routine || y is AsyncOperation || y is CustomYieldInstruction);
             Animator.updateAll();
             callAll("LateUpdate");
             Host.guiPass();

@@ -19,6 +19,8 @@ public class PropSpineAnimations : PropModule{
 
     protected override void launch() {
         base.launch();
+        currentEntryIndex = 0;
+        checkAnimation = false;
 
         trackEntry = skeletonAnimation.AnimationState.SetAnimation(0, animationsName[0], loopAnimation);
         trackEntry.Complete += TrackEntry_Complete;
@@ -30,8 +32,8 @@ public class PropSpineAnimations : PropModule{
             checkAnimation = true;
         }
         else {
-            trackEntry = skeletonAnimation.AnimationState.SetAnimation(0, animationsName[currentEntryIndex], (currentEntryIndex == animationsName.Length - 1) ? loopAnimation : false);
-            trackEntry.Complete += TrackEntry_Complete;
+            this.trackEntry = skeletonAnimation.AnimationState.SetAnimation(0, animationsName[currentEntryIndex], (currentEntryIndex == animationsName.Length - 1) ? loopAnimation : false);
+            this.trackEntry.Complete += TrackEntry_Complete;
         }
     }
     protected override bool check() {
