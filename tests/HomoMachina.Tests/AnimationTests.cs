@@ -19,7 +19,7 @@ public class AnimationTests
     }
 
     // a door prop whose default state runs the given modules, with an animator "anim" of the given controller,
-    // then a state "open" (a long wait unless given) and a state "closed"
+    // then a state "open" (a long wait unless given)
     static Animator level(RuntimeAnimatorController controller, System.Action<GameObject> defaultState, System.Action<GameObject> open = null)
     {
         Animator anim = null;
@@ -30,7 +30,6 @@ public class AnimationTests
             defaultState(Game.state(door, "state-default"));
             GameObject s = Game.state(door, "state-open");
             if (open != null) open(s); else s.AddComponent<PropWait>().waitingTime = 10f;
-            Game.state(door, "state-closed").AddComponent<PropWait>().waitingTime = 10f;
         });
         return anim;
     }
@@ -66,27 +65,19 @@ public class AnimationTests
         var controller = new RuntimeAnimatorController().addParameter("open", AnimatorControllerParameterType.Bool)
             .addParameter("speed", AnimatorControllerParameterType.Float).addParameter("knock", AnimatorControllerParameterType.Trigger)
             .addState("idle", clip("idle", 1f, true)).addState("knocked", clip("knocked", 1f)).addTransition("idle", "knocked", "knock");
-        Animator anim = null;
-        anim = level(controller, s =>
+        Animator anim = level(controller, s =>
         {
-            s.AddComponent<PropAnimatorSetBool>().targetValue = PropAnimatorSetBool.changeType.Toggle;
-            s.AddComponent<PropAnimatorSetFloat>().value = Game.child(door.gameObject, "range").AddComponent<EngineRange>();
-            s.AddComponent<PropAnimatorSetTrigger>();
+            var b = s.AddComponent<PropAnimatorSetBool>();
+            (b.animatorName, b.parameterName, b.targetValue) = ("anim", "open", PropAnimatorSetBool.changeType.Toggle);
+            var f = s.AddComponent<PropAnimatorSetFloat>();
+            (f.animatorName, f.parameterName, f.value) = ("anim", "speed", Game.child(door.gameObject, "range").AddComponent<EngineRange>());
+            f.value.startAt = 0.25f;
+            var t = s.AddComponent<PropAnimatorSetTrigger>();
+            (t.animatorName, t.parameterName) = ("anim", "knock");
             var check = s.AddComponent<PropCheckAnimatorState>();
-            check.animName = "knocked";
-            check.animator = door.transform.Find("anim").GetComponent<Animator>();
-            s.AddComponent<PropAnimatorSetEnabled>();
+            (check.animName, check.animator) = ("knocked", door.transform.Find("anim").GetComponent<Animator>());
+            s.AddComponent<PropAnimatorSetEnabled>().animatorName = "anim";
             s.AddComponent<PropChangeStateNext>();
-            foreach (var m in s.GetComponents<PropModule>())
-            {
-                switch (m)
-                {
-                    case PropAnimatorSetBool b: b.animatorName = "anim"; b.parameterName = "open"; break;
-                    case PropAnimatorSetFloat f: f.animatorName = "anim"; f.parameterName = "speed"; f.value.startAt = 0.25f; break;
-                    case PropAnimatorSetTrigger t: t.animatorName = "anim"; t.parameterName = "knock"; break;
-                    case PropAnimatorSetEnabled e: e.animatorName = "anim"; break;
-                }
-            }
         });
         Game.until(() => door.isAtState("open"), 10);
         Assert.True(anim.GetBool("open"));
@@ -200,6 +191,35 @@ public class AnimationTests
         anim.SetTrigger("back");
         Game.frames(1);
         Assert.False(glee.isPlaying);
+    }
+
+    [Fact]
+    public void sprite_sheets_step_their_frames_a_helper_swaps_the_named_sheet_and_an_animation_object_sets_its_state()
+    {
+        Sprite o = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), b1 = Sprite.Create(null, new Rect(0, 0, 1, 1), Vector2.zero), b2 = Sprite.Create(null, new Rect(0, 0, 2, 2), Vector2.zero);
+        SpriteRenderer eye = null;
+        AnimationHelper face = null;
+        AnimationObject mouth = null;
+        Game.load(l =>
+        {
+            face = Game.child(l, "face").AddComponent<AnimationHelper>();
+            eye = Game.child(face.gameObject, "Eye-left").AddComponent<SpriteRenderer>();
+            eye.gameObject.AddComponent<AnimationSprite>().anims = new[] { new AnimationSprite.AnimationInfo { name = "open", frames = new[] { o }, frameLength = 0.1f },
+                new AnimationSprite.AnimationInfo { name = "blink", frames = new[] { b1, b2 }, frameLength = 0.1f } };
+            animator(face.gameObject, "mouth", new RuntimeAnimatorController().addParameter("state", AnimatorControllerParameterType.Int).addState("rest", null).addState("default", null));
+            mouth = face.transform.Find("mouth").gameObject.AddComponent<AnimationObject>();
+        });
+        Game.until(() => eye.sprite == o, 5);
+        Game.frames(10);   // the one-frame sheet is over
+        face.setSheet(new AnimationHelper.AnimationTest { lol = "eye/blink" });
+        Game.until(() => eye.sprite == b1, 5);
+        Game.until(() => eye.sprite == b2, 5);
+
+        mouth.play(2);
+        Game.frames(1);
+        Animator anim = mouth.GetComponent<Animator>();
+        Assert.Equal(2, anim.GetInteger("state"));
+        Assert.True(info(anim).IsName("default"));
     }
 
     static SkeletonDataAsset skeleton(params (string name, float duration)[] animations)

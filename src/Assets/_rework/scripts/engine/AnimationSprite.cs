@@ -65,6 +65,7 @@ public class AnimationSprite : EngineObject
     {
         if (animName.Length <= 0) return;
         current = getAnimation(animName);
+        timer = 0;
     }
 
     void nextFrame()
