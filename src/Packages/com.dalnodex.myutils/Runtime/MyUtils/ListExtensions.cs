@@ -6,4 +6,8 @@ public static class ListExtensions
 	{
 		return list[list.getRandomIndex()];
 	}
+	public static T RandomItem<T>(this IList<T> list)
+	{
+		return list[list.getRandomIndex()];
+	}
 }
