@@ -314,6 +314,9 @@ public abstract class PropModule : EngineObject, ISummaryInspector {
     #endregion
 
     #region Methods scope (protected)
+    protected T getPropBaseComponent<T>(string path) where T : Component {
+        return PropBase.getPropBaseComponent<T>(this, path);
+    }
 
 
     /// <summary>

@@ -1,0 +1,54 @@
+// Plain stand-in of Unity (UnityEngine, UnityEngine.UI): sprite masks, sorting layers, line renderers and UI graphics as data holders that draw nothing.
+namespace UnityEngine
+{
+    public class SpriteMask : Renderer
+    {
+        public Sprite sprite { get; set; }
+    }
+
+    // the project's sorting layers (only "Default" is known here)
+    public struct SortingLayer
+    {
+        public string name { get; private set; }
+        public int id { get; private set; }
+        public static SortingLayer[] layers { get; } = { new SortingLayer { name = "Default", id = 0 } };
+    }
+
+    public class LineRenderer : Renderer
+    {
+        Vector3[] positions = new Vector3[0];
+        public bool useWorldSpace { get; set; } = true;
+        public int positionCount
+        {
+            get => positions.Length;
+            set => System.Array.Resize(ref positions, Mathf.Max(0, value));
+        }
+        public Vector3 GetPosition(int index) => positions[index];
+        public void SetPosition(int index, Vector3 position) => positions[index] = position;
+        public void SetPositions(Vector3[] points)
+        {
+            for (int i = 0; i < points.Length && i < positions.Length; i++) positions[i] = points[i];
+        }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : MonoBehaviour { }
+    public class MaskableGraphic : Graphic { }
+}
+
+namespace UnityEngine
+{
+    // editor drawing: keeps its colour, draws nothing
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawRay(Vector3 from, Vector3 direction) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
+        public static void DrawWireCube(Vector3 center, Vector3 size) { }
+    }
+}
