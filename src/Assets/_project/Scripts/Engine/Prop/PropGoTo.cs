@@ -31,6 +31,7 @@ public class PropGoTo : PropModule
             Debug.LogError("no target to move ?");
         }
         _initPosition = targetToMove.position;
+        _progress = 0;
     }
 
     protected override void updateModule()

@@ -4,6 +4,7 @@ public class PropRotateLoop : PropRotation
 {
     [SerializeField] private bool loop = default;
     private bool reachedEnd = default;
+    private float turned;
     [SerializeField] float speed = default;
 
     protected override void launch()
@@ -13,6 +14,8 @@ public class PropRotateLoop : PropRotation
         {
             target = propParent.transform;
         }
+        turned = 0;
+        reachedEnd = false;
     }
 
     protected override bool check()
@@ -27,5 +30,7 @@ public class PropRotateLoop : PropRotation
         Vector3 angle = target.eulerAngles;
         angle.z += Time.deltaTime * speed;
         target.eulerAngles = angle;
+        turned += Mathf.Abs(Time.deltaTime * speed);
+        reachedEnd = turned >= 360f;
     }
 }

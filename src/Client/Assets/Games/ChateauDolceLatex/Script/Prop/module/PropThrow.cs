@@ -22,7 +22,7 @@ public class PropThrow: PropModule
     public override void setup()
     {
         base.setup();
-        prop = PropBase.getPropByName(propTargetName);
+        prop = propTargetName.Length > 0 ? PropBase.getPropByName(propTargetName) : null;
 
         if (prop == null)
         {
