@@ -43,9 +43,10 @@ public class InteractorProgress : InteractorBase
 
 	protected override void onRelease (InputTouchFinger finger)
 	{
+		InputTouchFinger mine = _finger;
 		base.onRelease(finger);
 
-		if (finger != _finger)
+		if (finger != mine)
 			return;
 		
 		onProcessRelease();
