@@ -81,7 +81,7 @@ public class PropChangeStateConditions : PropModule
     {
         base.engineSetupOnce();
 
-        this._propBase = PropBase.getPropByName(this.propName);
+        this._propBase = string.IsNullOrEmpty(this.propName) ? this.GetComponentInParent<PropBase>() : PropBase.getPropByName(this.propName);
     }
 
     protected override void launch()
