@@ -147,4 +147,195 @@ public class LogicTests
         Game.frames(3);
         Assert.Equal(0.7f, target.getProgress(), 3);
     }
+
+    // a condition on the x (or y) position of a child at (1, 0), compared to 0 : true on x, false on y
+    static ConditionComparePosition position(GameObject parent, bool x)
+    {
+        var c = on<ConditionComparePosition>(parent, x ? "is-right" : "is-up");
+        c.targetToCompare = Game.child(c.gameObject, "dot").transform;
+        c.targetToCompare.position = new Vector3(1f, 0f, 0f);
+        c.Axe = x ? ConditionComparePosition.e2DAxe.Horizontal : ConditionComparePosition.e2DAxe.Vertical;
+        c.compareType = MathTools.eComparisonType.Greater;
+        return c;
+    }
+
+    static void set(object o, string field, object value) =>
+        o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
+
+    [Fact]
+    public void comparisons_at_the_boundary_and_the_combine_modes()
+    {
+        var compares = new List<ConditionCompareRange>();
+        ConditionComparePosition yes = null, no = null;
+        var pairs = new List<ConditionsCombine>();
+        var lists = new List<ConditionCombines>();
+        ConditionReverse not = null;
+        ConditionCompareRanges twoRanges = null;
+        Game.load(l =>
+        {
+            PropBase p = Game.prop(l, "prop-logic");
+            hold(p, "state-default");
+            EngineRange half = range(p.gameObject, "range-half", 0.5f);
+            for (int t = 0; t < 5; t++)
+            {
+                var c = on<ConditionCompareRange>(p.gameObject, "compare-" + t);
+                c.rangeName = "range-half";
+                c.compareType = (MathTools.eComparisonType)t;
+                c.target = 0.5f;
+                compares.Add(c);
+            }
+            yes = position(p.gameObject, true);
+            no = position(p.gameObject, false);
+            for (int t = 0; t < 4; t++)
+            {
+                var pair = on<ConditionsCombine>(p.gameObject, "pair-" + t);
+                pair.condition1 = yes;
+                pair.condition2 = no;
+                pair.Operator = (ConditionsCombine.combineType)t;
+                pairs.Add(pair);
+                var list = on<ConditionCombines>(p.gameObject, "list-" + t);
+                list.conditions = new Condition[] { yes, no };
+                list.Operator = (ConditionCombines.combineType)t;
+                lists.Add(list);
+            }
+            not = on<ConditionReverse>(p.gameObject, "not");
+            not.condition = no;
+            twoRanges = on<ConditionCompareRanges>(p.gameObject, "ranges");
+            twoRanges.range1 = half;
+            twoRanges.range2 = range(p.gameObject, "range-low", 0.2f);
+            twoRanges.compareType = MathTools.eComparisonType.Greater;
+        });
+        // < <= == >= > of 0.5 against 0.5
+        Assert.Equal(new float[] { 0, 1, 1, 1, 0 }, compares.ConvertAll(c => c.checkCondition()));
+        Assert.Equal((1f, 0f), (yes.checkCondition(), no.checkCondition()));
+        // and or nand nor of (true, false)
+        Assert.Equal(new float[] { 0, 1, 1, 0 }, pairs.ConvertAll(c => c.checkCondition()));
+        Assert.Equal(new float[] { 0, 1, 1, 0 }, lists.ConvertAll(c => c.checkCondition()));
+        Assert.Equal(1f, not.checkCondition());
+        Assert.Equal(1f, twoRanges.checkCondition());
+        Assert.Equal(0.5f, Condition.checkConditions(new Condition[] { yes, no }));
+    }
+
+    [Fact]
+    public void a_threshold_on_the_conditions_average_picks_the_state_and_checks_hold_or_branch()
+    {
+        PropBase p = null;
+        Game.load(l =>
+        {
+            p = Game.prop(l, "prop-gate");
+            hold(p, "state-default");
+            Condition yes = position(p.gameObject, true), no = position(p.gameObject, false);
+            var half = Game.state(p, "state-half").AddComponent<PropChangeStateLocalConditions>();
+            half.conditions = new[] { yes, no };
+            half.comparisonType = MathTools.eComparisonType.GreaterEqual;
+            half.thresholdValidation = 0.5f;
+            half.validStateName = "open";
+            var all = Game.state(p, "state-all").AddComponent<PropChangeStateLocalConditions>();
+            all.conditions = new[] { yes, no };
+            all.validStateName = "open";
+            all.invalidStateName = "closed";
+            GameObject branch = Game.state(p, "state-branch");
+            var ifFalse = branch.AddComponent<PropConditionChangeStateIfFalse>();
+            ifFalse.condition = no;
+            ifFalse.threshold = 1f;
+            ifFalse.comparaisionType = MathTools.eComparisonType.Equal;
+            ifFalse.propNameFalse = "";
+            ifFalse.stateFalse = "closed";
+            branch.AddComponent<PropChangeStateNext>();
+            GameObject wait = Game.state(p, "state-wait");
+            wait.AddComponent<PropCheckCondition>().condition = no;
+            wait.AddComponent<PropChangeStateNext>();
+            hold(p, "state-open");
+            hold(p, "state-closed");
+        });
+        p.queueState("half");
+        Game.frames(3);
+        Assert.Equal("state-open", Game.stateOf(p));
+        p.queueState("all");
+        Game.frames(3);
+        Assert.Equal("state-closed", Game.stateOf(p));
+        p.queueState("branch");
+        Game.frames(3);
+        Assert.Equal("state-closed", Game.stateOf(p));   // false : changed state, did not go on to the next state
+        p.queueState("wait");
+        Game.frames(10);
+        Assert.Equal("state-wait", Game.stateOf(p));
+        p.transform.Find("is-up/dot").position = new Vector3(1f, 1f, 0f);   // the "up" condition comes true
+        Game.until(() => p.isAtState("open"), 5);
+    }
+
+    [Fact]
+    public void collision_state_touch_and_range_conditions_give_0_or_1()
+    {
+        PropBase p = null;
+        BoxCollider2D a = null, b = null;
+        ConditionCollision touching = null, apart = null;
+        ConditionPropLocalState local = null;
+        ConditionIsTouch touch = null;
+        ConditionIsFingerInCollider inBox = null;
+        ConditionEngineRangeCheckProgress aim = null;
+        ConditionEngineRangesCheckProgress average = null;
+        EngineRange slow = null;
+        Game.load(l =>
+        {
+            p = Game.prop(l, "prop-box");
+            hold(p, "state-default");
+            hold(p, "state-shut");
+            a = on<BoxCollider2D>(p.gameObject, "box-a");
+            b = on<BoxCollider2D>(p.gameObject, "box-b");
+            b.transform.position = new Vector3(0.5f, 0f, 0f);
+            touching = on<ConditionCollision>(p.gameObject, "touching");
+            apart = on<ConditionCollision>(p.gameObject, "apart");
+            foreach (var c in new[] { touching, apart })
+            {
+                set(c, "logicColliders", new Collider2D[] { a });
+                set(c, "propColliders", new Collider2D[] { b });
+            }
+            set(apart, "needColStart", false);
+            local = on<ConditionPropLocalState>(p.gameObject, "was-default");
+            local.stateName = "default";
+            local.checkPreviousFallback = true;
+            touch = on<ConditionIsTouch>(p.gameObject, "touch");
+            inBox = on<ConditionIsFingerInCollider>(p.gameObject, "in-box");
+            inBox.colliderName = "box-a";
+            slow = range(p.gameObject, "range-slow", 0f, 1f);
+            aim = on<ConditionEngineRangeCheckProgress>(p.gameObject, "aim");
+            aim.engineRange = slow;
+            aim.useAim = true;
+            average = on<ConditionEngineRangesCheckProgress>(p.gameObject, "average");
+            average.engineRangesCheck = new[] {
+                new EngineRangeCheck { engineRangeName = "range-slow" },
+                new EngineRangeCheck { engineRangeName = "range-full", value = 1f } };
+            average.thresholdValue = 0.5f;
+            average.thresholdComparisonType = MathTools.eComparisonType.GreaterEqual;
+            range(p.gameObject, "range-full", 1f);
+        });
+        Assert.Equal((1f, 0f), (touching.checkCondition(), apart.checkCondition()));
+        b.transform.position = new Vector3(3f, 0f, 0f);
+        Assert.Equal((0f, 1f), (touching.checkCondition(), apart.checkCondition()));
+
+        Assert.Equal(1f, local.checkCondition());
+        p.queueState("shut");
+        Game.frames(2);
+        Assert.Equal(1f, local.checkCondition());   // the previous state
+        local.checkPreviousFallback = false;
+        Assert.Equal(0f, local.checkCondition());
+
+        Assert.Equal((0f, 0f), (touch.checkCondition(), inBox.checkCondition()));
+        Host.touchBegin(0, Camera.main.WorldToScreenPoint(new Vector2(2f, 2f)));
+        Game.frames(2);
+        Assert.Equal((1f, 0f), (touch.checkCondition(), inBox.checkCondition()));
+        Host.touchMove(0, Camera.main.WorldToScreenPoint(new Vector2(0.1f, 0.1f)));
+        Game.frames(2);
+        Assert.Equal((1f, 1f), (touch.checkCondition(), inBox.checkCondition()));
+        Host.touchEnd(0);
+        Game.frames(2);
+        Assert.Equal(0f, touch.checkCondition());
+
+        Assert.Equal((0f, 1f), (aim.checkCondition(), average.checkCondition()));   // one of two ranges full : 0.5
+        slow.setProgress(1f);
+        Game.frames(1);
+        Assert.Equal(1f, aim.checkCondition());   // the aim, while the progress still eases
+        Assert.True(slow.getProgress() < 0.5f);
+    }
 }
