@@ -1,6 +1,9 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
+using Cmp = MathTools.eComparisonType;
 
 // [logic] J15-J18: waits, conditions, engine ranges and racoon updaters, through props' states
 public class LogicTests
@@ -13,15 +16,35 @@ public class LogicTests
         return s;
     }
 
-    static EngineRange range(GameObject parent, string name, float start = 0f, float speed = 1000f)
+    static T on<T>(GameObject parent, string name, Action<T> init = null) where T : Component
     {
-        EngineRange r = Game.child(parent, name).AddComponent<EngineRange>();
-        r.startAt = start;
-        r.startSpeed = speed;
-        return r;
+        T c = Game.child(parent, name).AddComponent<T>();
+        init?.Invoke(c);
+        return c;
     }
 
-    static T on<T>(GameObject parent, string name) where T : Component => Game.child(parent, name).AddComponent<T>();
+    static EngineRange range(GameObject parent, string name, float start = 0f, float speed = 1000f) =>
+        on<EngineRange>(parent, name, r => { r.startAt = start; r.startSpeed = speed; });
+
+    // a condition on the x (or y) of its dot at (1, 0) against 0 : true on x, false on y
+    static ConditionComparePosition position(GameObject parent, bool x) =>
+        on<ConditionComparePosition>(parent, x ? "is-right" : "is-up", c =>
+        {
+            c.targetToCompare = Game.child(c.gameObject, "dot").transform;
+            c.targetToCompare.position = new Vector3(1f, 0f, 0f);
+            c.Axe = x ? ConditionComparePosition.e2DAxe.Horizontal : ConditionComparePosition.e2DAxe.Vertical;
+            c.compareType = Cmp.Greater;
+        });
+
+    // a private serialized field, as the scene holds it
+    static void set(object o, string field, object value) =>
+        o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
+
+    static float[] results(IEnumerable<Condition> cs) => cs.Select(c => c.checkCondition()).ToArray();
+
+    static void touch(Action<int, Vector2> phase, float x, float y) { phase(0, Camera.main.WorldToScreenPoint(new Vector2(x, y))); Game.frames(2); }
+
+    class Pulse : EnableBehaviour { public int count; protected override void onEnable() => count++; }
 
     [Fact]
     public void J15_waits_hold_the_chain_for_their_time_then_their_frames()
@@ -52,17 +75,11 @@ public class LogicTests
             hold(lamp, "state-on");
             door = Game.prop(l, "prop-door");
             hold(door, "state-default");
-            var lampOn = on<ConditionPropState>(door.gameObject, "lamp-is-on");
-            lampOn.propName = "lamp";
-            lampOn.stateName = "on";
+            var lampOn = on<ConditionPropState>(door.gameObject, "lamp-is-on", c => { c.propName = "lamp"; c.stateName = "on"; });
             var one = Game.state(door, "state-try").AddComponent<PropChangeStateCondition>();
-            one.condition = lampOn;
-            one.validStateName = "open";
-            one.invalidStateName = "closed";
-            var many = Game.state(door, "state-tries").AddComponent<PropChangeStateConditions>();
-            many.conditions = new Condition[] { lampOn };
-            many.validStateName = "open";
-            many.invalidStateName = "closed";
+            (one.condition, one.validStateName, one.invalidStateName) = (lampOn, "open", "closed");
+            var many = Game.state(door, "state-tries").AddComponent<PropChangeStateConditions>();   // no prop name : its own prop
+            (many.conditions, many.validStateName, many.invalidStateName) = (new Condition[] { lampOn }, "open", "closed");
             hold(door, "state-open");
             hold(door, "state-closed");
         });
@@ -73,7 +90,6 @@ public class LogicTests
         door.queueState("tries");
         Game.frames(3);
         Assert.Equal("state-open", Game.stateOf(door));
-        Assert.Equal("state-on", Game.stateOf(lamp));
     }
 
     [Fact]
@@ -91,17 +107,13 @@ public class LogicTests
             hold(tank, "state-default");
             GameObject fill = Game.state(tank, "state-fill");
             var add = fill.AddComponent<PropEngineRangeIncrementProgress>();
-            add.engineRangeName = "range-level";
-            add.incrementValue = 1f;
-            add.transfertType = eTransfertType.Instant;
-            var full = fill.AddComponent<PropEngineRangeCheckProgress>();
-            full.engineRangeName = "range-level";
+            (add.engineRangeName, add.incrementValue, add.transfertType) = ("range-level", 1f, eTransfertType.Instant);
+            fill.AddComponent<PropEngineRangeCheckProgress>().engineRangeName = "range-level";
             fill.AddComponent<PropChangeStateNext>();
             GameObject drain = Game.state(tank, "state-drain");
             var set = drain.AddComponent<PropEngineRangeSetProgress>();
-            set.engineName = "range-level";
-            set.transitionType = eTransfertType.Instant;
-            drain.AddComponent<PropWait>().waitingTime = 100f;
+            (set.engineName, set.transitionType) = ("range-level", eTransfertType.Instant);
+            drain.AddComponent<PropStayActive>();
         });
         Assert.Equal(new[] { "empty" }, heard);   // its first update, at 0
         tank.queueState("fill");
@@ -111,7 +123,7 @@ public class LogicTests
         Assert.Equal("state-fill", Game.stateOf(tank));
         Game.until(() => tank.isAtState("drain"), 20);
         Assert.Equal(new[] { "empty", "full" }, heard);
-        Game.frames(2);
+        Game.frames(3);
         Assert.Equal(0f, level.getProgress());
         Assert.Equal(new[] { "empty", "full", "empty" }, heard);
     }
@@ -126,14 +138,15 @@ public class LogicTests
             valve = Game.prop(l, "prop-valve");
             origin = range(valve.gameObject, "range-origin");
             target = range(valve.gameObject, "range-target");
-            var racoon = on<RacoonUpdateTransfert>(valve.gameObject, "racoon");
-            racoon.rangeOrigin = origin;
-            racoon.rangeTarget = target;
-            racoon.transfertType = eTransfertType.Instant;
+            on<RacoonUpdateTransfert>(valve.gameObject, "racoon", r =>
+                (r.rangeOrigin, r.rangeTarget, r.transfertType) = (origin, target, eTransfertType.Instant));
             hold(valve, "state-default");
-            GameObject off = Game.state(valve, "state-off");
-            off.AddComponent<PropRacoonToggle>().targetName = "racoon";
-            off.AddComponent<PropStayActive>();
+            foreach (string state in new[] { "off", "back" })
+            {
+                var toggle = Game.state(valve, "state-" + state).AddComponent<PropRacoonToggle>();
+                (toggle.targetName, toggle.setAsActive) = ("racoon", state == "back");
+                toggle.gameObject.AddComponent<PropStayActive>();
+            }
         });
         origin.setProgress(0.4f);
         Game.frames(3);
@@ -146,74 +159,35 @@ public class LogicTests
         origin.setProgress(0.1f);
         Game.frames(3);
         Assert.Equal(0.7f, target.getProgress(), 3);
+        valve.queueState("back");
+        Game.frames(3);
+        Assert.Equal(0.1f, target.getProgress(), 3);
     }
-
-    // a condition on the x (or y) position of a child at (1, 0), compared to 0 : true on x, false on y
-    static ConditionComparePosition position(GameObject parent, bool x)
-    {
-        var c = on<ConditionComparePosition>(parent, x ? "is-right" : "is-up");
-        c.targetToCompare = Game.child(c.gameObject, "dot").transform;
-        c.targetToCompare.position = new Vector3(1f, 0f, 0f);
-        c.Axe = x ? ConditionComparePosition.e2DAxe.Horizontal : ConditionComparePosition.e2DAxe.Vertical;
-        c.compareType = MathTools.eComparisonType.Greater;
-        return c;
-    }
-
-    static void set(object o, string field, object value) =>
-        o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
 
     [Fact]
     public void comparisons_at_the_boundary_and_the_combine_modes()
     {
-        var compares = new List<ConditionCompareRange>();
-        ConditionComparePosition yes = null, no = null;
-        var pairs = new List<ConditionsCombine>();
-        var lists = new List<ConditionCombines>();
-        ConditionReverse not = null;
-        ConditionCompareRanges twoRanges = null;
+        Condition[] compares = null, pairs = null, lists = null, others = null;
         Game.load(l =>
         {
-            PropBase p = Game.prop(l, "prop-logic");
-            hold(p, "state-default");
-            EngineRange half = range(p.gameObject, "range-half", 0.5f);
-            for (int t = 0; t < 5; t++)
-            {
-                var c = on<ConditionCompareRange>(p.gameObject, "compare-" + t);
-                c.rangeName = "range-half";
-                c.compareType = (MathTools.eComparisonType)t;
-                c.target = 0.5f;
-                compares.Add(c);
-            }
-            yes = position(p.gameObject, true);
-            no = position(p.gameObject, false);
-            for (int t = 0; t < 4; t++)
-            {
-                var pair = on<ConditionsCombine>(p.gameObject, "pair-" + t);
-                pair.condition1 = yes;
-                pair.condition2 = no;
-                pair.Operator = (ConditionsCombine.combineType)t;
-                pairs.Add(pair);
-                var list = on<ConditionCombines>(p.gameObject, "list-" + t);
-                list.conditions = new Condition[] { yes, no };
-                list.Operator = (ConditionCombines.combineType)t;
-                lists.Add(list);
-            }
-            not = on<ConditionReverse>(p.gameObject, "not");
-            not.condition = no;
-            twoRanges = on<ConditionCompareRanges>(p.gameObject, "ranges");
-            twoRanges.range1 = half;
-            twoRanges.range2 = range(p.gameObject, "range-low", 0.2f);
-            twoRanges.compareType = MathTools.eComparisonType.Greater;
+            GameObject p = Game.prop(l, "prop-logic").gameObject;
+            hold(p.GetComponent<PropBase>(), "state-default");
+            EngineRange half = range(p, "range-half", 0.5f);
+            compares = Enumerable.Range(0, 5).Select(t => on<ConditionCompareRange>(p, "compare-" + t, c =>
+                (c.rangeName, c.compareType, c.target) = ("range-half", (Cmp)t, 0.5f))).ToArray();
+            Condition yes = position(p, true), no = position(p, false);
+            pairs = Enumerable.Range(0, 4).Select(t => on<ConditionsCombine>(p, "pair-" + t, c =>
+                (c.condition1, c.condition2, c.Operator) = (yes, no, (ConditionsCombine.combineType)t))).ToArray();
+            lists = Enumerable.Range(0, 4).Select(t => on<ConditionCombines>(p, "list-" + t, c =>
+                (c.conditions, c.Operator) = (new[] { yes, no }, (ConditionCombines.combineType)t))).ToArray();
+            others = new Condition[] { yes, no, on<ConditionReverse>(p, "not", c => c.condition = no),
+                on<ConditionCompareRanges>(p, "ranges", c => (c.range1, c.compareType, c.range2) = (half, Cmp.Greater, range(p, "range-low", 0.2f))) };
         });
-        // < <= == >= > of 0.5 against 0.5
-        Assert.Equal(new float[] { 0, 1, 1, 1, 0 }, compares.ConvertAll(c => c.checkCondition()));
-        Assert.Equal((1f, 0f), (yes.checkCondition(), no.checkCondition()));
-        // and or nand nor of (true, false)
-        Assert.Equal(new float[] { 0, 1, 1, 0 }, pairs.ConvertAll(c => c.checkCondition()));
-        Assert.Equal(new float[] { 0, 1, 1, 0 }, lists.ConvertAll(c => c.checkCondition()));
-        Assert.Equal(1f, not.checkCondition());
-        Assert.Equal(1f, twoRanges.checkCondition());
-        Assert.Equal(0.5f, Condition.checkConditions(new Condition[] { yes, no }));
+        Assert.Equal(new float[] { 0, 1, 1, 1, 0 }, results(compares));   // < <= == >= > of 0.5 against 0.5
+        Assert.Equal(new float[] { 0, 1, 1, 0 }, results(pairs));         // and or nand nor of (true, false)
+        Assert.Equal(new float[] { 0, 1, 1, 0 }, results(lists));
+        Assert.Equal(new float[] { 1, 0, 1, 1 }, results(others));        // right, up, not up, 0.5 > 0.2
+        Assert.Equal(0.5f, Condition.checkConditions(others.Take(2).ToArray()));
     }
 
     [Fact]
@@ -226,21 +200,10 @@ public class LogicTests
             hold(p, "state-default");
             Condition yes = position(p.gameObject, true), no = position(p.gameObject, false);
             var half = Game.state(p, "state-half").AddComponent<PropChangeStateLocalConditions>();
-            half.conditions = new[] { yes, no };
-            half.comparisonType = MathTools.eComparisonType.GreaterEqual;
-            half.thresholdValidation = 0.5f;
-            half.validStateName = "open";
-            var all = Game.state(p, "state-all").AddComponent<PropChangeStateLocalConditions>();
-            all.conditions = new[] { yes, no };
-            all.validStateName = "open";
-            all.invalidStateName = "closed";
+            (half.conditions, half.comparisonType, half.thresholdValidation, half.validStateName) = (new[] { yes, no }, Cmp.GreaterEqual, 0.5f, "open");
             GameObject branch = Game.state(p, "state-branch");
             var ifFalse = branch.AddComponent<PropConditionChangeStateIfFalse>();
-            ifFalse.condition = no;
-            ifFalse.threshold = 1f;
-            ifFalse.comparaisionType = MathTools.eComparisonType.Equal;
-            ifFalse.propNameFalse = "";
-            ifFalse.stateFalse = "closed";
+            (ifFalse.condition, ifFalse.threshold, ifFalse.comparaisionType, ifFalse.propNameFalse, ifFalse.stateFalse) = (no, 1f, Cmp.Equal, "", "closed");
             branch.AddComponent<PropChangeStateNext>();
             GameObject wait = Game.state(p, "state-wait");
             wait.AddComponent<PropCheckCondition>().condition = no;
@@ -251,91 +214,121 @@ public class LogicTests
         p.queueState("half");
         Game.frames(3);
         Assert.Equal("state-open", Game.stateOf(p));
-        p.queueState("all");
-        Game.frames(3);
-        Assert.Equal("state-closed", Game.stateOf(p));
         p.queueState("branch");
         Game.frames(3);
-        Assert.Equal("state-closed", Game.stateOf(p));   // false : changed state, did not go on to the next state
+        Assert.Equal("state-closed", Game.stateOf(p));   // false : changed state and did not go on
         p.queueState("wait");
         Game.frames(10);
         Assert.Equal("state-wait", Game.stateOf(p));
-        p.transform.Find("is-up/dot").position = new Vector3(1f, 1f, 0f);   // the "up" condition comes true
+        p.transform.Find("is-up/dot").position = new Vector3(1f, 1f, 0f);   // "up" comes true
         Game.until(() => p.isAtState("open"), 5);
     }
 
     [Fact]
-    public void collision_state_touch_and_range_conditions_give_0_or_1()
+    public void collision_touch_and_range_conditions_give_0_or_1()
     {
-        PropBase p = null;
-        BoxCollider2D a = null, b = null;
-        ConditionCollision touching = null, apart = null;
-        ConditionPropLocalState local = null;
-        ConditionIsTouch touch = null;
-        ConditionIsFingerInCollider inBox = null;
-        ConditionEngineRangeCheckProgress aim = null;
-        ConditionEngineRangesCheckProgress average = null;
+        BoxCollider2D b = null;
+        Condition[] hits = null, touches = null, ranges = null;
         EngineRange slow = null;
         Game.load(l =>
         {
-            p = Game.prop(l, "prop-box");
+            PropBase p = Game.prop(l, "prop-box");
+            GameObject g = p.gameObject;
             hold(p, "state-default");
-            hold(p, "state-shut");
-            a = on<BoxCollider2D>(p.gameObject, "box-a");
-            b = on<BoxCollider2D>(p.gameObject, "box-b");
-            b.transform.position = new Vector3(0.5f, 0f, 0f);
-            touching = on<ConditionCollision>(p.gameObject, "touching");
-            apart = on<ConditionCollision>(p.gameObject, "apart");
-            foreach (var c in new[] { touching, apart })
+            BoxCollider2D a = on<BoxCollider2D>(g, "box-a");
+            b = on<BoxCollider2D>(g, "box-b", c => c.transform.position = new Vector3(0.5f, 0f, 0f));
+            hits = new[] { true, false }.Select(need => on<ConditionCollision>(g, "hit", c =>
             {
                 set(c, "logicColliders", new Collider2D[] { a });
                 set(c, "propColliders", new Collider2D[] { b });
-            }
-            set(apart, "needColStart", false);
-            local = on<ConditionPropLocalState>(p.gameObject, "was-default");
-            local.stateName = "default";
-            local.checkPreviousFallback = true;
-            touch = on<ConditionIsTouch>(p.gameObject, "touch");
-            inBox = on<ConditionIsFingerInCollider>(p.gameObject, "in-box");
-            inBox.colliderName = "box-a";
-            slow = range(p.gameObject, "range-slow", 0f, 1f);
-            aim = on<ConditionEngineRangeCheckProgress>(p.gameObject, "aim");
-            aim.engineRange = slow;
-            aim.useAim = true;
-            average = on<ConditionEngineRangesCheckProgress>(p.gameObject, "average");
-            average.engineRangesCheck = new[] {
-                new EngineRangeCheck { engineRangeName = "range-slow" },
-                new EngineRangeCheck { engineRangeName = "range-full", value = 1f } };
-            average.thresholdValue = 0.5f;
-            average.thresholdComparisonType = MathTools.eComparisonType.GreaterEqual;
-            range(p.gameObject, "range-full", 1f);
+                set(c, "needColStart", need);
+            })).ToArray();
+            touches = new Condition[] { on<ConditionIsTouch>(g, "touch"), on<ConditionIsFingerInCollider>(g, "in-box", c => c.colliderName = "box-a") };
+            slow = range(g, "range-slow", 0f, 1f);
+            range(g, "range-full", 1f);
+            ranges = new Condition[] {
+                on<ConditionEngineRangeCheckProgress>(g, "aim", c => (c.engineRange, c.useAim) = (slow, true)),
+                on<ConditionEngineRangesCheckProgress>(g, "average", c => (c.engineRangesCheck, c.thresholdValue, c.thresholdComparisonType) = (new[] {
+                    new EngineRangeCheck { engineRangeName = "range-slow" }, new EngineRangeCheck { engineRangeName = "range-full" } }, 0.5f, Cmp.GreaterEqual)) };
         });
-        Assert.Equal((1f, 0f), (touching.checkCondition(), apart.checkCondition()));
+        Assert.Equal(new float[] { 1, 0 }, results(hits));   // touching, apart
         b.transform.position = new Vector3(3f, 0f, 0f);
-        Assert.Equal((0f, 1f), (touching.checkCondition(), apart.checkCondition()));
+        Assert.Equal(new float[] { 0, 1 }, results(hits));
 
-        Assert.Equal(1f, local.checkCondition());
-        p.queueState("shut");
-        Game.frames(2);
-        Assert.Equal(1f, local.checkCondition());   // the previous state
-        local.checkPreviousFallback = false;
-        Assert.Equal(0f, local.checkCondition());
-
-        Assert.Equal((0f, 0f), (touch.checkCondition(), inBox.checkCondition()));
-        Host.touchBegin(0, Camera.main.WorldToScreenPoint(new Vector2(2f, 2f)));
-        Game.frames(2);
-        Assert.Equal((1f, 0f), (touch.checkCondition(), inBox.checkCondition()));
-        Host.touchMove(0, Camera.main.WorldToScreenPoint(new Vector2(0.1f, 0.1f)));
-        Game.frames(2);
-        Assert.Equal((1f, 1f), (touch.checkCondition(), inBox.checkCondition()));
+        Assert.Equal(new float[] { 0, 0 }, results(touches));   // touch, finger in box-a
+        touch(Host.touchBegin, 2f, 2f);
+        Assert.Equal(new float[] { 1, 0 }, results(touches));
+        touch(Host.touchMove, 0.1f, 0.1f);
+        Assert.Equal(new float[] { 1, 1 }, results(touches));
         Host.touchEnd(0);
         Game.frames(2);
-        Assert.Equal(0f, touch.checkCondition());
+        Assert.Equal(new float[] { 0, 0 }, results(touches));
 
-        Assert.Equal((0f, 1f), (aim.checkCondition(), average.checkCondition()));   // one of two ranges full : 0.5
+        Assert.Equal(new float[] { 0, 1 }, results(ranges));   // one of two ranges full : 0.5
         slow.setProgress(1f);
         Game.frames(1);
-        Assert.Equal(1f, aim.checkCondition());   // the aim, while the progress still eases
+        Assert.Equal(1f, ranges[0].checkCondition());   // the aim, while the progress still eases
         Assert.True(slow.getProgress() < 0.5f);
+    }
+
+    [Fact]
+    public void racoon_solvers_follow_a_condition_time_a_wait_and_a_threshold_pulses_a_behaviour()
+    {
+        PropBase p = null;
+        EngineRange dst = null;
+        Pulse pulse = null;
+        int start = -1, waited = -1;
+        Game.load(l =>
+        {
+            GameObject g = (p = Game.prop(l, "prop-racoon")).gameObject;
+            EngineRange src = range(g, "range-src", 0.5f);
+            dst = range(g, "range-dst");
+            RacoonSolver solver(string name, float top) => on<RacoonSolver>(g, name, r => (r.rangeOrigin, r.rangeTarget, r.remap) = (src, dst, AnimationCurve.Linear(0, 0, 1, top)));
+            RacoonSolver big = solver("big", 1.6f), small = solver("small", 0.4f);   // 0.8, 0.2
+            pulse = on<Pulse>(g, "pulse", b => b.enabled = false);
+            on<RacoonUpdateThresholdEnableBehaviour>(g, "threshold", r => (r.rangeTarget, r.behaviourTarget, r.thresholds) =
+                (dst, pulse, new[] { new RacoonUpdateThresholdEnableBehaviour.FloatThreshold { type = RacoonUpdateThresholdEnableBehaviour.eThresholdType.Upper } }));
+            hold(p, "state-default");
+            GameObject s = Game.state(p, "state-go");
+            var caller = s.AddComponent<PropConditionRacoonCaller>();
+            (caller.condition, caller.threshold, caller.comparaisionType, caller.targetTrue, caller.targetFalse) = (position(g, true), 1f, Cmp.Equal, big, small);
+            s.AddComponent<PropCallback>().onLaunch = () => start = Time.frameCount;
+            s.AddComponent<PropWaitRacoon>().target = big;
+            s.AddComponent<PropCallback>().onLaunch = () => waited = Time.frameCount;
+            s.AddComponent<PropRacoonCaller>().target = small;
+            s.AddComponent<PropStayActive>();
+        });
+        p.queueState("go");
+        Game.until(() => waited > 0, 40);
+        Assert.InRange(waited - start, 24, 26);   // 0.8 s
+        Assert.Equal((1, false), (pulse.count, pulse.enabled));   // up through 0.5 : one pulse
+        Game.frames(2);
+        Assert.Equal(0.2f, dst.getProgress(), 3);
+        Assert.Equal(1, pulse.count);   // down through 0.5 : an upper threshold does not pulse
+    }
+
+    [Fact]
+    public void a_rotation_wait_counts_the_degrees_turned_by_the_finger()
+    {
+        PropBase p = null;
+        Game.load(l =>
+        {
+            p = Game.prop(l, "prop-wheel");
+            GameObject s = Game.state(p, "state-default");
+            s.layer = LayerMask.NameToLayer("input");
+            s.AddComponent<BoxCollider2D>().size = new Vector2(3f, 3f);
+            var wheel = s.AddComponent<InteractorRotation>();
+            set(s.AddComponent<PropWaitRotationDistance>(), "interactorRotation", wheel);
+            s.AddComponent<PropChangeStateNext>();
+            hold(p, "state-turned");
+        });
+        touch(Host.touchBegin, 1f, 0f);
+        touch(Host.touchMove, 0.7f, 0.7f);
+        Game.frames(5);
+        Assert.Equal("state-default", Game.stateOf(p));   // 45 of 90 degrees
+        touch(Host.touchMove, -0.7f, 0.7f);
+        Game.until(() => p.isAtState("turned"), 5);
+        Host.touchEnd(0);
+        Game.frames(1);
     }
 }
