@@ -138,4 +138,10 @@ namespace UnityEngine
             return true;
         }
     }
+
+    // 3D physics answers nothing; it keeps its gravity
+    public static partial class Physics
+    {
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+    }
 }

@@ -131,4 +131,13 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
+
+    // Gizmos draw nothing; they keep their color
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+        public static void DrawSphere(Vector3 center, float radius) { }
+        public static void DrawWireSphere(Vector3 center, float radius) { }
+    }
 }

@@ -53,10 +53,13 @@ namespace UnityEngine
         }
         static float div(float a, float b) => b == 0f ? 0f : a / b;
 
-        public Vector3 localPosition { get => _localPosition; set => _localPosition = value; }
-        public Quaternion localRotation { get => _localRotation; set => _localRotation = value; }
-        public Vector3 localScale { get => _localScale; set => _localScale = value; }
-        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => _localRotation = Quaternion.Euler(value); }
+        public Vector3 localPosition { get => _localPosition; set { _localPosition = value; changed(); } }
+        public Quaternion localRotation { get => _localRotation; set { _localRotation = value; changed(); } }
+        public Vector3 localScale { get => _localScale; set { _localScale = value; changed(); } }
+        public Vector3 localEulerAngles { get => _localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
+        // set when the transform or a parent moves; only the game resets it, as in Unity
+        public bool hasChanged { get; set; } = true;
+        void changed() { hasChanged = true; foreach (Transform c in children) c.changed(); }
 
         public Matrix4x4 localToWorldMatrix => _parent == null ? Matrix4x4.TRS(_localPosition, _localRotation, _localScale) : _parent.localToWorldMatrix * Matrix4x4.TRS(_localPosition, _localRotation, _localScale);
         public Matrix4x4 worldToLocalMatrix => localToWorldMatrix.inverse;
@@ -64,12 +67,12 @@ namespace UnityEngine
         public Vector3 position
         {
             get => _parent == null ? _localPosition : _parent.TransformPoint(_localPosition);
-            set => _localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
+            set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
         }
         public Quaternion rotation
         {
             get => _parent == null ? _localRotation : _parent.rotation * _localRotation;
-            set => _localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+            set => localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale
@@ -101,13 +104,13 @@ namespace UnityEngine
         public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
         {
             Quaternion q = Quaternion.Euler(euler);
-            if (relativeTo == Space.Self) _localRotation = _localRotation * q;
+            if (relativeTo == Space.Self) localRotation = _localRotation * q;
             else rotation = q * rotation;
         }
         public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
         public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
         {
-            if (relativeTo == Space.Self) _localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
+            if (relativeTo == Space.Self) localRotation = _localRotation * Quaternion.AngleAxis(angle, axis);
             else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
         }
         public void RotateAround(Vector3 point, Vector3 axis, float angle)

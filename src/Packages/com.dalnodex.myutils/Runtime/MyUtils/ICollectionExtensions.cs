@@ -14,4 +14,8 @@ public static class ICollectionExtensions
 	{
 		return collection.Count - 1;
 	}
+	public static void removeLast<T>(this IList<T> list)
+	{
+		list.RemoveAt(list.Count - 1);
+	}
 }

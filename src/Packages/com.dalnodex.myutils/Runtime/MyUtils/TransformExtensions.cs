@@ -12,4 +12,11 @@ public static class TransformExtensions
 		}
 		return path;
 	}
+
+	// turns the transform around z so that its right axis points at the target
+	public static void lookAt2D(this Transform transform, Vector3 target)
+	{
+		Vector2 direction = target - transform.position;
+		transform.rotation = Quaternion.Euler(0f, 0f, Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg);
+	}
 }
