@@ -1,5 +1,5 @@
 // Plain stand-in of Unity (UnityEngine): Resources loads what the host part registered, or the files that the game ships under Resources/
-// (text as TextAsset, a .json file as a ScriptableObject of the asked type); art is a blank placeholder.
+// (text as TextAsset, a .json file as a ScriptableObject of the asked type, a .prefab file as a GameObject: see Prefab.cs); art is a blank placeholder.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,6 +35,11 @@ namespace UnityEngine
             string file = Directory.Exists(Path.GetDirectoryName(Path.Combine(root, path)))
                 ? Directory.GetFiles(Path.GetDirectoryName(Path.Combine(root, path)), Path.GetFileName(path) + ".*").FirstOrDefault() : null;
             if (file == null) return null;
+            if (file.EndsWith(".prefab"))
+            {
+                if (!cache.TryGetValue(path, out Object prefab) || prefab == null) cache[path] = prefab = Prefab.load(File.ReadAllText(file));
+                return type.IsInstanceOfType(prefab) ? prefab : null;
+            }
             string text = File.ReadAllText(file);
             Object asset;
             if (typeof(ScriptableObject).IsAssignableFrom(type) && type != typeof(Object)) { asset = ScriptableObject.CreateInstance(type); JsonUtility.FromJsonOverwrite(text, asset); }
