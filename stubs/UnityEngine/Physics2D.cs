@@ -138,6 +138,12 @@ namespace UnityEngine
             return true;
         }
     }
+
+    // 3D physics answers nothing; it keeps its gravity
+    public static partial class Physics
+    {
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+    }
 }
 
 namespace UnityEngine
@@ -151,7 +157,7 @@ namespace UnityEngine
         public Collider collider { get; set; }
     }
     public class Collider : Component { public bool enabled { get; set; } = true; }
-    public static class Physics
+    public static partial class Physics
     {
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity) { hit = default; return false; }
     }

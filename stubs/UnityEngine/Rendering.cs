@@ -131,4 +131,5 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
+
 }

@@ -18,4 +18,9 @@ public static class ICollectionExtensions
 	{
 		return collection.Contains(item);
 	}
+
+	public static void removeLast<T>(this IList<T> list)
+	{
+		list.RemoveAt(list.Count - 1);
+	}
 }
