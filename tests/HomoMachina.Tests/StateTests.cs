@@ -192,5 +192,9 @@ public class StateTests
         Assert.NotEqual(fr, LocalizationManager.getContent("menu-continue"));
         lm.nextLanguage();
         Assert.Equal("fr", heard);
+
+        heard = null;
+        level(s => s.AddComponent<PropWait>());   // each scene setup tells the language again
+        Assert.Equal("fr", heard);
     }
 }
