@@ -80,4 +80,10 @@ static class Game
     }
 
     public static string stateOf(PropBase prop) => prop.getCurrentState()?.name;
+
+    // finger 0 at a world point, as the screen sees it through the main camera; then frames run
+    public static Vector2 screen(Vector2 world) => Camera.main.WorldToScreenPoint(world);
+    public static void press(Vector2 world, int n = 1) { Host.touchBegin(0, screen(world)); Host.step(n); }
+    public static void move(Vector2 world, int n = 1) { Host.touchMove(0, screen(world)); Host.step(n); }
+    public static void release(int n = 1) { Host.touchEnd(0); Host.step(n); }
 }

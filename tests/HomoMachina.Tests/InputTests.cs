@@ -6,10 +6,9 @@ public class InputTests
 {
     static readonly int inputLayer = LayerMask.NameToLayer("input");
 
-    static Vector2 screen(Vector2 world) => Camera.main.WorldToScreenPoint(world);
-    static void press(Vector2 world) { Host.touchBegin(0, screen(world)); Host.step(); }
-    static void move(Vector2 world) { Host.touchMove(0, screen(world)); Host.step(); }
-    static void release() { Host.touchEnd(0); Host.step(); }
+    static void press(Vector2 world) => Game.press(world);
+    static void move(Vector2 world) => Game.move(world);
+    static void release() => Game.release();
 
     // an interactor of type T on a state object holding a box collider of the input layer at position
     static T interactor<T>(GameObject state, Vector2 position, float size = 1f) where T : InteractorBase

@@ -42,7 +42,7 @@ public class LogicTests
 
     static float[] results(IEnumerable<Condition> cs) => cs.Select(c => c.checkCondition()).ToArray();
 
-    static void touch(Action<int, Vector2> phase, float x, float y) { phase(0, Camera.main.WorldToScreenPoint(new Vector2(x, y))); Game.frames(2); }
+    static void touch(Action<int, Vector2> phase, float x, float y) { phase(0, Game.screen(new Vector2(x, y))); Game.frames(2); }
 
     class Pulse : EnableBehaviour { public int count; protected override void onEnable() => count++; }
 
