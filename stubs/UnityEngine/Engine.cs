@@ -113,7 +113,7 @@ namespace UnityEngine
             }
             Input.beginFrame();
             callAll("Update");
-            resume(y => y == null || y is int || y is WaitForSeconds || y is Routine || y is AsyncOperation || y is CustomYieldInstruction);
+            resume(y => y == null || y is int || y is WaitForSeconds || y is Routine || y is AsyncOperation);
             Animator.updateAll();
             callAll("LateUpdate");
             Host.guiPass();
@@ -163,7 +163,6 @@ namespace UnityEngine
                 case WaitForSecondsRealtime _: return Time.unscaledTime < r.waitUntil;
                 case Routine inner: return !inner.done;
                 case AsyncOperation op: return !op.isDone;
-                case CustomYieldInstruction c: return c.keepWaiting;
                 default: return false;
             }
         }
@@ -203,25 +202,20 @@ namespace UnityEngine
             }
         }
 
-        internal static void stopCoroutine(MonoBehaviour owner, Coroutine handle, IEnumerator e)
+        internal static void stopCoroutine(MonoBehaviour owner, Coroutine handle)
         {
-            foreach (Routine r in routines) if (r.owner == owner && ((handle != null && r.handle == handle) || (e != null && r.root == e))) r.done = true;
-        }
-        internal static void stopCoroutineByName(MonoBehaviour owner, string name)
-        {
-            foreach (Routine r in routines) if (r.owner == owner && r.root.GetType().Name.Contains("<" + name + ">")) r.done = true;
+            foreach (Routine r in routines) if (r.owner == owner && r.handle == handle) r.done = true;
         }
         internal static void stopAll(MonoBehaviour owner)
         {
             if (owner == null) return;
             foreach (Routine r in routines) if (ReferenceEquals(r.owner, owner)) r.done = true;
         }
-        internal static IEnumerator invokeLater(MonoBehaviour owner, string name, float delay, float repeat)
+        internal static IEnumerator invokeLater(MonoBehaviour owner, string name, float delay)
         {
             yield return new WaitForSeconds(delay);
-            do { call(owner, name); if (repeat >= 0f) yield return new WaitForSeconds(repeat); } while (repeat >= 0f);
+            call(owner, name);
         }
-        internal static bool isInvoking(MonoBehaviour owner, string name) => routines.Any(r => !r.done && ReferenceEquals(r.owner, owner) && r.root.GetType().Name.Contains("invokeLater"));
 
         // destruction -----------------------------------------------------------------
         internal static void queueDestroy(Object obj, float t)

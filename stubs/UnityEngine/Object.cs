@@ -19,7 +19,6 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value ?? string.Empty; }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() => id;
         internal virtual bool alive => !destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -130,8 +129,6 @@ namespace UnityEngine
 
         public Component GetComponent(Type type) => components.FirstOrDefault(c => c.alive && type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c.alive && c is T);
-        public Component GetComponent(string type) => components.FirstOrDefault(c => c.alive && c.GetType().Name == type);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => c.alive).OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(c => c.alive && type.IsInstanceOfType(c)).ToArray();
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
@@ -143,18 +140,12 @@ namespace UnityEngine
         public T GetComponentInParent<T>(bool includeInactive = false) => transform.GetComponentInParent<T>(includeInactive);
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => transform.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.sendMessage(this, methodName, value);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        { foreach (Transform t in transform.GetComponentsInChildren<Transform>(true)) Engine.sendMessage(t.gameObject, methodName, value); }
 
         public static GameObject Find(string name) => Engine.findGameObject(name);
-        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.liveGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public class Component : Object
     {
@@ -168,8 +159,6 @@ namespace UnityEngine
         public bool CompareTag(string t) => _go.CompareTag(t);
         public T GetComponent<T>() => _go.GetComponent<T>();
         public Component GetComponent(Type type) => _go.GetComponent(type);
-        public Component GetComponent(string type) => _go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => _go.TryGetComponent(out component);
         public T[] GetComponents<T>() => _go.GetComponents<T>();
         public Component[] GetComponents(Type type) => _go.GetComponents(type);
         public void GetComponents<T>(List<T> results) => _go.GetComponents(results);
@@ -182,7 +171,6 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type) => transform.GetComponentsInParent(type, false).FirstOrDefault();
         public T[] GetComponentsInParent<T>(bool includeInactive = false) => transform.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -203,22 +191,10 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        public bool useGUILayout { get; set; } = true;
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.startCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName, object value = null)
-        {
-            MethodInfo m = Engine.findMethod(GetType(), methodName);
-            return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
-        }
-        public void StopCoroutine(Coroutine routine) => Engine.stopCoroutine(this, routine, null);
-        public void StopCoroutine(IEnumerator routine) => Engine.stopCoroutine(this, null, routine);
-        public void StopCoroutine(string methodName) => Engine.stopCoroutineByName(this, methodName);
+        public void StopCoroutine(Coroutine routine) => Engine.stopCoroutine(this, routine);
         public void StopAllCoroutines() => Engine.stopAll(this);
-        public void Invoke(string methodName, float time) => StartCoroutine(Engine.invokeLater(this, methodName, time, -1f));
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StartCoroutine(Engine.invokeLater(this, methodName, time, repeatRate));
-        public void CancelInvoke() => Engine.stopAll(this);
-        public bool IsInvoking(string methodName) => Engine.isInvoking(this, methodName);
-        public static void print(object message) => Debug.Log(message);
+        public void Invoke(string methodName, float time) => StartCoroutine(Engine.invokeLater(this, methodName, time));
     }
 
     public class ScriptableObject : Object
