@@ -1,5 +1,5 @@
-// Plain stand-in of Unity (UnityEngine): Canvas, a UI root that draws nothing; it keeps whether it is enabled.
+// Plain stand-in of Unity (UnityEngine): Canvas, a UI root that draws nothing; it keeps whether it is enabled and its camera.
 namespace UnityEngine
 {
-    public class Canvas : Behaviour { }
+    public class Canvas : Behaviour { public Camera worldCamera; }
 }

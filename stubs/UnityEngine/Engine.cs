@@ -116,6 +116,7 @@ namespace UnityEngine
             resume(y => y == null || y is int || y is WaitForSeconds || y is Routine || y is AsyncOperation || y is CustomYieldInstruction);
             Animator.updateAll();
             callAll("LateUpdate");
+            Host.renderPass();
             Host.guiPass();
             resume(y => y is WaitForEndOfFrame);
             flushDestroy();
@@ -129,7 +130,7 @@ namespace UnityEngine
         internal static void callGui()
         {
             foreach (Component c in components.ToList())
-                if (c is MonoBehaviour b && started.Contains(b) && runnable(b) && findMethod(b.GetType(), "OnGUI") != null) call(b, "OnGUI");
+                if (c is MonoBehaviour b && started.Contains(b) && runnable(b) && findMethod(b.GetType(), "OnGUI") != null) { GUILayout.beginArea(new Rect(0, 0, Screen.width, Screen.height)); call(b, "OnGUI"); }
         }
 
         // coroutines ------------------------------------------------------------------

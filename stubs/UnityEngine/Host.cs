@@ -12,8 +12,10 @@ namespace UnityEngine
     {
         internal static Vector2? click;
 
-        public static void registerScene(string name, Action build)
+        // a scene may sit in a folder of the project (Assets/Scenes/<folder>/<name>.unity), as the game's levels do
+        public static void registerScene(string name, Action build, string folder = null)
         {
+            if (folder != null) SceneUtility.folders[name] = folder;
             int i = SceneManager.buildSettings.FindIndex(b => b.name == name);
             if (i >= 0) SceneManager.buildSettings[i] = (name, build);
             else SceneManager.buildSettings.Add((name, build));
@@ -91,8 +93,18 @@ namespace UnityEngine
             }
         }
 
+        // the texts the IMGUI drew and the vertices GL was given in the last frame
+        public static IReadOnlyList<string> guiTexts => GUI.drawn;
+        public static IReadOnlyList<Vector3> glVertices => GL.vertices;
+
+        internal static void renderPass()
+        {
+            GL.vertices.Clear();
+            foreach (Camera c in Camera.allCameras) c.Render();
+        }
         internal static void guiPass()
         {
+            GUI.drawn.Clear();
             Engine.callGui();
             click = null;
         }

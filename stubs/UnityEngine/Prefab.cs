@@ -1,6 +1,6 @@
 // Plain stand-in of Unity (UnityEngine): a prefab asset that the game ships under Resources/ as a small description file (.prefab, json).
 // Not a Unity type. Resources.Load turns it into a GameObject hierarchy kept outside the scenes, as a prefab asset is; Instantiate clones it.
-// The file: { "name": "...", "active": true, "components": [ { "type": "ParticleSystem", "member": value, ... } ], "children": [ {...} ] }
+// The file: { "name": "...", "active": true, "layer": "input", "components": [ { "type": "ParticleSystem", "member": value, ... } ], "children": [ {...} ] }
 // A component's other entries set its fields or properties (json values; a string for a Component/GameObject member is a path
 // from the prefab's root, "" the root itself). A "Transform" entry sets the transform that every object has.
 using System;
@@ -35,6 +35,7 @@ namespace UnityEngine
             go.transform.SetParent(parent, false);
             go.sceneRef = assets;
             if (e.TryGetProperty("active", out var a) && !a.GetBoolean()) go.SetActive(false);
+            if (e.TryGetProperty("layer", out var l)) go.layer = LayerMask.NameToLayer(l.GetString());
             if (e.TryGetProperty("components", out var cs))
                 foreach (JsonElement c in cs.EnumerateArray())
                 {

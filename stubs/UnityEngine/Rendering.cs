@@ -87,6 +87,7 @@ namespace UnityEngine
         public Vector2 GetTextureOffset(string name) => get(name + "#offset", Vector2.zero);
         public void SetTextureScale(string name, Vector2 value) => props[name + "#scale"] = value;
         public Vector2 GetTextureScale(string name) => get(name + "#scale", Vector2.one);
+        public bool SetPass(int pass) => true;
     }
 
     public class Renderer : Component

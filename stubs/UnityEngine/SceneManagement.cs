@@ -170,7 +170,9 @@ namespace UnityEngine.SceneManagement
             string n = pathOrName.Substring(pathOrName.LastIndexOf('/') + 1);
             return n.EndsWith(".unity") ? n.Substring(0, n.Length - 6) : n;
         }
-        public static string GetScenePathByBuildIndex(int index) => index >= 0 && index < SceneManager.buildSettings.Count ? "Assets/Scenes/" + SceneManager.buildSettings[index].name + ".unity" : string.Empty;
+        internal static readonly Dictionary<string, string> folders = new Dictionary<string, string>();
+        public static string GetScenePathByBuildIndex(int index) => index >= 0 && index < SceneManager.buildSettings.Count
+            ? "Assets/Scenes/" + (folders.TryGetValue(SceneManager.buildSettings[index].name, out string f) ? f + "/" : "") + SceneManager.buildSettings[index].name + ".unity" : string.Empty;
         public static int GetBuildIndexByScenePath(string path) => SceneManager.buildSettings.FindIndex(b => b.name == nameOf(path));
     }
 }

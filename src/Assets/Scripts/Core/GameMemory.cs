@@ -1,11 +1,14 @@
+using UnityEngine.Profiling;
+
 /// <summary>
-/// The memory the game uses, refreshed on demand
+/// The memory the game uses, refreshed on demand and shown in the infos of the DebugManager
 /// </summary>
 public class GameMemory
 {
     protected static GameMemory manager;
 
     public long usedBytes;
+    public long reservedBytes;
 
     public static GameMemory get()
     {
@@ -19,6 +22,14 @@ public class GameMemory
 
     public void manualUpdate()
     {
-        usedBytes = System.GC.GetTotalMemory(false);
+        usedBytes = Profiler.GetTotalAllocatedMemoryLong();
+        reservedBytes = Profiler.GetTotalReservedMemoryLong();
+
+        DebugManager.get().setFixedInfo("memory", toMegaBytes(usedBytes) + " / " + toMegaBytes(reservedBytes) + " MB");
+    }
+
+    static string toMegaBytes(long bytes)
+    {
+        return (bytes / (1024f * 1024f)).ToString("0.0");
     }
 }

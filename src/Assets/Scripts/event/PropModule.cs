@@ -347,6 +347,7 @@ public abstract class PropModule : EngineObject, ISummaryInspector {
     }
 
     protected void debugLog(string ct) {
+        LogHomo.prop(ct, this);
     }
     #endregion
 

@@ -87,5 +87,6 @@ public class MemoryWatcher
 
 	public void update()
 	{
+		check();
 	}
 }
