@@ -130,6 +130,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
+    public class MeshRenderer : Renderer { public override Bounds bounds => GetComponent<TextMesh>() is TextMesh t ? t.bounds() : base.bounds; }
 
 }

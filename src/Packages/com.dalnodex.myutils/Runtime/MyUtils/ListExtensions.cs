@@ -6,6 +6,10 @@ public static class ListExtensions
 	{
 		return list[list.getRandomIndex()];
 	}
+	public static string ToStringExtention(this List<char> chars)
+	{
+		return new string(chars.ToArray());
+	}
 	public static T RandomItem<T>(this IList<T> list)
 	{
 		return list[list.getRandomIndex()];

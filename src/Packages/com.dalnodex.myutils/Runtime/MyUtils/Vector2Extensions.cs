@@ -10,6 +10,11 @@ public static class Vector2Extensions
 		float cos = Mathf.Cos(rad);
 		return new Vector2(v.x * cos - v.y * sin, v.x * sin + v.y * cos);
 	}
+	// the greater of each component
+	public static Vector2 max(this Vector2 a, Vector2 b)
+	{
+		return Vector2.Max(a, b);
+	}
 	// where p stands along a -> b, 0 at a and 1 at b (clamped)
 	public static float inverseLerp(Vector2 a, Vector2 b, Vector2 p)
 	{

@@ -1,5 +1,10 @@
 public static class stringExtensions
 {
+	// the lines without the empty ones
+	public static string[] removeEmpty(this string[] lines)
+	{
+		return System.Array.FindAll(lines, l => !string.IsNullOrEmpty(l));
+	}
 	// how many times part stands in str
 	public static int count(this string str, string part)
 	{
