@@ -39,6 +39,7 @@ public class PropLog : PropModule {
 	/// </summary>
 	protected override void launch(){
 		base.launch();
+		if (isError) Debug.LogError(outputLog); else Debug.Log(outputLog);
 	}
 
 

@@ -15,7 +15,7 @@ public class PropDialogsKiller : PropModule
     {
         base.launch();
 
-        if (dialogs == null) Debug.LogWarning("no dialogs ??");
+        if (dialogs == null) { Debug.LogWarning("no dialogs ??"); return; }
         for (int a = 0; a < dialogs.Length; a++)
         {
             if (dialogs[a].isLive()) dialogs[a].bulleDisapear();

@@ -3,7 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The UI screens over the game (home, metro...) : which are open, opening and closing them
+/// The UI screens over the game (home, metro...) : which are open, opening and closing them.
+/// A screen shows through its canvas, named after it with the "ui-" prefix ("ui-home", "ui-metro").
 /// </summary>
 public class UiScreensManager : MonoBehaviour
 {
@@ -33,6 +34,7 @@ public class UiScreensManager : MonoBehaviour
         string name = screen.ToString();
         if (_open.Contains(name)) return;
         _open.Add(name);
+        showScreen(name, true);
         Log.loading("UiScreensManager | open " + name);
     }
 
@@ -40,7 +42,17 @@ public class UiScreensManager : MonoBehaviour
     {
         if (_open.Remove(screenName(name)))
         {
+            showScreen(screenName(name), false);
             Log.loading("UiScreensManager | close " + screenName(name));
+        }
+    }
+
+    protected void showScreen(string name, bool flag)
+    {
+        Canvas[] canvases = FindObjectsOfType<Canvas>(true);
+        for (int i = 0; i < canvases.Length; i++)
+        {
+            if (canvases[i].name == prefix + name) canvases[i].enabled = flag;
         }
     }
 

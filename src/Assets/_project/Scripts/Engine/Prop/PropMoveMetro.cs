@@ -11,6 +11,6 @@ public class PropMoveMetro : PropModule
     protected override void launch()
     {
         base.launch();
-        destinationOfMetroOnOpen = destination;
+        PropShowMetro.destinationOfMetroOnOpen = destination;
     }
 }
