@@ -131,6 +131,6 @@ namespace UnityEngine
         }
     }
 
-    public class MeshRenderer : Renderer { }
+    public class MeshRenderer : Renderer { public override Bounds bounds => GetComponent<TextMesh>() is TextMesh t ? t.bounds() : base.bounds; }
 
 }
