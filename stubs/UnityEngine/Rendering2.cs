@@ -19,7 +19,6 @@ namespace UnityEngine.UI
 {
     public class Graphic : MonoBehaviour { }
     public class MaskableGraphic : Graphic { }
-    public class Image : MaskableGraphic { }
     public class Text : MaskableGraphic { public string text = string.Empty; }
 }
 
