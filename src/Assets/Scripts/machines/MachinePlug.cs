@@ -56,6 +56,7 @@ public class MachinePlug : MachineLogic
             if (canPlugTo(_outlets[i]))
             {
                 _outlets[i].eventPlugRelease(this);
+                break;
             }
         }
 

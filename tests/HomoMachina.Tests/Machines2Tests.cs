@@ -1,0 +1,98 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// [machines-2] J30-J38: machine logics on props, set up by their prop's default state, fed events and touches
+public class Machines2Tests
+{
+    static readonly int inputLayer = LayerMask.NameToLayer("input");
+
+    static void press(Vector2 w) { Host.touchBegin(0, Camera.main.WorldToScreenPoint(w)); Host.step(2); }
+    static void move(Vector2 w) { Host.touchMove(0, Camera.main.WorldToScreenPoint(w)); Host.step(3); }
+    static void release() { Host.touchEnd(0); Host.step(2); }
+
+    // a state that holds, so that its prop stays in it
+    static GameObject hold(PropBase prop, string name)
+    {
+        GameObject s = Game.state(prop, name);
+        s.AddComponent<PropWait>().waitingTime = 100f;
+        return s;
+    }
+
+    // a prop holding the component T (a logic) beside its PropBase, with held states
+    static T prop<T>(GameObject parent, string name, params string[] states) where T : Component
+    {
+        PropBase p = Game.prop(parent, name);
+        T c = p.gameObject.AddComponent<T>();
+        foreach (string s in states) hold(p, "state-" + s);
+        return c;
+    }
+
+    static Transform box(GameObject parent, string name, Vector2 at, float size = 1f)
+    {
+        GameObject go = Game.child(parent, name);
+        go.transform.position = at;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+        return go.transform;
+    }
+
+    static void send(GameObject state, string eventName, params MachineLogic[] logics)
+    {
+        var s = state.AddComponent<PropSendEventToLogics>();
+        (s.eventName, s.logics) = (eventName, logics);
+    }
+
+    static PropBase of(Component c) => c.GetComponent<PropBase>();
+
+    [Fact]
+    public void J30_a_plug_dropped_over_two_outlets_plugs_into_one_and_its_phalange_bends()
+    {
+        MachinePlug plug = null;
+        MachineOutlet[] outlets = null;
+        PropBase finger = null;
+        Game.load(l =>
+        {
+            outlets = new[] { -0.6f, 0.6f }.Select((x, i) =>
+            {
+                var o = prop<MachineOutlet>(l, "prop-outlet" + i, "default", "replug", "unplug");
+                o.colliderPivot = box(o.gameObject, "hole", new Vector2(x, 2f));
+                o.outletPivot = o.colliderPivot;
+                return o;
+            }).ToArray();
+            finger = Game.prop(l, "prop-finger");
+            foreach (string s in new[] { "default", "straight", "bent" }) hold(finger, "state-" + s);
+            PropBase p = Game.prop(l, "prop-plug");
+            plug = p.gameObject.AddComponent<MachinePlug>();
+            var phalanges = Game.child(l, "phalanges").AddComponent<MachineLogicPhalanges>();
+            var bend = new MachineLogicPhalanges.OutletState { outlet = outlets[0], prop = "finger", state = "bent" };
+            var straight = new MachineLogicPhalanges.OutletState { outlet = outlets[0], prop = "finger", state = "straight" };
+            phalanges.plugOutletsStateEventRelease = new[] { new MachineLogicPhalanges.PlugOutletsState { plug = plug, outletStates = new[] { bend } } };
+            phalanges.plugOutletsStateEventPull = new[] { new MachineLogicPhalanges.PlugOutletsState { plug = plug, outletStates = new[] { straight } } };
+            GameObject idle = Game.state(p, "state-default");
+            var grip = idle.AddComponent<InteractorDrag>();
+            idle.layer = inputLayer;
+            idle.AddComponent<BoxCollider2D>().size = Vector2.one;
+            plug.colliderPivot = box(idle, "tip", Vector2.zero, 0.5f);
+            plug.headPositionTarget = Game.child(p.gameObject, "head-target").transform;
+            idle.AddComponent<PropInteractorCheckIsTouching>().interactor = grip;
+            idle.AddComponent<PropInteractorCheckIsTouching>().interactor = grip;
+            idle.GetComponents<PropInteractorCheckIsTouching>()[1].needTouching = false;
+            send(idle, "release", plug, phalanges);
+            idle.AddComponent<PropWait>().waitingTime = 100f;
+            hold(p, "state-plug");
+            hold(p, "state-free");
+        });
+        press(Vector2.zero);
+        move(new Vector2(0f, 1f));
+        move(new Vector2(0f, 2f));
+        release();
+        Game.frames(3);
+        Assert.Equal("state-plug", Game.stateOf(of(plug)));
+        Assert.Equal(new[] { "state-replug", "state-default" }, outlets.Select(o => Game.stateOf(of(o))));
+        Assert.Same(outlets[0], plug.CONNECTED_OUTLET);
+        Assert.Same(plug, outlets[0].getPlugged());
+        Assert.Equal(-0.6f, plug.headPositionTarget.position.x, 3);
+        Assert.Equal("state-bent", Game.stateOf(finger));
+    }
+}
