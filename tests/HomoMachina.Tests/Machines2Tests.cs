@@ -95,4 +95,73 @@ public class Machines2Tests
         Assert.Equal(-0.6f, plug.headPositionTarget.position.x, 3);
         Assert.Equal("state-bent", Game.stateOf(finger));
     }
+
+    // child props of a carry, each holding the given states
+    static PropBase[] props(GameObject carry, string[] names, params string[] states) =>
+        names.Select(n => { PropBase p = Game.prop(carry, n); foreach (string s in states) hold(p, "state-" + s); return p; }).ToArray();
+
+    static int lit(PropBase[] leds) => Array.FindIndex(leds, p => p.isAtState("on"));
+
+    [Fact]
+    public void J31_the_lit_tile_sequences_played_back_by_touch_end_the_olfactory_game()
+    {
+        MachineLogicOlfactif logic = null;
+        PropBase[] ledsV = null, ledsH = null, progress = null;
+        Game.load(l =>
+        {
+            logic = prop<MachineLogicOlfactif>(l, "prop-olfactif");
+            PropBase me = of(logic);
+            (logic.seqsLearningLength, logic.timeLedStayOn, logic.timeBeforeNextLed) = (new[] { 1, 2 }, 0.2f, 0.2f);
+            GameObject[] c = new[] { "leds", "leds2", "progress", "sound", "tiles" }.Select(n => Game.child(me.gameObject, n)).ToArray();
+            (logic.ledsCarry, logic.ledsCarry2, logic.ledsProgressCarry, logic.tilesCarry) = (c[0].transform, c[1].transform, c[2].transform, c[4].transform);
+            string[] leds = Enumerable.Range(0, 4).SelectMany(i => new[] { "led-" + i + "v", "led-" + i + "h" }).ToArray();
+            PropBase[] grid = props(c[0], leds, "off", "on");
+            (ledsV, ledsH) = (grid.Where((p, i) => i % 2 == 0).ToArray(), grid.Where((p, i) => i % 2 == 1).ToArray());
+            props(c[1], leds, "off", "on");
+            progress = props(c[2], new[] { "led_0", "led_1" }, "off", "on", "blink", "wrong", "hidden");
+            logic.ledSoundProp = props(c[3], new[] { "bip" }, "off", "on")[0];
+            for (int x = 0; x < 4; x++)
+                for (int y = 0; y < 4; y++)
+                {
+                    PropBase tile = props(c[4], new[] { "tile-" + x + y }, "default")[0];
+                    var pad = box(tile.gameObject, "pad", new Vector2(x - 1.5f, y - 1.5f), 0.8f).gameObject.AddComponent<InteractorButton>();
+                    pad.gameObject.layer = inputLayer;
+                    foreach (string ev in new[] { "wrong", "valid" })
+                    {
+                        GameObject s = Game.state(tile, "state-" + ev);
+                        s.AddComponent<PropInteractorCheckIsTouching>().interactor = pad;
+                        send(s, ev, logic);
+                        s.AddComponent<PropWait>().waitingTime = 100f;
+                    }
+                }
+            foreach (string st in new[] { "default", "valid" })
+            {
+                GameObject s = Game.state(me, "state-" + st);
+                if (st == "default") send(s, "setup", logic);
+                send(s, "learning", logic);
+                var wait = s.AddComponent<PropCheckLogicProperties>();
+                wait.infos = new[] { new PropCheckLogicProperties.PropertyCheckInfo { logic = logic, properties = new[] {
+                    new PropCheckLogicProperties.PropertyPossessionInfo { propertyName = "learning", changeType = PropCheckLogicProperties.PropertyPossessionType.NOT_HAVE } } } };
+                send(s, "gameplay", logic);
+                s.AddComponent<PropWait>().waitingTime = 100f;
+            }
+            foreach (string st in new[] { "wrong", "done" }) hold(me, "state-" + st);
+        });
+        for (int round = 1; round <= 2; round++)
+        {
+            var seen = new System.Collections.Generic.List<Vector2>();
+            Game.until(() =>
+            {
+                Vector2 c = new Vector2(lit(ledsV), lit(ledsH));
+                if (c.x >= 0 && c.y >= 0 && (seen.Count == 0 || seen[^1] != c)) seen.Add(c);
+                return !logic.hasProperty("learning") && seen.Count > 0;
+            });
+            Game.frames(3);
+            Assert.Equal(round, seen.Count);
+            foreach (Vector2 c in seen) { press(c - new Vector2(1.5f, 1.5f)); release(); }
+            Game.frames(3);
+        }
+        Assert.Equal("state-done", Game.stateOf(of(logic)));
+        Assert.Equal(new[] { "state-on", "state-blink" }, progress.Select(Game.stateOf));
+    }
 }
