@@ -164,4 +164,37 @@ public class Machines2Tests
         Assert.Equal("state-done", Game.stateOf(of(logic)));
         Assert.Equal(new[] { "state-on", "state-blink" }, progress.Select(Game.stateOf));
     }
+
+    static void near(Vector2 expected, Vector3 actual, float d = 0.1f) => Assert.True(Vector2.Distance(expected, actual) < d, "expected " + expected + " got " + actual);
+
+    [Fact]
+    public void J32_the_tongue_spits_a_wrong_molecule_and_turned_by_touch_sucks_the_right_one()
+    {
+        MachineLogicTongeVacum tongue = null;
+        PropBase[] molecules = null;
+        Game.load(l =>
+        {
+            molecules = props(l, new[] { "prop-molecule-a", "prop-molecule-b" }, "default", "disable", "enable");
+            molecules[0].transform.position = new Vector2(0f, 1f);     // in front of the tongue, the nearest
+            molecules[1].transform.position = new Vector2(-1.4f, 0f);  // on its left, the one to catch
+            tongue = prop<MachineLogicTongeVacum>(l, "prop-tongue", "done");
+            GameObject s = Game.state(of(tongue), "state-default");
+            var wheel = box(s, "wheel", Vector2.zero, 3f).gameObject.AddComponent<InteractorRotation>();
+            wheel.gameObject.layer = inputLayer;
+            wheel.target = Game.child(of(tongue).gameObject, "tip").transform;
+            s.transform.SetAsFirstSibling();
+            s.AddComponent<PropWait>().waitingTime = 100f;
+            (tongue.intercator, tongue.moleculesTargets, tongue.targetMolecule) = (wheel, molecules.Select(m => m.transform).ToArray(), 1);
+            tongue.AspirationStrengtByDistance = AnimationCurve.Linear(0f, 3f, 1f, 0f);
+        });
+        Game.until(() => molecules[0].isAtState("disable"), 30);         // the nearest in front: sucked in
+        press(new Vector2(1f, 0f));
+        move(new Vector2(0f, 1f));                                         // a quarter turn: the tongue faces left
+        release();
+        Game.until(() => of(tongue).isAtState("done"), 120);
+        Assert.Equal("state-disable", Game.stateOf(molecules[1]));
+        near(Vector2.zero, molecules[1].transform.position);
+        Assert.Equal("state-enable", Game.stateOf(molecules[0]));
+        near(new Vector2(-1.6f, 0f), molecules[0].transform.position);  // the wrong one, spat out where the tongue faces
+    }
 }
