@@ -197,4 +197,35 @@ public class Machines2Tests
         Assert.Equal("state-enable", Game.stateOf(molecules[0]));
         near(new Vector2(-1.6f, 0f), molecules[0].transform.position);  // the wrong one, spat out where the tongue faces
     }
+
+    [Fact]
+    public void J33_pump_pulses_queue_one_at_a_time_on_the_seismograph_and_its_trail_keeps_both_peaks()
+    {
+        MachinePumpToSismo pump = null;
+        LineRenderer trail = null;
+        Game.load(l =>
+        {
+            pump = prop<MachinePumpToSismo>(l, "prop-pump", "default");
+            pump.sismo = Game.prop(l, "prop-sismo");
+            hold(pump.sismo, "state-default");
+            foreach (var (pulse, height) in new[] { ("small", 1f), ("big", 2f) })
+            {
+                GameObject s = Game.state(pump.sismo, "state-" + pulse);
+                foreach (float y in new[] { height, 0f }) s.AddComponent<PropGoTo>().targetPosition = box(l, "to-" + y, new Vector2(0f, y));
+                send(s, "pulseComplete", pump);
+                s.AddComponent<PropWait>().waitingTime = 100f;
+            }
+            GameObject pen = Game.child(pump.sismo.gameObject, "pen");
+            trail = pen.AddComponent<LineRenderer>();
+            var graph = pen.AddComponent<DynamicSismograph>();
+            (graph.lineRenderer, graph.scrollingSpeed, graph.length) = (trail, new Vector3(0.1f, 0f, 0f), 10f);
+        });
+        foreach (string e in new[] { "small", "big", "small" }) pump.onEvent(e);   // the third comes while one waits: dropped
+        Game.frames(150);
+        Assert.Equal("state-big", Game.stateOf(pump.sismo));
+        float[] y = Enumerable.Range(0, trail.positionCount).Select(i => trail.GetPosition(i).y).ToArray();
+        float[] peaks = Enumerable.Range(1, y.Length - 2).Where(i => y[i] > 0.5f && y[i] >= y[i - 1] && y[i] > y[i + 1]).Select(i => y[i]).ToArray();
+        Assert.Equal(new[] { 2f, 1f }, peaks.Select(p => (float)Math.Round(p, 1)));  // newest first
+        Assert.True(trail.GetPosition(y.Length - 1).x > 4f, "the trail did not scroll");
+    }
 }
