@@ -228,4 +228,58 @@ public class Machines2Tests
         Assert.Equal(new[] { 2f, 1f }, peaks.Select(p => (float)Math.Round(p, 1)));  // newest first
         Assert.True(trail.GetPosition(y.Length - 1).x > 4f, "the trail did not scroll");
     }
+
+    static T wave<T>(GameObject parent, string name) where T : MachineSoundWave
+    {
+        GameObject go = Game.child(parent, name);
+        Game.child(go, "mesh").AddComponent<MeshRenderer>();
+        return go.AddComponent<T>();
+    }
+
+    // a quarter and an eighth turn, counter-clockwise, around c
+    static void turn(Vector2 c) { press(c + new Vector2(0.5f, 0f)); move(c + new Vector2(0f, 0.5f)); move(c + new Vector2(-0.35f, 0.35f)); release(); }
+
+    [Fact]
+    public void J34_wheels_turned_to_the_target_wave_win_the_cortex_and_copy_it()
+    {
+        PropBase cortex = null, feedback = null;
+        MachineSoundWaveTarget target = null;
+        MachineSoundWaveGameplay player = null;
+        Texture playerLook = new Texture2D(1, 1);
+        Game.load(l =>
+        {
+            target = wave<MachineSoundWaveTarget>(l, "wave-target");
+            (target.erAmpl, target.erSync, target.erFreq) = (Game.child(l, "r-ampl").AddComponent<EngineRange>(), Game.child(l, "r-sync").AddComponent<EngineRange>(), Game.child(l, "r-freq").AddComponent<EngineRange>());
+            player = wave<MachineSoundWaveGameplay>(l, "wave-gameplay");
+            player.wave_target = target;
+            GameObject knobs = Game.state(Game.prop(l, "prop-wheels"), "state-default");
+            var wheels = new[] { -2f, 0f, 2f }.Select(x => box(knobs, "wheel" + x, new Vector2(x, -3f), 1.2f).gameObject.AddComponent<InteractorRotationLimit>()).ToArray();
+            foreach (var w in wheels) w.gameObject.layer = inputLayer;
+            (player.wheelAmpl, player.wheelFreq, player.wheelSync) = (wheels[0], wheels[1], wheels[2]);
+            feedback = props(l, new[] { "prop-feedback" }, "default")[0];
+            GameObject winning = Game.state(feedback, "state-winning");
+            winning.AddComponent<PropWait>().waitingTime = 0.3f;
+            winning.AddComponent<PropChangeStateNext>();
+            foreach (string st in new[] { "won", "stop" }) hold(feedback, "state-" + st);
+            cortex = Game.prop(l, "prop-cortex");
+            GameObject s = Game.state(cortex, "state-default");
+            var setup = s.AddComponent<PropCortexWaveSetup>();
+            (setup.wave_target, setup.wave_gameplay, setup.wave_gameplay_sprite) = (target, player, playerLook);
+            setup.wave_target_setup = new PropCortexWaveSetup.PropCortexWaveSetupData { amplitude = 0.5f, frequence = 0.5f, offset = 0.5f, speed = 0.5f };
+            var checker = s.AddComponent<PropCortexWaveChecker>();
+            (checker.wave_target, checker.wave_gameplay, checker.solvedFeedback) = (target, player, feedback);
+            (checker.dark_values, checker.light_values) = (new float[4], new float[4]);
+            s.AddComponent<PropChangeStateNext>();
+            hold(cortex, "state-solved");
+        });
+        Game.frames(60);
+        Assert.Equal("state-default", Game.stateOf(feedback));     // the waves differ
+        Assert.Equal(0.5f, target.erFreq.getAim(), 2);
+        foreach (float x in new[] { -2f, 0f, 2f }) turn(new Vector2(x, -3f));
+        Game.until(() => cortex.isAtState("solved"), 90);
+        Assert.Equal("state-won", Game.stateOf(feedback));
+        Assert.Same(playerLook, player.mat.mainTexture);
+        Assert.Equal(0.5f, player.getFreqProgress(), 2);
+        Assert.Equal(0.4f, player.getRealOffsetProgress(), 2);
+    }
 }
