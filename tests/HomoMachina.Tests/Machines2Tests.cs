@@ -282,4 +282,35 @@ public class Machines2Tests
         Assert.Equal(0.5f, player.getFreqProgress(), 2);
         Assert.Equal(0.4f, player.getRealOffsetProgress(), 2);
     }
+
+    [Fact]
+    public void J35_a_pressed_selector_swaps_places_with_the_one_on_the_next_slot()
+    {
+        MachineSelectorOrder selector = null;
+        EngineRange[] ranges = null;
+        float[] slots = { 0f, 0.5f, 1f };
+        Game.load(l =>
+        {
+            selector = prop<MachineSelectorOrder>(l, "prop-selector", "default");
+            selector.engineRangeTargets = slots;
+            ranges = new EngineRange[3];
+            selector.selectorOrderParameters = new[] { "a", "b", "c" }.Select((n, i) =>
+            {
+                PropBase p = props(l, new[] { "prop-sel-" + n }, "default")[0];
+                ranges[i] = Game.child(p.gameObject, "range").AddComponent<EngineRange>();
+                ranges[i].startAt = slots[i];
+                for (int k = 0; k < 3; k++)
+                {
+                    var set = Game.state(p, "state-slot" + k).AddComponent<PropEngineRangeSetProgress>();
+                    (set.engineRange, set.rangeValueTarget, set.transitionType) = (ranges[i], slots[k], eTransfertType.Instant);
+                    set.gameObject.AddComponent<PropWait>().waitingTime = 100f;
+                }
+                return new MachineSelectorOrder.SelectorOrderParameters { name = n, range = ranges[i],
+                    stateOrders = Enumerable.Range(0, 3).Select(k => new PropStatePicker { propName = "sel-" + n, stateName = "slot" + k }).ToArray() };
+            }).ToArray();
+        });
+        string order() => string.Concat(Enumerable.Range(0, 3).OrderBy(i => ranges[i].getProgress()).Select(i => "abc"[i]));
+        var seen = new[] { "a", "a", "a", "c" }.Select(e => { selector.onEvent(e); Game.frames(4); return order(); });
+        Assert.Equal(new[] { "bac", "bca", "acb", "abc" }, seen);   // the last slot goes round to the first
+    }
 }
