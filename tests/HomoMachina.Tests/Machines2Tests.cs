@@ -313,4 +313,40 @@ public class Machines2Tests
         var seen = new[] { "a", "a", "a", "c" }.Select(e => { selector.onEvent(e); Game.frames(4); return order(); });
         Assert.Equal(new[] { "bac", "bca", "acb", "abc" }, seen);   // the last slot goes round to the first
     }
+
+    // a private or protected serialized field, as the scene holds it
+    static void set(object o, string field, object value) =>
+        o.GetType().GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(o, value);
+
+    [Fact]
+    public void J36_the_conveyor_pauses_while_a_prop_is_at_its_interrupting_state()
+    {
+        MachineTapis tapis = null;
+        PropBase hand = null, item = null;
+        Game.load(l =>
+        {
+            hand = props(l, new[] { "prop-hand" }, "default", "grab")[0];
+            item = props(l, new[] { "prop-item" }, "default")[0];
+            tapis = prop<MachineTapis>(l, "prop-tapis");
+            GameObject s = Game.state(of(tapis), "state-default");
+            var belt = s.AddComponent<PropPhysicAnim>();
+            belt.targets = new System.Collections.Generic.List<PropBase> { item };
+            set(belt, "positions", new Vector3[] { Vector3.zero, new Vector3(4f, 0f, 0f) });
+            set(belt, "loop", true);
+            set(tapis, "myAnim", belt);
+            set(tapis, "interruptions", new[] { new MachineTapis.InterruptorParam { propName = "hand", propState = "grab" } });
+        });
+        float x() => item.transform.position.x;
+        Game.frames(20);
+        float before = x();
+        Assert.True(before > 0.1f, "the belt did not carry its item");
+        hand.queueState("grab");
+        Game.frames(2);
+        float held = x();
+        Game.frames(20);
+        Assert.Equal(held, x());
+        hand.queueState("default");
+        Game.frames(20);
+        Assert.True(x() > held + 0.1f, "the belt did not resume");
+    }
 }
