@@ -349,4 +349,35 @@ public class Machines2Tests
         Game.frames(20);
         Assert.True(x() > held + 0.1f, "the belt did not resume");
     }
+
+    static GameObject piece(GameObject parent, string name, int pixels)
+    {
+        GameObject go = Game.child(parent, name);
+        Game.child(go, "look").AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(pixels, 100), new Rect(0, 0, pixels, 100), new Vector2(0.5f, 0.5f));
+        return go;
+    }
+
+    [Fact]
+    public void J37_the_mucosa_strip_scrolls_left_end_to_end_and_brings_the_pieces_leaving_back_on_the_right()
+    {
+        MuqueuseGenerator generator = null;
+        Game.load(l =>
+        {
+            generator = Game.child(l, "generator").AddComponent<MuqueuseGenerator>();
+            generator.prefab_muqueuse = piece(generator.gameObject, "muqueuse", 200);   // 2 units wide
+            generator.prefab_geyser = piece(generator.gameObject, "geyser", 100);       // 1 unit wide
+        });
+        Transform first = generator.prefab_muqueuse.transform;
+        Func<Transform[]> strip = () => generator.GetComponentsInChildren<SpriteRenderer>().Select(r => r.transform.parent).OrderBy(t => t.position.x).ToArray();
+        Assert.Equal(8, strip().Length);
+        Assert.Same(first, strip()[0]);
+        Game.frames(60);                                    // 4 units to the left: the first piece went past -2
+        Transform[] pieces = strip();
+        Assert.Same(first, pieces[^1]);
+        for (int i = 1; i < pieces.Length; i++)             // still end to end
+            Assert.Equal(1.5f, pieces[i].position.x - pieces[i - 1].position.x, 3);
+        Game.frames(300);
+        Assert.InRange(strip()[0].position.x, -2.1f, 0f);      // the strip stays in view
+        Assert.DoesNotContain(Game.logs, g => g.Contains("SAFE"));
+    }
 }

@@ -75,7 +75,7 @@ public class MuqueuseGenerator : EngineObject
             int index = list.Count - 1;
             int safeValue = 10;
             Debug.Log("===");
-            for (; index > 0 && safeValue > 0; safeValue--)
+            for (; index >= 0 && safeValue > 0; safeValue--)
             {
                 Transform tr = list[index];
 
@@ -83,6 +83,7 @@ public class MuqueuseGenerator : EngineObject
 
                 if (tr.localPosition.x < -2)
                 {
+                    offset += 2 * tr.GetComponentInChildren<SpriteRenderer>().bounds.extents.x;
                     list.Remove(tr);
                     list.Add(tr);
                     continue;
