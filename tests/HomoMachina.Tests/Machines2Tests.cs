@@ -380,4 +380,61 @@ public class Machines2Tests
         Assert.InRange(strip()[0].position.x, -2.1f, 0f);      // the strip stays in view
         Assert.DoesNotContain(Game.logs, g => g.Contains("SAFE"));
     }
+
+    static Vector2 at(Vector2 c, float degrees) => c + new Vector2(Mathf.Cos(degrees * Mathf.Deg2Rad), Mathf.Sin(degrees * Mathf.Deg2Rad));
+
+    // a wheel at c on a state of the machine's own prop, and its progress range
+    static T ossicles<T>(GameObject l, string name, Vector2 c, out InteractorRotation wheel, out EngineRange bar) where T : MachineLogic
+    {
+        T m = prop<T>(l, name);
+        GameObject s = Game.state(of(m), "state-default");
+        s.transform.SetAsFirstSibling();
+        s.AddComponent<PropWait>().waitingTime = 100f;
+        foreach (string st in new[] { "reset", "done" }) hold(of(m), "state-" + st);
+        wheel = box(s, "wheel", c, 3f).gameObject.AddComponent<InteractorRotation>();
+        wheel.gameObject.layer = inputLayer;
+        bar = Game.child(m.gameObject, "bar").AddComponent<EngineRange>();
+        return m;
+    }
+
+    [Fact]
+    public void J38_ossicles_turned_to_each_level_angle_in_its_direction_fill_the_bar_and_are_done()
+    {
+        OssiclesMachine first = null;
+        OssiclesMachineNew second = null;
+        EngineRange bar1 = null, bar2 = null;
+        PropBase vibrate = null;
+        Vector2 c1 = new Vector2(0f, 3f), c2 = new Vector2(0f, -3f);
+        Game.load(l =>
+        {
+            first = ossicles<OssiclesMachine>(l, "prop-ossicles", c1, out InteractorRotation w1, out bar1);
+            (first.interactor, first.progress, first.trFeedback) = (w1, bar1, Game.child(l, "feedback").transform);
+            first.ld = new[] { new OssiclesMachine.OssicleLevel { targetedAngle = 0.5f, type = OssiclesMachine.RotationType.Counterclockwise },
+                               new OssiclesMachine.OssicleLevel { targetedAngle = 0.25f, type = OssiclesMachine.RotationType.Clockwise } };
+            second = ossicles<OssiclesMachineNew>(l, "prop-ossicles-new", c2, out InteractorRotation w2, out bar2);
+            vibrate = props(l, new[] { "prop-vibrate" }, "default", "vibrate-1", "vibrate-2")[0];
+            (second.interactor, second.progress, second.trFeedback, second.propVibrate) = (w2, bar2, Game.child(l, "feedback2").transform, vibrate);
+            (second.tolerance, second.resetTolerance) = (20f, 30f);
+            second.ld = new[] { (180f, OssiclesMachineNew.RotationType.Counterclockwise), (90f, OssiclesMachineNew.RotationType.Clockwise), (270f, OssiclesMachineNew.RotationType.Counterclockwise) }
+                .Select(t => new OssiclesMachineNew.OssicleLevel { targetedAngle = t.Item1, type = t.Item2 }).ToArray();
+        });
+        press(at(c1, 0f));
+        foreach (float a in new[] { 45f, 90f, 135f, 150f }) move(at(c1, a));   // level 1 : a half turn counter-clockwise
+        Assert.Equal(0.5f, bar1.getAim(), 3);
+        move(at(c1, 135f));                                                       // level 2 : back a quarter, clockwise
+        Assert.Equal(0.625f, bar1.getAim(), 3);
+        move(at(c1, 120f));
+        release();
+        Game.frames(2);
+        Assert.Equal("state-done", Game.stateOf(of(first)));
+
+        press(at(c2, 0f));
+        foreach (float a in new[] { 90f, 170f, 100f, 200f }) move(at(c2, a));
+        Assert.Equal("state-vibrate-2", Game.stateOf(vibrate));
+        Assert.Equal(0.87f, bar2.getAim(), 2);
+        move(at(c2, 265f));
+        release();
+        Game.frames(2);
+        Assert.Equal("state-done", Game.stateOf(of(second)));
+    }
 }
