@@ -87,6 +87,12 @@ namespace UnityEngine
         public void Stop(bool withChildren = true) { foreach (var ps in targets(withChildren)) { ps.playing = false; ps.paused = false; } }
         public void Clear(bool withChildren = true) { foreach (var ps in targets(withChildren)) { ps.particles = new Particle[0]; ps.count = 0; } }
 
+        // count new particles at the system's position, up to maxParticles
+        public void Emit(int n)
+        {
+            var p = new Particle { position = transform.position, startLifetime = startLifetime.constant, remainingLifetime = startLifetime.constant, startSize = startSize.constant, startColor = startColor.color };
+            SetParticles(particles.Concat(Enumerable.Repeat(p, Mathf.Max(0, n))).ToArray());
+        }
         public void SetParticles(Particle[] source) => SetParticles(source, source.Length);
         public void SetParticles(Particle[] source, int size)
         {

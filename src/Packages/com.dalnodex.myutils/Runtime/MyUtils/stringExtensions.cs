@@ -14,4 +14,10 @@ public static class stringExtensions
 		}
 		return found;
 	}
+
+	// str without any of the given part
+	public static string remove(this string str, string part)
+	{
+		return string.IsNullOrEmpty(part) ? str : str.Replace(part, string.Empty);
+	}
 }
