@@ -13,6 +13,13 @@ public class PropTapCombo : PropModule
     protected override void engineSetupOnce()
     {
         base.engineSetupOnce();
+        InputTouchBridge.get().onRelease += bridgeRelease;
+    }
+    // a finger released over the input while this module runs
+    void bridgeRelease(InputTouchFinger finger)
+    {
+        RaycastHit2D hit;
+        if (isChecking() && input != null && finger != null && finger.hasTouched(input.GetComponent<Collider2D>(), out hit)) onReleaseOver(finger, hit);
     }
 	protected override void launch()
 	{

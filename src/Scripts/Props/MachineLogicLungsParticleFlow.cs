@@ -64,7 +64,7 @@ public class MachineLogicLungsParticleFlow : MachineLogic {
             int minParticleNumber = 20;
             var main = box1.main;
             main.startLifetime = 999;
-            main.maxParticles = Mathf.Max(minParticleNumber, machineLogic.maxPartBox2 * 2);
+            main.maxParticles = Mathf.Max(minParticleNumber, machineLogic.maxPartBox1 * 2);
 
             main = box2.main;
             main.startLifetime = 999;

@@ -70,8 +70,10 @@ public class MachineLogic : InventoryObject
         return true;
     }
 
+    // once : the subclasses that call it themselves (MachineLogicAliment) are not called again by updateEngine
     public virtual void eventDone()
     {
+        _doneCalled = true;
         LogHomo.machinelogic(name + " {logic} <color=green>done</color>", this);
     }
 
@@ -85,7 +87,6 @@ public class MachineLogic : InventoryObject
         base.updateEngine();
         if (_playing && !_doneCalled && isDone())
         {
-            _doneCalled = true;
             eventDone();
         }
     }

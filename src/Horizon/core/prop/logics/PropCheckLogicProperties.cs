@@ -116,7 +116,7 @@ public class PropCheckLogicProperties : PropModule
                 if (checkType == PropertyCheckType.AT_LEAST_ONE_INVALID)
                 {
                     // have at least one invalid info
-                    return false;
+                    return true;
                 }
             }
         }
