@@ -34,7 +34,7 @@ public class Machines1Tests
         return r;
     }
 
-    // a prop "prop-sender" whose states state-<event> each send that event to the logic, as a level's buttons do
+    // a prop "prop-sender" whose states state-<event> each send that event to the logic (then end), as a level's buttons do
     static PropBase sender(GameObject level, MachineLogic logic, params string[] events)
     {
         PropBase prop = Game.prop(level, "prop-sender");
@@ -44,7 +44,6 @@ public class Machines1Tests
             GameObject s = Game.state(prop, "state-" + e);
             var send = s.AddComponent<PropSendEventToLogics>();
             (send.logics, send.eventName) = (new[] { logic }, e);
-            s.AddComponent<PropWait>().waitingTime = 100f;
         }
         return prop;
     }
@@ -193,5 +192,116 @@ public class Machines1Tests
         Assert.Equal(copier.position, copy.transform.position);
         Game.until(() => copy.isAtState("lit"), 10);
         Assert.Null(template.getCurrentState());
+    }
+
+    [Fact]
+    public void J24_heartbeat_plays_bim_bam_boom_by_its_curves_and_resets_on_event()
+    {
+        PropBase heart = null, buttons = null;
+        EngineRange progress = null;
+        Game.load(l =>
+        {
+            heart = Game.prop(l, "prop-heart");
+            foreach (string st in new[] { "bim", "bam", "boom" }) hold(heart, "state-" + st);
+            var beat = heart.gameObject.AddComponent<MachineLogicHeartBimBamBoom>();
+            beat.lerps = new[] { 0.2f, 0.4f, 0.4f }.Select(d => AnimationCurve.Constant(0f, 1f, d)).ToArray();
+            beat.rangeSpeed = range(heart.gameObject, "range-speed", 0.5f);
+            progress = beat.rangeProgress = range(heart.gameObject, "range-progress");
+            buttons = sender(l, beat, "reset");
+        });
+        var seen = new List<string>();
+        for (int i = 0; i < 40; i++)
+        {
+            Game.frames(1);
+            string st = Game.stateOf(heart);
+            if (seen.LastOrDefault() != st) seen.Add(st);
+            if (st == "state-bam") Assert.InRange(progress.getProgress(), 0.15f, 0.65f);
+        }
+        Assert.Equal(new[] { "state-bim", "state-bam", "state-boom", "state-bim" }, seen.Take(4));
+        Game.until(() => heart.isAtState("bam"), 30);
+        send(buttons, "reset");
+        Game.until(() => heart.isAtState("bim"), 2);
+        Assert.InRange(progress.getProgress(), 0f, 0.15f);
+    }
+
+    [Fact]
+    public void J25_heart_rhythm_check_takes_the_furthest_forward_oscillation_and_judges_its_progress()
+    {
+        PropBase early = null, late = null, calm = null, feedback = null, buttons = null;
+        Game.load(l =>
+        {
+            PropBase osc(string name, float at)
+            {
+                PropBase p = Game.prop(l, name);
+                hold(p, "state-forward");
+                hold(p, "state-disable-and-wait");
+                range(p.gameObject, "range-anim-timer", at);
+                return p;
+            }
+            early = osc("prop-osc-early", 0.5f);
+            late = osc("prop-osc-late", 0.95f);
+            calm = osc("prop-osc-calm", 0.2f);
+            feedback = Game.prop(l, "prop-feedback");
+            foreach (string st in new[] { "idle", "ok", "bad" }) hold(feedback, "state-" + st);
+            PropBase prop = Game.prop(l, "prop-guitar");
+            hold(prop, "state-default");
+            var guitar = prop.gameObject.AddComponent<MachineLogicHeartGuitarHero>();
+            guitar.oscilationsName = "osc";
+            guitar.stateOK = new PropStatePicker { propName = "feedback", stateName = "ok" };
+            guitar.stateBAD = new PropStatePicker { propName = "feedback", stateName = "bad" };
+            guitar.validRange = new Vector2(0.4f, 0.9f);
+            buttons = sender(l, guitar, "check");
+        });
+        send(buttons, "check");
+        Assert.True(late.isAtState("disable-and-wait"));
+        Assert.True(early.isAtState("forward"));
+        Assert.True(feedback.isAtState("bad"));
+        send(buttons, "check");
+        Assert.True(early.isAtState("disable-and-wait"));
+        Assert.True(feedback.isAtState("ok"));
+        feedback.queueState("idle");
+        send(buttons, "check");   // under 0.3 : too early to judge
+        Assert.True(calm.isAtState("forward") && feedback.isAtState("idle"));
+    }
+
+    [Fact]
+    public void J26_graph_scrolls_the_curve_of_its_property_and_the_needle_follows_it()
+    {
+        Transform needle = null, head = null, pivot = null;
+        EngineRange value = null;
+        PropBase buttons = null;
+        Game.load(l =>
+        {
+            PropBase prop = Game.prop(l, "prop-graph");
+            hold(prop, "state-default");
+            var graph = prop.gameObject.AddComponent<MachineLogicGraph>();
+            pivot = graph.graphPivot = Game.child(prop.gameObject, "graph").transform;
+            graph.refCurveSpriteRenderer = on<SpriteRenderer>(graph.graphPivot.gameObject, "curve");
+            needle = graph.needlePivot = Game.child(prop.gameObject, "needle").transform;
+            needle.position = new Vector3(-3f, 0f, 0f);
+            head = graph.needleHeadPivot = Game.child(needle.gameObject, "head").transform;
+            value = graph.needleRange = range(prop.gameObject, "range-needle");
+            Sprite sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+            GraphCurveData data(float v)
+            {
+                var d = ScriptableObject.CreateInstance<GraphCurveData>();
+                (d.sprite, d.curve) = (sprite, AnimationCurve.Constant(0f, 1f, v));
+                return d;
+            }
+            graph.propertyGraphData.Add(new MachineLogicGraph.PropertyGraphData { property = "low", curves = new[] { data(0.2f) } });
+            graph.propertyGraphData.Add(new MachineLogicGraph.PropertyGraphData { property = "high", curves = new[] { data(0.8f) } });
+            buttons = sender(l, graph, "high");
+        });
+        Game.frames(10);
+        Assert.Equal(0.5f, value.getProgress(), 3);   // no property : no curve
+        send(buttons, "high");
+        Game.frames(10);
+        Assert.Equal(0.8f, value.getProgress(), 3);
+        Assert.True(needle.right.y > 0.05f, "the needle does not point up to the curve: " + needle.right);
+        Assert.InRange(head.localPosition.x, 2.5f, 4.5f);
+        Transform curve = pivot.GetComponentsInChildren<SpriteRenderer>().Single(r => r.enabled).transform;
+        float x = curve.localPosition.x;
+        Game.frames(6);
+        Assert.Equal(x + 0.2f, curve.localPosition.x, 2);   // one unit a second
     }
 }
