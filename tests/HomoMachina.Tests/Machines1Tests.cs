@@ -304,4 +304,73 @@ public class Machines1Tests
         Game.frames(6);
         Assert.Equal(x + 0.2f, curve.localPosition.x, 2);   // one unit a second
     }
+
+    [Fact]
+    public void J29_memory_camera_moves_its_carrier_to_the_next_room_of_each_event_with_the_reign_offset()
+    {
+        Transform carrier = null;
+        PropBase buttons = null;
+        Game.load(l =>
+        {
+            PropBase prop = Game.prop(l, "prop-memory");
+            hold(prop, "state-default");
+            var memory = prop.gameObject.AddComponent<MachineLogicMemoryCamera>();
+            memory.roomContainer = Game.child(prop.gameObject, "rooms").transform;
+            foreach (var (x, y) in new[] { (0, 0), (1, 0), (1, 1) })
+                Game.child(memory.roomContainer.gameObject, "room_" + x + "_" + y).transform.position = new Vector3(x * 10, y * 10, 0);
+            memory.cameraCarrier = on<CameraCarrier>(l, "carrier");
+            carrier = memory.cameraCarrier.transform;
+            (memory.rangeHorizontale, memory.rangeVerticale) = (range(prop.gameObject, "range-h", 1f), range(prop.gameObject, "range-v", 0.5f));
+            (memory.cameraSpeed, memory.distance) = (100f, 2f);
+            buttons = sender(l, memory, "right", "up", "left", "go to 0_0");
+        });
+        foreach (var (e, x, y) in new[] { ("right", 9, 0), ("up", 9, 10), ("left", 9, 10), ("go to 0_0", -1, 0) })
+        {
+            send(buttons, e);
+            Game.frames(8);
+            Assert.True(Vector3.Distance(new Vector3(x, y, 0), carrier.position) < 0.01f, e + " : " + carrier.position);
+        }
+    }
+
+    [Fact]
+    public void J28_bertha_worker_carries_boxes_room_to_room_on_taps_and_drops_them_in_their_target_room()
+    {
+        PropBase camera = null, buttons = null;
+        PropBase[] boxes = null;
+        Transform hands = null;
+        EngineRange walk = null;
+        MachineLogicMemoryBertha bertha = null;
+        Game.load(l =>
+        {
+            PropBase prop = Game.prop(l, "prop-bertha");
+            hold(prop, "state-default");
+            bertha = prop.gameObject.AddComponent<MachineLogicMemoryBertha>();
+            (bertha.propBoxName, bertha.propWorkerName) = ("box", "worker");
+            bertha.boxes = new[] { new BerthaBoxe { targetRoom = 1 }, new BerthaBoxe { targetRoom = 2 } };
+            boxes = new[] { 0, 1 }.Select(i => Game.prop(l, "prop-box" + i)).ToArray();
+            foreach (PropBase box in boxes) { hold(box, "state-idle"); hold(box, "state-isDone"); }
+            boxes[1].transform.position = new Vector3(5f, 0f, 0f);
+            bertha.workers = new[] { new BerthaWorker { path = new[] { 0, 1, 2 } } };
+            PropBase worker = Game.prop(l, "prop-worker0");
+            hold(worker, "state-default");
+            walk = range(worker.gameObject, "range-anim");
+            PropBase anim = Game.prop(Game.child(worker.gameObject, "worker"), "prop-workerAnim");
+            hold(anim, "state-default");
+            hands = anim.transform;
+            hands.position = new Vector3(-3f, 2f, 0f);
+            bertha.cameraControl = camera = Game.prop(l, "prop-camera");
+            foreach (string st in new[] { "default", "go-left-to-middle", "go-to-right" }) hold(camera, "state-" + st);
+            buttons = sender(l, bertha, "tap-0");
+        });
+        Game.frames(25);
+        Assert.Equal(hands.position, boxes[0].transform.position);   // grabbed in its room
+        send(buttons, "tap-0");
+        Game.until(() => boxes[0].isAtState("isdone"), 30);
+        Assert.True(camera.isAtState("go-left-to-middle"));
+        Assert.Equal(0.5f, walk.getProgress(), 2);
+        Game.until(() => boxes[1].transform.position == hands.position && !bertha.isMoving, 60);   // the next box, in room 1
+        send(buttons, "tap-0");
+        Game.until(() => boxes[1].isAtState("isdone"), 30);
+        Assert.True(camera.isAtState("go-to-right"));
+    }
 }
