@@ -373,4 +373,68 @@ public class Machines1Tests
         Game.until(() => boxes[1].isAtState("isdone"), 30);
         Assert.True(camera.isAtState("go-to-right"));
     }
+
+    // a flow of sprites along a straight path, only carrying the particles given to it unless it emits
+    static TransformSystemFlow flow(GameObject parent, string name, Vector3 from, Vector3 to, bool emit = false)
+    {
+        GameObject go = Game.child(parent, name);
+        foreach (Vector3 p in new[] { from, (from + to) / 2f, to })
+        {
+            Transform t = Game.child(go, "p").transform;
+            (t.position, t.localScale) = (p, Vector3.zero);
+        }
+        go.AddComponent<HomoMachina.PathCatmullRom>().updatePath();
+        var f = go.AddComponent<TransformSystemFlow>();
+        f.container = Game.child(parent, name + "-items").transform;
+        (f.startSpeed, f.speedVariance, f.ParticleColor) = (10f, 0f, new Gradient());
+        if (!emit) f.stop();
+        return f;
+    }
+
+    static int alive(TransformSystemFlow f) => f.container.Cast<Transform>().Count(t => t.gameObject.activeSelf);
+
+    [Fact]
+    public void J27_lung_door_takes_red_particles_into_its_boxes_raises_its_progress_and_lets_blue_ones_out_when_pressed()
+    {
+        MachineLogicLungsParticleFlow.doorLungs door = null;
+        MachineLogicLungsParticleFlow lungs = null;
+        Game.load(l =>
+        {
+            PropBase prop = Game.prop(l, "prop-lungs");
+            hold(prop, "state-default");
+            lungs = prop.gameObject.AddComponent<MachineLogicLungsParticleFlow>();
+            (lungs.maxPartBox1, lungs.maxPartBox2, lungs.conversionDelay, lungs.NumberOfConversionPerCycle, lungs.progressionDecreasePerSecond) = (40, 5, 0.5f, 1, 0.05f);
+            lungs.flowAll = flow(l, "red", new Vector3(0, -5), new Vector3(0, 5), true);
+            lungs.flowAllBlue = flow(l, "blue", new Vector3(6, 5), new Vector3(6, -5));
+            GameObject d = Game.child(l, "door");
+            door = new MachineLogicLungsParticleFlow.doorLungs
+            {
+                collider = d.AddComponent<BoxCollider2D>(),
+                flowDoor = flow(d, "in", new Vector3(1, 0), new Vector3(3, 0)),
+                box1 = on<ParticleSystem>(d, "box1"),
+                box2 = on<ParticleSystem>(d, "box2"),
+                transitionFlowRed = flow(d, "to-red", new Vector3(3, 0), new Vector3(4, 0)),
+                transitionFlowBlue = flow(d, "to-blue", new Vector3(4, 0), new Vector3(5, 0)),
+                flowDoorOut = flow(d, "out", new Vector3(5, 0), new Vector3(6, 0)),
+                rangeProgression = range(d, "progress"),
+                box1Filling = range(d, "box1-filling"),
+                box2Filling = range(d, "box2-filling"),
+                propDoorOut = Game.prop(d, "prop-door-out"),
+            };
+            d.GetComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+            hold(door.propDoorOut, "state-closed");
+            hold(door.propDoorOut, "state-pressed");
+            lungs.doors = new[] { door };
+        });
+        Game.frames(75);
+        Assert.InRange(door.box1.particleCount, 21, 40);   // more than the 20 of a box sized by the second box
+        Assert.True(door.box1Filling.getProgress() > 0.5f);
+        Assert.True(door.box2.particleCount > 0 && door.box2Filling.getProgress() > 0f);
+        Assert.True(door.rangeProgression.getProgress() > 0.2f);
+        Assert.Equal(0, alive(lungs.flowAllBlue));
+
+        door.propDoorOut.queueState("pressed");
+        Game.frames(10);
+        Assert.True(alive(lungs.flowAllBlue) > 0, "no blue particle let out");
+    }
 }
