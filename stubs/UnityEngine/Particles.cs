@@ -93,6 +93,7 @@ namespace UnityEngine
             var p = new Particle { position = transform.position, startLifetime = startLifetime.constant, remainingLifetime = startLifetime.constant, startSize = startSize.constant, startColor = startColor.color };
             SetParticles(particles.Concat(Enumerable.Repeat(p, Mathf.Max(0, n))).ToArray());
         }
+
         public void SetParticles(Particle[] source) => SetParticles(source, source.Length);
         public void SetParticles(Particle[] source, int size)
         {
