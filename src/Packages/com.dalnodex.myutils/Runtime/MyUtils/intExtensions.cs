@@ -5,4 +5,10 @@ public static class intExtensions
 	{
 		return (value - from1) / (to1 - from1) * (to2 - from2) + from2;
 	}
+
+	// value within tolerance of target
+	public static bool isNear(this float value, float target, float tolerance)
+	{
+		return System.Math.Abs(value - target) <= tolerance;
+	}
 }

@@ -14,4 +14,10 @@ public static class stringExtensions
 		}
 		return found;
 	}
+
+	// str without any of part
+	public static string remove(this string str, string part)
+	{
+		return str.Replace(part, string.Empty);
+	}
 }

@@ -22,7 +22,7 @@ public class PanelBase : MachineLogic
     {
         base.engineSetupComplete();
 
-        clean();
+        clear();
     }
 
     public virtual void setupPanel(char letter)
