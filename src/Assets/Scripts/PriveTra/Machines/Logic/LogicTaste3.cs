@@ -86,6 +86,8 @@ public class TasteRecette : MachineLogic
 
             return;
         }
+        if (isDone())
+            return;
 
         solveProgressData();             
         
