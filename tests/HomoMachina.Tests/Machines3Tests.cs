@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -299,5 +300,146 @@ public class Machines3Tests : System.IDisposable
         press(new Vector2(x, 0f));
         for (int i = 1; i <= Mathf.Abs(steps); i++) move(new Vector2(x, Mathf.Sign(steps) * i * 0.3f));
         release();
+    }
+
+    // a train station board : "panels" holding letter panel props (a text, states idle, anim that tells the panel it is done, shown),
+    // "overlays" holding the cortex overlays (4 link sprites under "letter-layer", valid and error backgrounds)
+    static T board<T>(GameObject level, int count, List<TextMesh> texts, List<PanelCortex> overlays = null) where T : MachinePanels
+    {
+        PropBase b = Game.prop(level, "prop-board");
+        states(b, "idle");
+        GameObject panels = Game.child(b.gameObject, "panels"), carry = Game.child(b.gameObject, "overlays");
+        for (int i = 0; i < count; i++)
+        {
+            PropBase p = Game.prop(panels, "prop-panel-" + (i + 1));
+            texts.Add(Game.child(p.gameObject, "text").AddComponent<TextMesh>());
+            var panel = p.gameObject.AddComponent<PanelTrainStation>();
+            states(p, "idle");
+            GameObject anim = Game.state(p, "state-anim");
+            var send = anim.AddComponent<PropSendEventToLogics>();
+            send.logics = new MachineLogic[] { panel };
+            send.eventName = "anim-done";
+            anim.AddComponent<PropChangeStateNext>();
+            states(p, "shown");
+            if (overlays == null) continue;
+            GameObject o = Game.child(carry, "overlay-" + i);
+            GameObject layer = Game.child(o, "letter-layer");
+            foreach (string n in new[] { "rconn", "lconn", "lend", "rend" }) Game.child(layer, n).AddComponent<SpriteRenderer>();
+            Game.child(o, "background-valid").AddComponent<SpriteRenderer>();
+            Game.child(o, "background-error").AddComponent<SpriteRenderer>();
+            overlays.Add(o.AddComponent<PanelCortex>());
+        }
+        return b.gameObject.AddComponent<T>();
+    }
+
+    static string shown(List<TextMesh> texts) => string.Concat(texts.ConvertAll(t => t.text)).TrimEnd();
+
+    [Fact]
+    public void J45_syllables_put_in_slots_show_on_the_letter_panels_marked_valid_where_they_link()
+    {
+        MachineCortexPanels panels = null;
+        MachineLogicCortex cortex = null;
+        var texts = new List<TextMesh>();
+        var overlays = new List<PanelCortex>();
+        Game.load(l =>
+        {
+            Game.child(l, "cortex-atlas").AddComponent<CortexAtlas>().contentID = "cortex-01";
+            PropBase c = Game.prop(l, "prop-cortex");
+            states(c, "idle");
+            cortex = c.gameObject.AddComponent<MachineLogicCortex>();
+            cortex.slotCount = 4;
+            panels = board<MachineCortexPanels>(l, 12, texts, overlays);
+        });
+        string[] words = LocalizationManager.getContent("cortex-01").Split(' ');   // "JE PEN-SE" : one syllable, then two
+        string[] syls = { words[0], words[1].Split('-')[0], words[1].Split('-')[1] };
+
+        cortex.onEvent("put;0;2", true);
+        Game.frames(5);
+        Assert.Equal(" " + syls[2], panels.phrase);   // not the first syllable : an empty panel before it
+        Assert.Equal(syls[2], shown(texts).Trim());
+        Assert.False(overlays[1].isValid());
+
+        cortex.onEvent("put;0;0", true);
+        cortex.onEvent("put;1;1", true);
+        cortex.onEvent("put;3;2", true);
+        Game.frames(5);
+        string phrase = words[0] + " " + words[1].Replace("-", "");
+        Assert.Equal(phrase, panels.phrase);
+        Assert.Equal(phrase, shown(texts));
+        Assert.True(overlays.GetRange(0, phrase.Length).TrueForAll(o => o.isValid()));
+        Assert.True(overlays[words[0].Length + 1].lend.enabled);   // the second word starts on the panel after the space
+        Assert.True(cortex.isDone());
+    }
+
+    [Fact]
+    public void J46_keys_pressed_on_the_voice_keyboard_decode_its_phrase_letter_by_letter()
+    {
+        VoiceLogic voice = null;
+        MachinePanels panels = null;
+        PropBase p = null, error = null;
+        var texts = new List<TextMesh>();
+        string phrase = LocalizationManager.getContent("voice-01");
+        string letters = new string(new HashSet<char>(phrase).ToArray()) + "Z";
+        var keys = new Dictionary<char, Vector2>();
+        Game.load(l =>
+        {
+            p = Game.prop(l, "prop-voice");
+            states(p, "level1", "level2", "done");
+            VoiceAtlas atlas = p.gameObject.AddComponent<VoiceAtlas>();
+            atlas.contentID = new[] { "voice-01", "voice-02", "voice-03" };
+            atlas.rangeCompletion = Game.child(p.gameObject, "completion").AddComponent<EngineRange>();
+            voice = p.gameObject.AddComponent<VoiceLogic>();
+            voice._atlas = atlas;
+            voice._panel = panels = board<MachinePanels>(l, 8, texts);
+            states(voice.propVoiceLogicToggle = Game.prop(l, "prop-toggle"), "wait");
+            states(voice.propValidationFeedback = Game.prop(l, "prop-valid"), "idle", "animation");
+            states(voice.propErrorFeedback = error = Game.prop(l, "prop-error"), "idle", "animation");
+            // the key every copy is made of, kept out of play as a prefab : a click on it sends "press" to its logic
+            GameObject prefabs = Game.child(l, "prefabs");
+            prefabs.SetActive(false);
+            PropBase key = Game.prop(prefabs, "prop-key");
+            VoiceKeyLogic keyLogic = key.gameObject.AddComponent<VoiceKeyLogic>();
+            GameObject idle = Game.state(key, "state-idle");
+            var click = idle.AddComponent<PropInteractorClick>();
+            click.interactor = interactor<InteractorButton>(Game.child(idle, "button"), Vector2.zero, Vector2.one);
+            click.maxProgressChange = 2f;                // a button fills as it is pressed
+            var send = idle.AddComponent<PropSendEventToLogics>();
+            send.logics = new MachineLogic[] { keyLogic };
+            send.eventName = "press";
+            idle.AddComponent<PropModuleStateLoop>();
+            GameObject keyboard = Game.child(l, "keyboard");
+            voice.keyCarry = keyboard.transform;
+            var lookup = keyboard.AddComponent<VoiceKeyLookupSprite>();
+            lookup.letterSprites = System.Array.ConvertAll(letters.ToCharArray(), c => new VoiceKeyLookupSprite.LookupLetterSprite { letter = c.ToString() });
+            for (int i = 0; i < letters.Length; i++)
+            {
+                GameObject k = Game.child(keyboard, "key-" + i);
+                k.transform.position = keys[letters[i]] = new Vector2(-2f + (i % 4) * 1.3f, -2f - (i / 4) * 1.3f);
+                k.SetActive(false);
+                var copy = k.AddComponent<VoiceKeyCopy>();
+                copy.propRef = key;
+                copy.letter = letters[i].ToString();
+                copy.spriteRenderer = Game.child(k, "pipe-tile-01").AddComponent<SpriteRenderer>();
+                k.SetActive(true);
+            }
+        });
+        void tap(char c) { press(keys[c]); Game.frames(1); release(); Game.frames(2); }
+
+        voice.onEvent("refresh", true);
+        Game.frames(5);
+        Assert.Equal(phrase.Length, shown(texts).Length);
+        Assert.DoesNotContain(phrase[0], shown(texts));
+        tap(phrase[0]);
+        Assert.Equal(phrase[0], shown(texts)[0]);
+        Assert.Equal(phrase[0], panels.phrase[0]);
+        tap('Z');                                      // not in the phrase : all hidden again
+        Assert.DoesNotContain(phrase[0], panels.phrase);
+        Assert.Equal("state-animation", Game.stateOf(error));
+        foreach (char c in letters.TrimEnd('Z')) tap(c);
+        Assert.Equal(phrase, shown(texts));
+        Game.until(() => p.isAtState("level2"), 90);   // decoded : the next phrase comes
+        Game.frames(5);
+        Assert.Equal(LocalizationManager.getContent("voice-02").Length, panels.phrase.Length);
+        Assert.DoesNotContain(LocalizationManager.getContent("voice-02")[0], panels.phrase);
     }
 }
