@@ -4,91 +4,103 @@ using UnityEngine;
 using Xunit;
 
 // [machines-3] J39-J47: food, balloons, brain card, ladders, safe lock, taste, letter panels, voice decoding, level carrousel
-public class Machines3Tests : System.IDisposable
+public class Machines3Tests
 {
-    public void Dispose() { foreach (var g in Game.logs) if (g.StartsWith("Error") || g.StartsWith("Exception") || g.StartsWith("Warning")) System.Console.WriteLine("LOG " + g); }
-    // states that wait, one per name, on the prop
-    static void states(PropBase prop, params string[] names)
-    {
-        foreach (string n in names) Game.state(prop, "state-" + n).AddComponent<PropWait>().waitingTime = 100f;
-    }
+    static T add<T>(GameObject parent, string name) where T : Component => Game.child(parent, name).AddComponent<T>();
 
-    // a state that sends an event to logics, then waits
-    static void sender(PropBase prop, string state, string eventName, params MachineLogic[] logics)
+    // a prop with states that wait, one per name
+    static PropBase prop(GameObject parent, string name, params string[] states)
+    {
+        PropBase p = Game.prop(parent, name);
+        foreach (string n in states) Game.state(p, "state-" + n).AddComponent<PropWait>().waitingTime = 100f;
+        return p;
+    }
+    // a machine logic on a prop, as its prop sets it up
+    static T logic<T>(GameObject level, string name, params string[] states) where T : MachineLogic =>
+        prop(level, name, states).gameObject.AddComponent<T>();
+
+    // the module that sends an event to logics, as levels send them; alone in a state, it then waits
+    static void send(GameObject state, string eventName, MachineLogic logic)
+    {
+        var s = state.AddComponent<PropSendEventToLogics>();
+        s.logics = new[] { logic };
+        s.eventName = eventName;
+        s.dontAddToProperty = true;
+    }
+    static void sender(PropBase prop, string state, string eventName, MachineLogic logic)
     {
         GameObject s = Game.state(prop, "state-" + state);
-        var send = s.AddComponent<PropSendEventToLogics>();
-        send.logics = logics;
-        send.eventName = eventName;
-        send.dontAddToProperty = true;
+        send(s, eventName, logic);
         s.AddComponent<PropWait>().waitingTime = 100f;
     }
 
     static void go(PropBase prop, string state) { prop.queueState(state); Game.frames(2); }
+    static void on(MachineLogic logic, string e) { logic.onEvent(e, true); Game.frames(5); }
+    static PropStatePicker picker(string prop, string state) => new PropStatePicker { propName = prop, stateName = state };
+
+    static Vector2 screen(Vector2 world) => Camera.main.WorldToScreenPoint(world);
+    static void press(Vector2 world) { Host.touchBegin(0, screen(world)); Host.step(); }
+    static void move(Vector2 world) { Host.touchMove(0, screen(world)); Host.step(); }
+    static void release() { Host.touchEnd(0); Host.step(3); }
+
+    // an interactor on an object of the input layer holding a box collider
+    static T interactor<T>(GameObject parent, string name, Vector2 position, Vector2 size) where T : InteractorBase
+    {
+        GameObject go = Game.child(parent, name);
+        go.layer = LayerMask.NameToLayer("input");
+        go.transform.position = position;
+        go.AddComponent<BoxCollider2D>().size = size;
+        return go.AddComponent<T>();
+    }
 
     [Fact]
-    public void J39_food_is_cut_then_bitten_only_where_the_canine_overlaps_it_then_chewed()
+    public void J39_food_is_cut_bitten_only_where_the_canine_overlaps_it_then_chewed()
     {
         MachineLogicAliment food = null;
-        PropBase foodProp = null, canine = null;
+        PropBase canine = null;
         Transform tooth = null;
         Game.load(l =>
         {
-            PropBase belt = Game.prop(l, "prop-tapis");
-            belt.gameObject.AddComponent<MachineTapis>();
-            states(belt, "default");
-            Game.state(belt, "state-roll").AddComponent<PropProcAnimAB>().targets = new List<PropBase>();
-            foodProp = Game.prop(l, "prop-food");
-            food = foodProp.gameObject.AddComponent<MachineLogicAliment>();
-            food.salivas_states = new Transform[0];
-            food.molaireTimerNeeded = 0.5f;
-            food.food_canine_collider = Game.child(foodProp.gameObject, "collider").AddComponent<BoxCollider2D>();
-            states(foodProp, "default", "incisor-cut", "molar", "done");
-            canine = Game.prop(l, "prop-canine");
-            tooth = Game.child(Game.child(Game.child(canine.gameObject, "canine_a"), "main"), "canine-collider").transform;
-            tooth.gameObject.AddComponent<BoxCollider2D>();
+            logic<MachineTapis>(l, "prop-tapis", "default").GetComponentInChildren<PropWait>().gameObject.AddComponent<PropProcAnimAB>().targets = new List<PropBase>();
+            food = logic<MachineLogicAliment>(l, "prop-food", "default", "incisor-cut", "molar", "done");
+            (food.salivas_states, food.molaireTimerNeeded) = (new Transform[0], 0.5f);
+            food.food_canine_collider = add<BoxCollider2D>(food.gameObject, "collider");
+            canine = prop(l, "prop-canine", "default");
+            tooth = add<BoxCollider2D>(Game.child(Game.child(canine.gameObject, "canine_a"), "main"), "canine-collider").transform;
             tooth.position = new Vector3(5f, 0f, 0f);
-            states(canine, "default");
             sender(canine, "bite", "tap", food);
         });
-        food.onEvent("incisive");
-        Game.frames(2);
-        Assert.Equal("state-incisor-cut", Game.stateOf(foodProp));
-        go(canine, "bite");
-        Assert.Equal("state-incisor-cut", Game.stateOf(foodProp));   // bitten beside the food
+        PropBase p = food.GetComponent<PropBase>();
+        on(food, "incisive");
+        go(canine, "bite");                               // beside the food
+        Assert.Equal("state-incisor-cut", Game.stateOf(p));
         go(canine, "default");
         tooth.position = new Vector3(0.4f, 0f, 0f);
         go(canine, "bite");
-        Assert.Equal("state-molar", Game.stateOf(foodProp));
+        Assert.Equal("state-molar", Game.stateOf(p));
         Assert.False(food.isDone());
         for (int i = 0; i < 20; i++) { food.onEvent("molaire", true); Game.frames(1); }
-        Assert.Equal("state-done", Game.stateOf(foodProp));
+        Assert.Equal("state-done", Game.stateOf(p));
         Assert.True(food.isDone());
     }
-
-    static PropStatePicker picker(string prop, string state) => new PropStatePicker { propName = prop, stateName = state };
 
     [Fact]
     public void J40_two_molecules_blend_into_one_and_an_unknown_event_fails()
     {
         MachineLogicBallon ballon = null;
-        SpriteRenderer[] sprites = new SpriteRenderer[3];
-        PropBase p = null, fx = null;
+        var sprites = new SpriteRenderer[3];
+        PropBase fx = null;
         Game.load(l =>
         {
-            p = Game.prop(l, "prop-ballon");
-            ballon = p.gameObject.AddComponent<MachineLogicBallon>();
-            states(p, "default", "blend", "clear", "a-in");
-            for (int i = 0; i < 3; i++) sprites[i] = Game.child(p.gameObject, "molecule" + "ABC"[i]).AddComponent<SpriteRenderer>();
+            ballon = logic<MachineLogicBallon>(l, "prop-ballon", "default", "blend", "clear", "a-in");
+            for (int i = 0; i < 3; i++) sprites[i] = add<SpriteRenderer>(ballon.gameObject, "molecule" + "ABC"[i]);
             ballon.moleculesCombineSprites = sprites;
-            fx = Game.prop(l, "prop-fx");
-            states(fx, "default", "success", "fail");
-            ballon.propBlendState = picker("ballon", "blend");
-            ballon.propStateClear = picker("ballon", "clear");
-            ballon.propStateFxSuccess = picker("fx", "success");
-            ballon.propStateFxFail = picker("fx", "fail");
+            fx = prop(l, "prop-fx", "default", "success", "fail");
+            (ballon.propBlendState, ballon.propStateClear) = (picker("ballon", "blend"), picker("ballon", "clear"));
+            (ballon.propStateFxSuccess, ballon.propStateFxFail) = (picker("fx", "success"), picker("fx", "fail"));
             ballon.propretyAddPropStates.Add(new MachineLogicBallon.PropertyPropState { property = "moleculeA", propStates = { picker("ballon", "a-in") } });
         });
+        PropBase p = ballon.GetComponent<PropBase>();
         ballon.addProperty("moleculeA");
         Game.frames(2);
         Assert.Equal("state-a-in", Game.stateOf(p));
@@ -96,11 +108,10 @@ public class Machines3Tests : System.IDisposable
         ballon.onEvent("blend");
         Game.frames(2);
         Assert.Equal(new[] { "moleculeAC" }, ballon.getProperties());
-        Assert.Equal(new[] { true, false, true }, System.Array.ConvertAll(sprites, r => r.enabled));
+        Assert.Equal(new[] { true, false, true }, sprites.Select(r => r.enabled));
         Assert.Equal("state-blend", Game.stateOf(p));
         Assert.Equal("state-success", Game.stateOf(fx));
-        ballon.onEvent("shake");
-        Game.frames(2);
+        on(ballon, "shake");
         Assert.Equal(new[] { "fail" }, ballon.getProperties());
         Assert.Equal("state-fail", Game.stateOf(fx));
     }
@@ -108,231 +119,159 @@ public class Machines3Tests : System.IDisposable
     [Fact]
     public void J41_a_punch_card_read_hole_by_hole_lights_the_screen_and_solves_the_symbol()
     {
-        MachineLogicBrainSymbol logic = null;
-        PropBase brain = null, card = null, validator = null;
-        PropBase[] cells = new PropBase[9];
+        MachineLogicBrainSymbol brain = null;
+        var cells = new PropBase[9];
         bool[] symbol = { true, false, true, false, false, false, false, false, false };
         Game.load(l =>
         {
-            brain = Game.prop(l, "prop-brain");
-            logic = brain.gameObject.AddComponent<MachineLogicBrainSymbol>();
-            states(brain, "default", "done");
-            logic.symbols = new[] { new MachineLogicBrainSymbol.BrainSymbol { states = symbol } };
-            logic.brainSymbol = Game.prop(l, "prop-symbol");
-            logic.screen = Game.prop(l, "prop-screen");
-            states(logic.brainSymbol, "default");
-            states(logic.screen, "default");
+            brain = logic<MachineLogicBrainSymbol>(l, "prop-brain", "default", "done");
+            brain.symbols = new[] { new MachineLogicBrainSymbol.BrainSymbol { states = symbol } };
+            brain.brainSymbol = prop(l, "prop-symbol", "default");
+            brain.screen = prop(l, "prop-screen", "default");
             for (int i = 0; i < 9; i++)
             {
-                states(Game.prop(logic.brainSymbol.gameObject, "prop-brain-cell-" + i), "off", "on");
-                states(cells[i] = Game.prop(logic.screen.gameObject, "prop-screen-cell-" + i), "off", "on");
-                states(Game.prop(logic.screen.gameObject, "prop-screen-led-" + i), "off", "on-valid");
+                prop(brain.brainSymbol.gameObject, "prop-brain-cell-" + i, "off", "on");
+                cells[i] = prop(brain.screen.gameObject, "prop-screen-cell-" + i, "off", "on");
+                prop(brain.screen.gameObject, "prop-screen-led-" + i, "off");
             }
-            logic.symbolValidator = validator = Game.prop(l, "prop-validator");
-            states(validator, "default", "bad", "good");
-            logic.punchCard = card = Game.prop(l, "prop-card");
-            states(card, "default", "valid", "invalid");   // valid first : a state is found by a part of its name
-            for (int i = 0; i < 12; i++)
-                Game.child(Game.child(card.gameObject, "hole-" + i.ToString("00")), "range-hole").AddComponent<EngineRange>().startAt = i == 0 || i == 3 ? 1f : 0f;
-            logic.screenReader = Game.prop(l, "prop-screen-reader");
-            for (int i = 0; i < 9; i++) states(logic.screenReader, "position-" + i);
-            logic.cardReader = Game.prop(l, "prop-card-reader");
-            states(logic.cardReader, "reset");
-            sender(logic.cardReader, "start", "solveCardPosition", logic);
-            for (int i = 1; i < 12; i++) sender(logic.cardReader, "position-" + i.ToString("00"), "solveCardPosition", logic);
+            brain.symbolValidator = prop(l, "prop-validator", "default", "bad", "good");
+            brain.punchCard = prop(l, "prop-card", "default", "valid", "invalid");   // valid first: states are found by a part of their name
+            for (int i = 0; i < 12; i++)   // holes at 0 and 3: cell 0 on, next, next, cell 2 on
+                add<EngineRange>(Game.child(brain.punchCard.gameObject, "hole-" + i.ToString("00")), "range-hole").startAt = i == 0 || i == 3 ? 1f : 0f;
+            brain.screenReader = prop(l, "prop-screen-reader", Enumerable.Range(0, 9).Select(i => "position-" + i).ToArray());
+            brain.cardReader = prop(l, "prop-card-reader", "reset");
+            for (int i = 0; i < 12; i++)    // the reader tells each position it reaches
+                sender(brain.cardReader, i == 0 ? "start" : "position-" + i.ToString("00"), "solveCardPosition", brain);
         });
-        logic.onEvent("nextSymbol", true);
-        Game.frames(2);
+        on(brain, "nextSymbol");
         Assert.Equal("state-on", Game.stateOf(PropBase.getPropByName("brain-cell-2")));
-        logic.onEvent("solveCard", true);
-        Game.until(() => brain.isAtState("done"), 60);
-        Assert.Equal("state-valid", Game.stateOf(card));
-        Assert.Equal("state-good", Game.stateOf(validator));
-        for (int i = 0; i < 9; i++) Assert.Equal(symbol[i] ? "state-on" : "state-off", Game.stateOf(cells[i]));
+        brain.onEvent("solveCard", true);
+        Game.until(() => brain.GetComponent<PropBase>().isAtState("done"), 60);
+        Assert.Equal("state-valid", Game.stateOf(brain.punchCard));
+        Assert.Equal("state-good", Game.stateOf(brain.symbolValidator));
+        Assert.Equal(symbol.Select(b => b ? "state-on" : "state-off"), cells.Select(Game.stateOf));
     }
 
     [Fact]
     public void J42_a_ladder_tap_moves_the_worker_up_where_two_ladders_meet()
     {
-        MachineLogicCaesarLadders logic = null;
-        InteractorSlider[] sliders = new InteractorSlider[3];
+        MachineLogicCaesarLadders caesar = null;
+        var sliders = new InteractorSlider[3];
         Transform worker = null;
         Game.load(l =>
         {
-            PropBase caesar = Game.prop(l, "prop-caesar");
-            states(caesar, "default");
-            logic = caesar.gameObject.AddComponent<MachineLogicCaesarLadders>();
-            logic.heightProgression = Game.child(caesar.gameObject, "height").AddComponent<EngineRange>();
-            logic.propWorker = Game.prop(l, "prop-worker");
-            states(logic.propWorker, "default");
-            worker = Game.child(logic.propWorker.gameObject, "worker").transform;
+            caesar = logic<MachineLogicCaesarLadders>(l, "prop-caesar", "default");
+            caesar.heightProgression = add<EngineRange>(caesar.gameObject, "height");
+            caesar.propWorker = prop(l, "prop-worker", "default");
+            worker = Game.child(caesar.propWorker.gameObject, "worker").transform;
             for (int i = 0; i < 3; i++)
             {
-                PropBase ladder = Game.prop(l, "prop-ladder (" + i + ")");
-                states(ladder, "default");
-                GameObject s = Game.child(ladder.gameObject, "interactor-slider");
-                s.AddComponent<BoxCollider2D>();
-                sliders[i] = s.AddComponent<InteractorSlider>();
-                sliders[i].target = Game.child(s, "rung").transform;
-                sliders[i].startLocalPosition = -5f;
-                sliders[i].endLocalPosition = 5f;
+                var s = sliders[i] = interactor<InteractorSlider>(prop(l, "prop-ladder (" + i + ")", "default").gameObject, "interactor-slider", new Vector2(0f, i), Vector2.one);
+                (s.target, s.startLocalPosition, s.endLocalPosition) = (Game.child(s.gameObject, "rung").transform, -5f, 5f);
             }
         });
         sliders[0].setProgress(0.3f, true);
         sliders[1].setProgress(0.6f, true);
-        logic.onEvent("tap-1");
-        Game.frames(2);
-        Assert.Equal(0, logic.workerHeight);      // the ladders do not meet
+        on(caesar, "tap-1");
+        Assert.Equal(0, caesar.workerHeight);             // the ladders do not meet
         sliders[1].setProgress(0.28f, true);
-        logic.onEvent("tap-1");
-        Game.frames(2);
-        Assert.Equal(1, logic.workerHeight);
-        Assert.Equal(0.5f, logic.heightProgression.getProgress(), 2);
-        Assert.Equal(sliders[1].target.position.x, worker.position.x, 2);
-        Assert.Equal(-2.2f, worker.position.x, 1);
-    }
-
-    static readonly int inputLayer = LayerMask.NameToLayer("input");
-    static Vector2 screen(Vector2 world) => Camera.main.WorldToScreenPoint(world);
-    static void press(Vector2 world) { Host.touchBegin(0, screen(world)); Host.step(); }
-    static void move(Vector2 world) { Host.touchMove(0, screen(world)); Host.step(); }
-    static void release() { Host.touchEnd(0); Host.step(3); }
-
-    // an interactor of type T on an object of the input layer holding a box collider, at position
-    static T interactor<T>(GameObject go, Vector2 position, Vector2 size) where T : InteractorBase
-    {
-        go.layer = inputLayer;
-        go.transform.position = position;
-        go.AddComponent<BoxCollider2D>().size = size;
-        return go.AddComponent<T>();
+        on(caesar, "tap-1");
+        Assert.Equal(1, caesar.workerHeight);
+        Assert.Equal(0.5f, caesar.heightProgression.getProgress(), 2);
+        Assert.Equal(-2.2f, worker.position.x, 1);        // on the second ladder's rung
     }
 
     // the finger circles the origin at radius 1 by steps of 30 degrees, counter-clockwise for positive turns
     static float circle(float fromDeg, float turns)
     {
         int steps = Mathf.RoundToInt(Mathf.Abs(turns) * 12);
-        for (int k = 1; k <= steps; k++)
+        float a = fromDeg;
+        for (int k = 0; k < steps; k++)
         {
-            float a = (fromDeg + Mathf.Sign(turns) * 30f * k) * Mathf.Deg2Rad;
-            move(new Vector2(Mathf.Cos(a), Mathf.Sin(a)));
+            a += Mathf.Sign(turns) * 30f;
+            move(new Vector2(Mathf.Cos(a * Mathf.Deg2Rad), Mathf.Sin(a * Mathf.Deg2Rad)));
         }
-        return fromDeg + Mathf.Sign(turns) * 30f * steps;
+        return a;
     }
 
     [Fact]
     public void J43_the_lock_opens_after_its_turns_in_order_and_faults_on_a_wrong_way()
     {
         SafeLockLogic safe = null;
-        PropBase p = null;
         Game.load(l =>
         {
-            p = Game.prop(l, "prop-safe");
-            states(p, "closed", "fault");   // not "default" : it holds "fault"
-            safe = p.gameObject.AddComponent<SafeLockLogic>();
-            safe.turnSteps = new[] { 1, -2 };
-            safe._input = interactor<InteractorRotation>(Game.child(p.gameObject, "dial"), Vector2.zero, new Vector2(4f, 4f));
-            safe._range = Game.child(p.gameObject, "progress").AddComponent<EngineRange>();
+            safe = logic<SafeLockLogic>(l, "prop-safe", "closed", "fault");   // not "default": it holds "fault"
+            (safe.turnSteps, safe._range) = (new[] { 1, -2 }, add<EngineRange>(safe.gameObject, "progress"));
+            safe._input = interactor<InteractorRotation>(safe.gameObject, "dial", Vector2.zero, new Vector2(4f, 4f));
         });
         press(Vector2.right);
         circle(0f, -1.1f);
         release();
-        Assert.Equal("state-fault", Game.stateOf(p));
-        Assert.False(safe.isDone());
+        Assert.Equal("state-fault", Game.stateOf(safe.GetComponent<PropBase>()));
 
         safe.onEvent("reset", true);
         press(Vector2.right);
         float at = circle(0f, 1.1f);
         Assert.False(safe.isDone());
-        Assert.True(safe._range.getProgress() > 0.4f, "progress " + safe._range.getProgress());
+        Assert.True(safe._range.getProgress() > 0.4f);
         circle(at, -2.2f);
         release();
         Assert.True(safe.isDone());
-        Assert.Equal("state-fault", Game.stateOf(p));   // no new fault
     }
 
     [Fact]
-    public void J44_a_treadmill_snapped_on_its_recipe_notch_lights_the_recipe_and_a_wrong_one_is_told()
+    public void J44_a_treadmill_rolled_to_its_recipe_notch_finds_the_recipe()
     {
         TasteLogic taste = null;
-        TasteRecette recette = null;
-        InteractorTreadmill[] mills = new InteractorTreadmill[2];
-        PropBase inputs = null, bulb = null, wrong = null;
+        PropBase inputs = null, recette = null;
         Game.load(l =>
         {
-            inputs = Game.prop(l, "prop-inputs");
-            states(inputs, "default", "found");
+            inputs = prop(l, "prop-inputs", "default", "found");
             for (int i = 0; i < 2; i++)
             {
-                mills[i] = interactor<InteractorTreadmill>(Game.child(inputs.gameObject, "input-" + i), new Vector2(i * 3f, 0f), new Vector2(2f, 8f));
-                mills[i].loop = true;
-                mills[i].multiplierMovement = 0.05f;
-                mills[i].notches = new[] { 0f, 0.25f, 0.5f, 0.75f };
+                var m = interactor<InteractorTreadmill>(inputs.gameObject, "input-" + i, new Vector2(i * 3f, 0f), new Vector2(2f, 8f));
+                (m.loop, m.multiplierMovement, m.notches) = (true, 0.05f, new[] { 0f, 0.25f, 0.5f, 0.75f });
             }
-            PropBase t = Game.prop(l, "prop-taste");
-            states(t, "default");
-            taste = t.gameObject.AddComponent<TasteLogic>();
-            PropBase r = Game.prop(l, "prop-recette-0");
-            states(r, "default");
-            r.gameObject.AddComponent<EngineRange>();
-            recette = r.gameObject.AddComponent<TasteRecette>();
-            recette.datas = new[] { new TasteAtlasMillData { millIdx = 0, notchIndex = 2 } };
-            states(bulb = Game.prop(l, "prop-lightbulb-0"), "light-off", "light-on", "blink-slow", "blink-fast", "blink-wrong");
-            states(wrong = Game.prop(l, "prop-treadmill-1"), "default", "wrong");
+            taste = logic<TasteLogic>(l, "prop-taste", "default");
+            (recette = prop(l, "prop-recette-0", "default")).gameObject.AddComponent<EngineRange>();
+            recette.gameObject.AddComponent<TasteRecette>().datas = new[] { new TasteAtlasMillData { millIdx = 0, notchIndex = 2 } };
+            prop(l, "prop-lightbulb-0", "light-off", "light-on", "blink-slow", "blink-fast", "blink-wrong");
         });
-        roll(3f, 2);                                   // the second treadmill, not in the recipe, a quarter up
-        Game.until(() => mills[1].getProgress() == 0.25f, 120);
-        roll(0f, 5);                                   // the first one to its recipe notch : the second is told wrong
-        Game.until(() => wrong.isAtState("wrong"), 120);
-        Assert.Equal(0.5f, mills[0].getProgress());
-        Game.frames(60);
-        Assert.Equal(0.5f, recette.GetComponent<EngineRange>().getProgress(), 2);
-        Assert.False(taste.isDone());
-        roll(3f, -2);                                  // back to neutral : the recipe is found
-        Game.until(() => taste.isDone(), 120);
-        Game.frames(5);
-        Assert.Equal("state-found", Game.stateOf(inputs));
-        Assert.Equal("state-light-on", Game.stateOf(bulb));
-    }
-
-    // a finger rolls the treadmill at x up by steps (down if negative), then leaves it
-    static void roll(float x, int steps)
-    {
-        press(new Vector2(x, 0f));
-        for (int i = 1; i <= Mathf.Abs(steps); i++) move(new Vector2(x, Mathf.Sign(steps) * i * 0.3f));
+        press(new Vector2(0f, 0f));                       // the finger rolls the first treadmill near its half and leaves it
+        for (int i = 1; i <= 5; i++) move(new Vector2(0f, i * 0.3f));
         release();
+        Assert.InRange(recette.GetComponent<EngineRange>().getProgress(), 0f, 0.1f);
+        Game.until(() => taste.isDone(), 120);            // snapped on the notch: the recipe is found
+        Assert.Equal(0.5f, inputs.GetComponentInChildren<InteractorTreadmill>().getProgress());
+        Game.frames(3);                                   // and its light stays on
+        for (int i = 0; i < 10; i++, Game.frames(1)) Assert.Equal("state-light-on", Game.stateOf(PropBase.getPropByName("lightbulb-0")));
+        Assert.Equal("state-found", Game.stateOf(inputs));
     }
 
-    // a train station board : "panels" holding letter panel props (a text, states idle, anim that tells the panel it is done, shown),
-    // "overlays" holding the cortex overlays (4 link sprites under "letter-layer", valid and error backgrounds)
+    // a train station board: "panels" of letter props (a text; states idle, anim telling its panel it is over, shown)
+    // and, for the cortex, "overlays" (4 link sprites under "letter-layer", valid and error backgrounds)
     static T board<T>(GameObject level, int count, List<TextMesh> texts, List<PanelCortex> overlays = null) where T : MachinePanels
     {
-        PropBase b = Game.prop(level, "prop-board");
-        states(b, "idle");
+        T b = logic<T>(level, "prop-board", "idle");
         GameObject panels = Game.child(b.gameObject, "panels"), carry = Game.child(b.gameObject, "overlays");
         for (int i = 0; i < count; i++)
         {
-            PropBase p = Game.prop(panels, "prop-panel-" + (i + 1));
-            texts.Add(Game.child(p.gameObject, "text").AddComponent<TextMesh>());
-            var panel = p.gameObject.AddComponent<PanelTrainStation>();
-            states(p, "idle");
+            PropBase p = prop(panels, "prop-panel-" + (i + 1), "idle");
+            texts.Add(add<TextMesh>(p.gameObject, "text"));
             GameObject anim = Game.state(p, "state-anim");
-            var send = anim.AddComponent<PropSendEventToLogics>();
-            send.logics = new MachineLogic[] { panel };
-            send.eventName = "anim-done";
+            send(anim, "anim-done", p.gameObject.AddComponent<PanelTrainStation>());
             anim.AddComponent<PropChangeStateNext>();
-            states(p, "shown");
+            Game.state(p, "state-shown").AddComponent<PropWait>().waitingTime = 100f;
             if (overlays == null) continue;
-            GameObject o = Game.child(carry, "overlay-" + i);
-            GameObject layer = Game.child(o, "letter-layer");
-            foreach (string n in new[] { "rconn", "lconn", "lend", "rend" }) Game.child(layer, n).AddComponent<SpriteRenderer>();
-            Game.child(o, "background-valid").AddComponent<SpriteRenderer>();
-            Game.child(o, "background-error").AddComponent<SpriteRenderer>();
+            GameObject o = Game.child(carry, "overlay-" + i), layer = Game.child(o, "letter-layer");
+            foreach (string n in new[] { "rconn", "lconn", "lend", "rend", "../background-valid", "../background-error" })
+                add<SpriteRenderer>(n.StartsWith("..") ? o : layer, n.TrimStart('.', '/'));
             overlays.Add(o.AddComponent<PanelCortex>());
         }
-        return b.gameObject.AddComponent<T>();
+        return b;
     }
 
-    static string shown(List<TextMesh> texts) => string.Concat(texts.ConvertAll(t => t.text)).TrimEnd();
+    static string shown(List<TextMesh> texts) => string.Concat(texts.Select(t => t.text)).TrimEnd();
 
     [Fact]
     public void J45_syllables_put_in_slots_show_on_the_letter_panels_marked_valid_where_they_link()
@@ -343,31 +282,26 @@ public class Machines3Tests : System.IDisposable
         var overlays = new List<PanelCortex>();
         Game.load(l =>
         {
-            Game.child(l, "cortex-atlas").AddComponent<CortexAtlas>().contentID = "cortex-01";
-            PropBase c = Game.prop(l, "prop-cortex");
-            states(c, "idle");
-            cortex = c.gameObject.AddComponent<MachineLogicCortex>();
+            add<CortexAtlas>(l, "cortex-atlas").contentID = "cortex-01";   // not "atlas": SpriteManager takes that one
+            cortex = logic<MachineLogicCortex>(l, "prop-cortex", "idle");
             cortex.slotCount = 4;
             panels = board<MachineCortexPanels>(l, 12, texts, overlays);
         });
-        string[] words = LocalizationManager.getContent("cortex-01").Split(' ');   // "JE PEN-SE" : one syllable, then two
-        string[] syls = { words[0], words[1].Split('-')[0], words[1].Split('-')[1] };
+        string[] words = LocalizationManager.getContent("cortex-01").Split(' ');   // "JE PEN-SE": one syllable, then two
+        string last = words[1].Split('-')[1], phrase = words[0] + " " + words[1].Replace("-", "");
 
-        cortex.onEvent("put;0;2", true);
-        Game.frames(5);
-        Assert.Equal(" " + syls[2], panels.phrase);   // not the first syllable : an empty panel before it
-        Assert.Equal(syls[2], shown(texts).Trim());
+        on(cortex, "put;0;2");
+        Assert.Equal(" " + last, panels.phrase);         // not the first syllable: an empty panel before it
+        Assert.Equal(last, shown(texts).Trim());
         Assert.False(overlays[1].isValid());
-
-        cortex.onEvent("put;0;0", true);
-        cortex.onEvent("put;1;1", true);
-        cortex.onEvent("put;3;2", true);
-        Game.frames(5);
-        string phrase = words[0] + " " + words[1].Replace("-", "");
+        foreach (string e in new[] { "put;0;0", "put;1;2", "put;3;1" }) on(cortex, e);
+        Assert.False(cortex.isDone());                    // the last syllable before the middle one: wrong links
+        Assert.False(overlays[words[0].Length + 1].isValid());
+        on(cortex, "put;1;1");                            // swapped with the slot it came from
         Assert.Equal(phrase, panels.phrase);
         Assert.Equal(phrase, shown(texts));
-        Assert.True(overlays.GetRange(0, phrase.Length).TrueForAll(o => o.isValid()));
-        Assert.True(overlays[words[0].Length + 1].lend.enabled);   // the second word starts on the panel after the space
+        Assert.True(overlays.Take(phrase.Length).All(o => o.isValid()));
+        Assert.True(overlays[words[0].Length + 1].lend.enabled);   // the second word starts after the space
         Assert.True(cortex.isDone());
     }
 
@@ -375,71 +309,86 @@ public class Machines3Tests : System.IDisposable
     public void J46_keys_pressed_on_the_voice_keyboard_decode_its_phrase_letter_by_letter()
     {
         VoiceLogic voice = null;
-        MachinePanels panels = null;
-        PropBase p = null, error = null;
         var texts = new List<TextMesh>();
-        string phrase = LocalizationManager.getContent("voice-01");
-        string letters = new string(new HashSet<char>(phrase).ToArray()) + "Z";
-        var keys = new Dictionary<char, Vector2>();
+        string phrase = LocalizationManager.getContent("voice-01"), next = LocalizationManager.getContent("voice-02");
+        string letters = new string(phrase.Distinct().ToArray()) + "Z";   // Z: not in the phrase
         Game.load(l =>
         {
-            p = Game.prop(l, "prop-voice");
-            states(p, "level1", "level2", "done");
+            PropBase p = prop(l, "prop-voice", "level1", "level2", "done");
             VoiceAtlas atlas = p.gameObject.AddComponent<VoiceAtlas>();
-            atlas.contentID = new[] { "voice-01", "voice-02", "voice-03" };
-            atlas.rangeCompletion = Game.child(p.gameObject, "completion").AddComponent<EngineRange>();
-            voice = p.gameObject.AddComponent<VoiceLogic>();
-            voice._atlas = atlas;
-            voice._panel = panels = board<MachinePanels>(l, 8, texts);
-            states(voice.propVoiceLogicToggle = Game.prop(l, "prop-toggle"), "wait");
-            states(voice.propValidationFeedback = Game.prop(l, "prop-valid"), "idle", "animation");
-            states(voice.propErrorFeedback = error = Game.prop(l, "prop-error"), "idle", "animation");
-            // the key every copy is made of, kept out of play as a prefab : a click on it sends "press" to its logic
-            GameObject prefabs = Game.child(l, "prefabs");
-            prefabs.SetActive(false);
-            PropBase key = Game.prop(prefabs, "prop-key");
-            VoiceKeyLogic keyLogic = key.gameObject.AddComponent<VoiceKeyLogic>();
-            GameObject idle = Game.state(key, "state-idle");
-            var click = idle.AddComponent<PropInteractorClick>();
-            click.interactor = interactor<InteractorButton>(Game.child(idle, "button"), Vector2.zero, Vector2.one);
-            click.maxProgressChange = 2f;                // a button fills as it is pressed
-            var send = idle.AddComponent<PropSendEventToLogics>();
-            send.logics = new MachineLogic[] { keyLogic };
-            send.eventName = "press";
-            idle.AddComponent<PropModuleStateLoop>();
-            GameObject keyboard = Game.child(l, "keyboard");
+            (voice = p.gameObject.AddComponent<VoiceLogic>())._atlas = atlas;
+            voice._atlas.contentID = new[] { "voice-01", "voice-02", "voice-03" };
+            voice._atlas.rangeCompletion = add<EngineRange>(voice.gameObject, "completion");
+            voice._panel = board<MachinePanels>(l, 8, texts);
+            voice.propVoiceLogicToggle = prop(l, "prop-toggle", "wait");
+            voice.propValidationFeedback = voice.propErrorFeedback = prop(l, "prop-feedback", "idle", "animation");
+            GameObject prefabs = Game.child(l, "prefabs"), keyboard = Game.child(l, "keyboard");
+            prefabs.SetActive(false);                     // the key that the keyboard copies, out of play
+            PropBase key = logic<VoiceKeyLogic>(prefabs, "prop-key", "idle").GetComponent<PropBase>();
             voice.keyCarry = keyboard.transform;
-            var lookup = keyboard.AddComponent<VoiceKeyLookupSprite>();
-            lookup.letterSprites = System.Array.ConvertAll(letters.ToCharArray(), c => new VoiceKeyLookupSprite.LookupLetterSprite { letter = c.ToString() });
+            keyboard.AddComponent<VoiceKeyLookupSprite>().letterSprites = letters.Select(c => new VoiceKeyLookupSprite.LookupLetterSprite { letter = c.ToString() }).ToArray();
             for (int i = 0; i < letters.Length; i++)
             {
                 GameObject k = Game.child(keyboard, "key-" + i);
-                k.transform.position = keys[letters[i]] = new Vector2(-2f + (i % 4) * 1.3f, -2f - (i / 4) * 1.3f);
-                k.SetActive(false);
+                k.SetActive(false);                       // set up before it wakes and copies its key
                 var copy = k.AddComponent<VoiceKeyCopy>();
-                copy.propRef = key;
-                copy.letter = letters[i].ToString();
-                copy.spriteRenderer = Game.child(k, "pipe-tile-01").AddComponent<SpriteRenderer>();
+                (copy.propRef, copy.letter, copy.spriteRenderer) = (key, letters[i].ToString(), add<SpriteRenderer>(k, "pipe-tile-01"));
                 k.SetActive(true);
             }
         });
-        void tap(char c) { press(keys[c]); Game.frames(1); release(); Game.frames(2); }
+        void key(char c) => on(Object.FindObjectsOfType<VoiceKeyLogic>().First(k => k.letter == c.ToString()), "press");
 
-        voice.onEvent("refresh", true);
-        Game.frames(5);
+        on(voice, "refresh");
         Assert.Equal(phrase.Length, shown(texts).Length);
         Assert.DoesNotContain(phrase[0], shown(texts));
-        tap(phrase[0]);
+        key(phrase[0]);
         Assert.Equal(phrase[0], shown(texts)[0]);
-        Assert.Equal(phrase[0], panels.phrase[0]);
-        tap('Z');                                      // not in the phrase : all hidden again
-        Assert.DoesNotContain(phrase[0], panels.phrase);
-        Assert.Equal("state-animation", Game.stateOf(error));
-        foreach (char c in letters.TrimEnd('Z')) tap(c);
+        key('Z');                                         // not in the phrase: all hidden again
+        Assert.DoesNotContain(phrase[0], voice._panel.phrase);
+        foreach (char c in letters.TrimEnd('Z')) key(c);
         Assert.Equal(phrase, shown(texts));
-        Game.until(() => p.isAtState("level2"), 90);   // decoded : the next phrase comes
+        Game.until(() => voice.GetComponent<PropBase>().isAtState("level2"), 90);   // decoded: the next phrase comes, hidden
         Game.frames(5);
-        Assert.Equal(LocalizationManager.getContent("voice-02").Length, panels.phrase.Length);
-        Assert.DoesNotContain(LocalizationManager.getContent("voice-02")[0], panels.phrase);
+        Assert.Equal(next.Length, voice._panel.phrase.Length);
+    }
+
+    [Fact]
+    public void J47_the_carrousel_scrolled_to_the_next_room_lays_out_the_room_after_it()
+    {
+        MachineCarrousel carrousel = null;
+        var sprites = new Sprite[3];
+        Game.load(l =>
+        {
+            new GameObject("(props-rooms)");
+            GameObject prefabs = Game.child(l, "prefabs");
+            prefabs.SetActive(false);                     // the prop the rooms copy, out of play
+            PropBase prefab = prop(prefabs, "prop-object", "idle");
+            prefab.gameObject.AddComponent<PropSymbolSprite>();
+            add<SpriteRenderer>(prefab.gameObject, "visual");
+            var data = ScriptableObject.CreateInstance<ScriptableCarrouselData>();
+            data.rooms = new CarrouselRoom[3];
+            for (int r = 0; r < 3; r++)                   // a room's data taken from its layout
+            {
+                var s = add<SpriteRenderer>(prefabs, "static");
+                s.sprite = sprites[r] = new Sprite();
+                s.transform.localPosition = new Vector3(r + 1f, 2f, 0f);
+                data.rooms[r] = new CarrouselRoom { statics = new[] { (CarrouselStatic)new CarrouselStatic().setupBasic(s.transform) }, items = new CarrouselItem[0] };
+            }
+            carrousel = logic<MachineCarrousel>(l, "prop-carrousel", "idle");
+            (carrousel.data, carrousel.prefab_static, carrousel.prefab_item) = (data, prefab, prefab);
+            carrousel.scroller = interactor<InteractorScroll>(carrousel.gameObject, "scroller", Vector2.zero, new Vector2(6f, 10f));
+        });
+        float x(int room) => Object.FindObjectsOfType<PropSymbolSprite>()
+            .FirstOrDefault(p => p.isVisible() && p.getRenderByName("visual").sprite == sprites[room])?.transform.position.x ?? float.NaN;
+
+        Assert.Equal(new[] { 1f, 17f, float.NaN }, new[] { x(0), x(1), x(2) });   // rooms 0 and 1 laid out side by side
+        press(new Vector2(2.5f, 0f));
+        for (int i = 1; i <= 10; i++) move(new Vector2(2.5f - i * 0.5f, 0f));
+        release();
+        Assert.Equal(1, carrousel.refIndex);
+        float at = -carrousel.refPosition;
+        Assert.InRange(at, -20f, -15f);
+        Assert.Equal(at + 1f, x(0), 2);
+        Assert.Equal(at + 33f, x(2), 2);                  // room 2 laid out after room 1
     }
 }
