@@ -36,8 +36,17 @@ static class Program
             GameObject ajar = child(door, "state-ajar");
             ajar.AddComponent<PropKeyToState>().stateName = "open";
 
+            // open, the door waits for a touch on its handle, a button on the input layer
             GameObject open = child(door, "state-open");
-            open.AddComponent<PropWait>().waitingTime = 1f;
+            GameObject handle = child(open, "handle");
+            handle.layer = LayerMask.NameToLayer("input");
+            handle.transform.position = new Vector3(1f, -2f, 0f);
+            handle.AddComponent<BoxCollider2D>();
+            open.AddComponent<PropInteractor>().interactor = handle.AddComponent<InteractorButton>();
+            open.AddComponent<PropChangeStateNext>();
+
+            GameObject shut = child(door, "state-shut");
+            shut.AddComponent<PropWait>().waitingTime = 1f;
         });
         // the common scenes that SceneCommonAdder loads on top of any opening scene
         Host.registerScene("ui", () => new GameObject("[ui]"));
@@ -72,7 +81,14 @@ static class Program
                 Debug.Log("example | frame " + Time.frameCount + " | pressing space");
                 Host.key(KeyCode.Space, true);
             }
-            if (state == "state-open") Host.key(KeyCode.Space, false);
+            if (state == "state-open" && Input.GetKey(KeyCode.Space))
+            {
+                Host.key(KeyCode.Space, false);
+                Vector2 screen = Camera.main.WorldToScreenPoint(new Vector3(1.2f, -1.9f, 0f));
+                Debug.Log("example | frame " + Time.frameCount + " | touching the screen at " + screen + " (the handle)");
+                Host.touchBegin(0, screen);
+            }
+            if (state == "state-shut" && Input.touchCount > 0) Host.touchEnd(0);
         }
         Debug.Log("example | frame " + Time.frameCount + " | " + door.name + " ended at " + last + " (previous state " + door.getPreviousState()?.name + ")");
         Debug.Log("example | build " + BuildVersionTools.getVersion() + " | data server pinged " + dataServer.pings + " time(s), received " + dataServer.received.Length + " level(s)");
