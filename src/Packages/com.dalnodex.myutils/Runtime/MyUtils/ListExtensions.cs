@@ -4,7 +4,7 @@ public static class ListExtensions
 {
 	public static T getRandomValue<T>(this List<T> list)
 	{
-		return list[list.getRandomIndex()];
+		return list.RandomItem();
 	}
 	public static string ToStringExtention(this List<char> chars)
 	{
