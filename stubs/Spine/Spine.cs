@@ -59,7 +59,7 @@ namespace Spine
         public Animation Animation { get; internal set; }
         public bool Loop { get; set; }
         public float TrackTime { get; set; }
-        public float TimeScale { get; set; } = 1f;
+        public float TimeScale { get; } = 1f;
         public event AnimationState.TrackEntryDelegate Complete;
         internal void complete() => Complete?.Invoke(this);
     }
@@ -70,7 +70,7 @@ namespace Spine
 
         readonly SkeletonData data;
         readonly List<TrackEntry> tracks = new List<TrackEntry>();
-        public float TimeScale { get; set; } = 1f;
+        public float TimeScale { get; } = 1f;
 
         public AnimationState(SkeletonData data) { this.data = data; }
 

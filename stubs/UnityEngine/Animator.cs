@@ -46,12 +46,6 @@ namespace UnityEngine
             parameterList.Add(new AnimatorControllerParameter { name = name, type = type });
             return this;
         }
-        // the states added next go to this new layer
-        public RuntimeAnimatorController addLayer(string name)
-        {
-            layers.Add(name);
-            return this;
-        }
         // the first state of a layer is its default state
         public RuntimeAnimatorController addState(string name, AnimationClip clip, params StateMachineBehaviour[] behaviours)
         {
@@ -153,12 +147,10 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => SetFloat(StringToHash(name), value);
         public void SetFloat(int id, float value) => setValue(id, value);
         public float GetFloat(string name) => getValue(StringToHash(name));
-        public float GetFloat(int id) => getValue(id);
         public void SetInteger(string name, int value) => setValue(StringToHash(name), value);
         public int GetInteger(string name) => (int)getValue(StringToHash(name));
         public void SetTrigger(string name) => SetTrigger(StringToHash(name));
         public void SetTrigger(int id) => setValue(id, 1f);
-        public void ResetTrigger(string name) => ResetTrigger(StringToHash(name));
         public void ResetTrigger(int id) => setValue(id, 0f);
 
         // applied at the animator's next update; layer -1: the first layer holding the state; -Infinity: from the start
@@ -249,14 +241,8 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         readonly List<AnimationState> states = new List<AnimationState>();
-        public AnimationClip clip { get; set; }
+        public AnimationClip clip { get; }
         public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            states.RemoveAll(s => s.name == newName);
-            states.Add(new AnimationState { name = newName, clip = clip });
-        }
         public bool Play()
         {
             AnimationState s = states.FirstOrDefault(st => st.clip == clip);

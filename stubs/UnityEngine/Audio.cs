@@ -16,19 +16,15 @@ namespace UnityEngine
         float startedAt = -1f, pausedTime;
         public AudioClip clip;
         public bool loop;
-        public bool mute;
         public bool playOnAwake = true;
-        public float volume = 1f;
         public float pitch = 1f;
         public bool isPlaying => startedAt >= 0f && (loop || clip == null || rawTime < clip.length);
         float rawTime => (Time.time - startedAt) * pitch;
         public float time
         {
             get => startedAt >= 0f ? (clip != null && clip.length > 0f && loop ? rawTime % clip.length : Mathf.Min(rawTime, clip?.length ?? rawTime)) : pausedTime;
-            set { if (startedAt >= 0f) startedAt = Time.time - value / pitch; else pausedTime = value; }
         }
         public void Play() { startedAt = Time.time - pausedTime / pitch; pausedTime = 0f; }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { }
         public void Pause() { if (startedAt >= 0f) { pausedTime = time; startedAt = -1f; } }
         public void UnPause() { if (startedAt < 0f) Play(); }
         public void Stop() { startedAt = -1f; pausedTime = 0f; }

@@ -161,7 +161,6 @@ namespace UnityEngine
             switch (r.waiting)
             {
                 case WaitForSeconds _: return Time.time < r.waitUntil;
-                case WaitForSecondsRealtime _: return Time.unscaledTime < r.waitUntil;
                 case Routine inner: return !inner.done;
                 case AsyncOperation op: return !op.isDone;
                 default: return false;
@@ -198,7 +197,6 @@ namespace UnityEngine
                 if (y is Coroutine co) y = co.routine;
                 r.waiting = y;
                 if (y is WaitForSeconds ws) r.waitUntil = Time.time + ws.seconds;
-                if (y is WaitForSecondsRealtime wr) r.waitUntil = Time.unscaledTime + wr.waitTime;
                 return;
             }
         }

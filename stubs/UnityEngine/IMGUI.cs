@@ -33,19 +33,16 @@ namespace UnityEngine
     {
         public GUIStyle button = new GUIStyle();
         public GUIStyle label = new GUIStyle();
-        public GUIStyle box = new GUIStyle();
     }
 
     public sealed class GUILayoutOption { internal float width, height; internal GUILayoutOption() { } }
 
     public static class GUI
     {
-        public static GUISkin skin { get; set; } = new GUISkin();
-        public static Color color { get; set; } = Color.white;
+        public static GUISkin skin { get; } = new GUISkin();
         internal static readonly List<string> drawn = new List<string>();
         public static void Label(Rect position, string text) => drawn.Add(text);
         public static void Label(Rect position, string text, GUIStyle style) => drawn.Add(text);
-        public static void Box(Rect position, string text) => drawn.Add(text);
         public static bool Button(Rect position, string text) { drawn.Add(text); return clicked(position); }
         internal static bool clicked(Rect position) => Host.click is Vector2 p && position.Contains(p);
         public static bool Button(Rect position, string text, GUIStyle style) => Button(position, text);
@@ -114,6 +111,5 @@ namespace UnityEngine
         public static void Color(Color c) { }
         internal static readonly List<Vector3> vertices = new List<Vector3>();
         public static void Vertex(Vector3 v) => vertices.Add(v);
-        public static void Vertex3(float x, float y, float z) => vertices.Add(new Vector3(x, y, z));
     }
 }

@@ -5,7 +5,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public enum TouchType { Direct, Indirect, Stylus }
 
     public struct Touch
     {
@@ -16,8 +15,6 @@ namespace UnityEngine
         public float deltaTime { get; set; }
         public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
-        public float pressure { get; set; }
     }
 
     public enum KeyCode
@@ -43,25 +40,17 @@ namespace UnityEngine
         static Touch[] _touches = new Touch[0];
         static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), previousKeys = new HashSet<KeyCode>();
         static readonly bool[] buttons = new bool[3], previousButtons = new bool[3];
-
-        public static bool touchSupported => true;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
         public static Touch[] touches => _touches.ToArray();
         public static int touchCount => _touches.Length;
-        public static Touch GetTouch(int index) => _touches[index];
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; private set; }
-        public static bool mousePresent => true;
         public static bool anyKey => keys.Count > 0 || buttons.Any(b => b);
-        public static bool anyKeyDown => keys.Except(previousKeys).Any() || Enumerable.Range(0, 3).Any(GetMouseButtonDown);
         public static bool GetKey(KeyCode key) => keys.Contains(key);
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key) && !previousKeys.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(key) && previousKeys.Contains(key);
         public static bool GetMouseButton(int b) => buttons[b];
         public static bool GetMouseButtonDown(int b) => buttons[b] && !previousButtons[b];
         public static bool GetMouseButtonUp(int b) => !buttons[b] && previousButtons[b];
-        public static float GetAxis(string axis) => axis == "Mouse ScrollWheel" ? mouseScrollDelta.y : 0f;
 
         internal static void beginFrame()
         {
@@ -85,7 +74,6 @@ namespace UnityEngine
     }
 
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
-    public enum FullScreenMode { ExclusiveFullScreen, FullScreenWindow, MaximizedWindow, Windowed }
 
     public struct Resolution
     {
@@ -99,18 +87,13 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1080;
         public static int height { get; private set; } = 1920;
-        public static float dpi { get; set; } = 440f;
         public static bool fullScreen { get; set; } = true;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
         public static bool autorotateToPortrait { get; set; } = true;
         public static bool autorotateToPortraitUpsideDown { get; set; } = true;
         public static bool autorotateToLandscapeLeft { get; set; } = true;
         public static bool autorotateToLandscapeRight { get; set; } = true;
-        public static int sleepTimeout { get; set; }
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static Resolution[] resolutions => new[] { currentResolution };
-        public static Rect safeArea => new Rect(0, 0, width, height);
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
-        public static void SetResolution(int w, int h, FullScreenMode mode) => SetResolution(w, h, mode != FullScreenMode.Windowed);
     }
 }

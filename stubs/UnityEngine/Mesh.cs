@@ -11,9 +11,6 @@ namespace UnityEngine
         int[] _triangles = new int[0];
         public Bounds bounds { get; set; }
         public int vertexCount => _vertices.Length;
-        public Vector3[] vertices => (Vector3[])_vertices.Clone();
-        public Vector3[] normals => (Vector3[])_normals.Clone();
-        public Vector2[] uv => (Vector2[])_uv.Clone();
         public int[] triangles => (int[])_triangles.Clone();
         public void Clear() { _vertices = new Vector3[0]; _normals = new Vector3[0]; _uv = new Vector2[0]; _triangles = new int[0]; bounds = default; }
         public void SetVertices(List<Vector3> v) => _vertices = v.ToArray();
@@ -32,12 +29,7 @@ namespace UnityEngine
     public class LineRenderer : Renderer
     {
         Vector3[] positions = new Vector3[0];
-        public bool useWorldSpace { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public float widthMultiplier { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
+        public bool useWorldSpace { get; } = true;
         public int positionCount
         {
             get => positions.Length;

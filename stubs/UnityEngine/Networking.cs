@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
         public void AddField(string fieldName, string value) => fields.Add(new KeyValuePair<string, string>(fieldName, value ?? string.Empty));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 
     public class WWW : CustomYieldInstruction, System.IDisposable
@@ -31,7 +30,6 @@ namespace UnityEngine
         }
         public bool isDone => request.IsCompleted;
         public string text => request.IsCompletedSuccessfully ? request.Result : string.Empty;
-        public string error => request.IsFaulted ? request.Exception.GetBaseException().Message : null;
         public override bool keepWaiting => !isDone;
         public void Dispose() { }
     }

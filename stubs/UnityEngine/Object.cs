@@ -18,7 +18,7 @@ namespace UnityEngine
         internal bool destroyQueued;
 
         public virtual string name { get => _name; set => _name = value ?? string.Empty; }
-        public HideFlags hideFlags { get; set; }
+        public HideFlags hideFlags { get; }
         internal virtual bool alive => !destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -43,7 +43,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.instantiate(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Engine.instantiate(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.instantiate(original, parent, worldPositionStays);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => Instantiate(original, position, rotation, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
         {
@@ -53,10 +52,8 @@ namespace UnityEngine
             return copy;
         }
         public static Object Instantiate(Object original) => Engine.instantiate(original, null, false);
-        public static Object Instantiate(Object original, Transform parent) => Engine.instantiate(original, parent, false);
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
         public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => Engine.findObjects(typeof(T), includeInactive).Cast<T>().ToArray();
@@ -85,11 +82,9 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
         public Scene scene => transform.root.gameObject.sceneRef;
         public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
 
         public void SetActive(bool value)
         {
@@ -130,15 +125,9 @@ namespace UnityEngine
         public Component GetComponent(Type type) => components.FirstOrDefault(c => c.alive && type.IsInstanceOfType(c));
         public T GetComponent<T>() => (T)(object)components.FirstOrDefault(c => c.alive && c is T);
         public T[] GetComponents<T>() => components.Where(c => c.alive).OfType<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => c.alive && type.IsInstanceOfType(c)).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => transform.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => transform.GetComponentsInChildren(type, includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public T GetComponentInParent<T>(bool includeInactive = false) => transform.GetComponentInParent<T>(includeInactive);
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => transform.GetComponentsInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => Engine.sendMessage(this, methodName, value);
 
         public static GameObject Find(string name) => Engine.findGameObject(name);
@@ -155,22 +144,13 @@ namespace UnityEngine
         public GameObject gameObject => _go;
         public Transform transform => _go?.transform;
         public override string name { get => _go?.name ?? string.Empty; set { if (_go != null) _go.name = value; } }
-        public string tag { get => _go.tag; set => _go.tag = value; }
         public bool CompareTag(string t) => _go.CompareTag(t);
         public T GetComponent<T>() => _go.GetComponent<T>();
         public Component GetComponent(Type type) => _go.GetComponent(type);
         public T[] GetComponents<T>() => _go.GetComponents<T>();
-        public Component[] GetComponents(Type type) => _go.GetComponents(type);
-        public void GetComponents<T>(List<T> results) => _go.GetComponents(results);
         public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => transform.GetComponentInChildren(type, includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => transform.GetComponentsInChildren(type, includeInactive);
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) => _go.GetComponentsInChildren(includeInactive, results);
         public T GetComponentInParent<T>(bool includeInactive = false) => transform.GetComponentInParent<T>(includeInactive);
-        public Component GetComponentInParent(Type type) => transform.GetComponentsInParent(type, false).FirstOrDefault();
-        public T[] GetComponentsInParent<T>(bool includeInactive = false) => transform.GetComponentsInParent<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => _go.SendMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -186,7 +166,6 @@ namespace UnityEngine
                 Engine.enabledChanged(this);
             }
         }
-        public bool isActiveAndEnabled => _enabled && gameObject != null && gameObject.activeInHierarchy && alive;
     }
 
     public class MonoBehaviour : Behaviour

@@ -16,10 +16,8 @@ namespace UnityEngine
             public float constantMin, constantMax, curveMultiplier;
             public AnimationCurve curveMin, curveMax;
             public MinMaxCurve(float constant) : this() { mode = ParticleSystemCurveMode.Constant; constantMax = constant; curveMultiplier = 1f; }
-            public MinMaxCurve(float min, float max) : this() { mode = ParticleSystemCurveMode.TwoConstants; constantMin = min; constantMax = max; curveMultiplier = 1f; }
-            public MinMaxCurve(float multiplier, AnimationCurve curve) : this() { mode = ParticleSystemCurveMode.Curve; curveMultiplier = multiplier; curveMax = curve; }
-            public float constant { get => constantMax; set => constantMax = value; }
-            public AnimationCurve curve { get => curveMax; set => curveMax = value; }
+            public float constant { get => constantMax; }
+            public AnimationCurve curve { get => curveMax; }
             public static implicit operator MinMaxCurve(float constant) => new MinMaxCurve(constant);
         }
 
@@ -43,16 +41,16 @@ namespace UnityEngine
         {
             readonly ParticleSystem ps;
             internal MainModule(ParticleSystem ps) { this.ps = ps; }
-            public float duration { get => ps.duration; set => ps.duration = value; }
-            public bool prewarm { get => ps.prewarm; set => ps.prewarm = value; }
+            public float duration { get => ps.duration; }
+            public bool prewarm { get => ps.prewarm; }
             public bool loop { get => ps.loop; set => ps.loop = value; }
             public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
-            public float simulationSpeed { get => ps.simulationSpeed; set => ps.simulationSpeed = value; }
-            public MinMaxCurve startDelay { get => ps.startDelay; set => ps.startDelay = value; }
+            public float simulationSpeed { get => ps.simulationSpeed; }
+            public MinMaxCurve startDelay { get => ps.startDelay; }
             public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
-            public MinMaxCurve startSpeed { get => ps.startSpeed; set => ps.startSpeed = value; }
-            public MinMaxCurve startSize { get => ps.startSize; set => ps.startSize = value; }
-            public MinMaxGradient startColor { get => ps.startColor; set => ps.startColor = value; }
+            public MinMaxCurve startSpeed { get => ps.startSpeed; }
+            public MinMaxCurve startSize { get => ps.startSize; }
+            public MinMaxGradient startColor { get => ps.startColor; }
         }
         public struct EmissionModule
         {

@@ -11,7 +11,6 @@ namespace UnityEngine
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "input" };
         public static int NameToLayer(string name) => System.Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : string.Empty;
         public static int GetMask(params string[] layers) => layers.Select(NameToLayer).Where(l => l >= 0).Aggregate(0, (m, l) => m | (1 << l));
     }
 
@@ -19,7 +18,6 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public bool usedByEffector;
         public Bounds bounds
         {
             get
@@ -39,20 +37,12 @@ namespace UnityEngine
             Vector3 local = transform.InverseTransformPoint(new Vector3(point.x, point.y, transform.position.z));
             return containsLocal(new Vector2(local.x, local.y) - offset);
         }
-        public Vector2 ClosestPoint(Vector2 position)
-        {
-            if (OverlapPoint(position)) return position;
-            Bounds b = bounds;
-            return b.ClosestPoint(position);
-        }
-        public bool IsTouching(Collider2D other) => bounds.Intersects(other.bounds);
         internal bool live => alive && enabled && gameObject.activeInHierarchy;
     }
 
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size = Vector2.one;
-        public float edgeRadius;
         internal override Vector2[] worldCorners()
         {
             Vector2 h = size * 0.5f;
@@ -82,22 +72,15 @@ namespace UnityEngine
         public Vector2 normal { get; set; }
         public float distance { get; set; }
         public float fraction { get; set; }
-        public Vector2 centroid { get; set; }
-        public Transform transform => collider != null ? collider.transform : null;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-        public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-        public static bool queriesHitTriggers { get; set; } = true;
+        public static bool queriesHitTriggers { get; } = true;
 
         static IEnumerable<Collider2D> colliders(int layerMask) =>
             Object.FindObjectsOfType<Collider2D>().Where(c => c.live && (layerMask & (1 << c.gameObject.layer)) != 0 && (queriesHitTriggers || !c.isTrigger));
-
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapPointAll(point, layerMask).FirstOrDefault();
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) => colliders(layerMask).Where(c => c.OverlapPoint(point)).ToArray();
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => RaycastAll(origin, direction, distance, layerMask).FirstOrDefault();
@@ -142,7 +125,7 @@ namespace UnityEngine
     // 3D physics answers nothing; it keeps its gravity
     public static partial class Physics
     {
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static Vector3 gravity { get; } = new Vector3(0f, -9.81f, 0f);
     }
 }
 
@@ -151,12 +134,8 @@ namespace UnityEngine
     // 3D physics: the game is 2D, so the stand-in's 3D queries answer nothing
     public struct RaycastHit
     {
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
-        public float distance { get; set; }
-        public Collider collider { get; set; }
+        public Vector3 point { get; }
     }
-    public class Collider : Component { public bool enabled { get; set; } = true; }
     public static partial class Physics
     {
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity) { hit = default; return false; }
@@ -165,7 +144,6 @@ namespace UnityEngine
     public static class Gizmos
     {
         public static Color color { get; set; }
-        public static Matrix4x4 matrix { get; set; }
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
         public static void DrawSphere(Vector3 center, float radius) { }

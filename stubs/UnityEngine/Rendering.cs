@@ -6,47 +6,30 @@ namespace UnityEngine
 {
     public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
     public enum SpriteDrawMode { Simple, Sliced, Tiled }
-    public enum FilterMode { Point, Bilinear, Trilinear }
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
     public enum RenderTextureFormat { ARGB32 = 0, Depth = 1, Default = 7 }
 
     public class Shader : Object
     {
         public static Shader Find(string name) => new Shader { name = name };
-        public static int PropertyToID(string name) => name.GetHashCode();
     }
 
     public class Texture : Object
     {
         public virtual int width { get; set; } = 1;
         public virtual int height { get; set; } = 1;
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     public class Texture2D : Texture
     {
-        public static Texture2D whiteTexture => new Texture2D(1, 1) { name = "white" };
-        public static Texture2D blackTexture => new Texture2D(1, 1) { name = "black" };
         Color[] pixels;
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
-        public Color GetPixel(int x, int y) => pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
-        public Color[] GetPixels() => (Color[])pixels.Clone();
-        public void SetPixels(Color[] c) { pixels = (Color[])c.Clone(); }
-        public void Apply() { }
     }
 
     public class RenderTexture : Texture
     {
-        public static RenderTexture active { get; set; }
         public int depth;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
-        public bool Create() => true;
-        public void Release() { }
     }
 
     public class Sprite : Object
@@ -64,23 +47,16 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
         public Material(Shader shader) { this.shader = shader; name = shader?.name ?? "material"; }
         public Material(Material source) { shader = source.shader; name = source.name; props = new Dictionary<string, object>(source.props); }
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         public Vector2 mainTextureScale { get => GetTextureScale("_MainTex"); set => SetTextureScale("_MainTex", value); }
         T get<T>(string key, T def) => props.TryGetValue(key, out object v) && v is T t ? t : def;
-        public bool HasProperty(string name) => props.ContainsKey(name) || props.Keys.Any(k => k.StartsWith(name + "#"));
         public void SetColor(string name, Color value) => props[name] = value;
         public Color GetColor(string name) => get(name, Color.white);
-        public void SetFloat(string name, float value) => props[name] = value;
-        public float GetFloat(string name) => get(name, 0f);
         public void SetInt(string name, int value) => props[name] = (float)value;
-        public int GetInt(string name) => (int)get(name, 0f);
         public void SetVector(string name, Vector4 value) => props[name] = value;
-        public Vector4 GetVector(string name) => get(name, Vector4.zero);
         public void SetTexture(string name, Texture value) => props[name] = value;
         public Texture GetTexture(string name) => get<Texture>(name, null);
         public void SetTextureOffset(string name, Vector2 value) => props[name + "#offset"] = value;
@@ -95,14 +71,11 @@ namespace UnityEngine
         bool _enabled = true;
         Material[] _materials = { new Material((Shader)null) { name = "Default-Material" } };
         public bool enabled { get => _enabled; set => _enabled = value; }
-        public bool isVisible => _enabled && gameObject.activeInHierarchy;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public Material material { get => _materials[0]; set => _materials[0] = value; }
         public Material sharedMaterial { get => _materials[0]; set => _materials[0] = value; }
         public Material[] materials { get => _materials; set => _materials = value; }
-        public Material[] sharedMaterials { get => _materials; set => _materials = value; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 

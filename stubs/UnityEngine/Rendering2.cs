@@ -3,7 +3,6 @@ namespace UnityEngine
 {
     public class SpriteMask : Renderer
     {
-        public Sprite sprite { get; set; }
     }
 
     // the project's sorting layers (only "Default" is known here)

@@ -13,7 +13,6 @@ namespace UnityEngine
         public TextAsset() : this(string.Empty) { }
         public TextAsset(string text) { _text = text; }
         public string text => _text;
-        public byte[] bytes => System.Text.Encoding.UTF8.GetBytes(_text);
         public override string ToString() => _text;
     }
 
@@ -47,10 +46,8 @@ namespace UnityEngine
             asset.name = Path.GetFileName(path);
             return type.IsInstanceOfType(asset) ? asset : null;
         }
-        public static T[] LoadAll<T>(string path) where T : Object => registered.Keys.Where(k => k.StartsWith(path)).Select(k => Load<T>(k)).Where(o => o != null).ToArray();
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => Object.FindObjectsOfType<T>(true).Concat(cache.Values.OfType<T>()).ToArray();
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.finish(); return op; }
-        public static void UnloadAsset(Object asset) { }
     }
 
     public static class JsonUtility
@@ -64,7 +61,5 @@ namespace UnityEngine
                 if (f != null) f.SetValue(target, System.Text.Json.JsonSerializer.Deserialize(p.Value.GetRawText(), f.FieldType, new System.Text.Json.JsonSerializerOptions { IncludeFields = true }));
             }
         }
-        public static T FromJson<T>(string json) => System.Text.Json.JsonSerializer.Deserialize<T>(json, new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
-        public static string ToJson(object obj) => System.Text.Json.JsonSerializer.Serialize(obj, obj.GetType(), new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
     }
 }

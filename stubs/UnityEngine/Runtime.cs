@@ -9,14 +9,9 @@ namespace UnityEngine
         public static int frameCount { get; internal set; }
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
-        public static float timeScale { get; set; } = 1f;
+        public static float timeScale { get; } = 1f;
         public static float unscaledDeltaTime => 1f / Mathf.Max(1, Application.targetFrameRate);
         public static float deltaTime => unscaledDeltaTime * timeScale;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float timeSinceLevelLoad => time - SceneManagement.SceneManager.lastLoadTime;
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float fixedTime => time;
         internal static void advance()
         {
             frameCount++;
@@ -36,29 +31,23 @@ namespace UnityEngine
         public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get => _targetFrameRate; set => _targetFrameRate = value <= 0 ? 30 : value; }
-        public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "homo-machina-" + Environment.ProcessId);
+        public static string persistentDataPath { get; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "homo-machina-" + Environment.ProcessId);
         public static string dataPath => AppContext.BaseDirectory;
-        public static string version { get; set; } = "1.0";
-        public static string productName { get; set; } = "Homo Machina";
-        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
+        public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
         public static bool isQuitting { get; internal set; }
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
         public static void Quit() { isQuitting = true; Debug.Log("Application.Quit"); }
-        public static event Action<string, string, LogType> logMessageReceived;
-        internal static void raiseLog(string msg, string stack, LogType type) => logMessageReceived?.Invoke(msg, stack, type);
     }
 
     public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         public static Action<LogType, string> output = (type, msg) => Console.WriteLine((type == LogType.Log ? "" : type + ": ") + msg);
         static void write(LogType type, object message)
         {
             string msg = message?.ToString() ?? "Null";
             output?.Invoke(type, msg);
-            Application.raiseLog(msg, string.Empty, type);
         }
         public static void Log(object message) => write(LogType.Log, message);
         public static void Log(object message, Object context) => write(LogType.Log, message);
@@ -66,31 +55,17 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) => write(LogType.Warning, message);
         public static void LogError(object message) => write(LogType.Error, message);
         public static void LogError(object message, Object context) => write(LogType.Error, message);
-        public static void LogFormat(string format, params object[] args) => write(LogType.Log, string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => write(LogType.Warning, string.Format(format, args));
         public static void LogErrorFormat(string format, params object[] args) => write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception e) => write(LogType.Exception, e);
-        public static void LogException(Exception e, Object context) => write(LogType.Exception, e);
-        public static void Assert(bool condition, object message = null) { if (!condition) write(LogType.Assert, message ?? "Assertion failed"); }
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
     }
 
     public class YieldInstruction { }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime { get; set; }
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.unscaledTime + time; }
-        public override bool keepWaiting => Time.unscaledTime < until;
     }
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -98,18 +73,6 @@ namespace UnityEngine
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
-    }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
     }
     public sealed class Coroutine : YieldInstruction
     {
@@ -124,9 +87,7 @@ namespace UnityEngine
         public bool isDone => _done;
         public float progress => _done ? 1f : _progress;
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed;
-        internal void finish() { _done = true; _progress = 1f; completed?.Invoke(this); }
+        internal void finish() { _done = true; _progress = 1f; }
     }
 }
 
@@ -135,9 +96,7 @@ namespace UnityEngine
     public static class SystemInfo
     {
         public static string deviceModel => "stand-in";
-        public static string deviceName => Environment.MachineName;
         public static string operatingSystem => Environment.OSVersion.ToString();
         public static string deviceUniqueIdentifier { get; } = Guid.NewGuid().ToString("N");
-        public static int systemMemorySize => (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024));
     }
 }

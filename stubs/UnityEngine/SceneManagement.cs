@@ -22,11 +22,8 @@ namespace UnityEngine.SceneManagement
         internal SceneData data;
         internal Scene(SceneData d) { data = d; }
         public string name => data?.name;
-        public string path => data == null ? null : "Assets/Scenes/" + data.name + ".unity";
-        public int buildIndex => data?.buildIndex ?? -1;
         public bool isLoaded => data != null && data.isLoaded;
         public bool IsValid() => data != null;
-        public int rootCount => data?.roots.Count ?? 0;
         public int handle => data == null ? 0 : data.GetHashCode();
         public GameObject[] GetRootGameObjects() => data == null ? new GameObject[0] : data.roots.Where(g => g.alive).ToArray();
         public bool Equals(Scene other) => ReferenceEquals(data, other.data);
@@ -42,11 +39,9 @@ namespace UnityEngine.SceneManagement
         static readonly List<SceneData> loaded = new List<SceneData>();
         static readonly List<(AsyncOperation op, Action run)> pending = new List<(AsyncOperation, Action)>();
         static SceneData active, dontDestroy, building;
-        internal static float lastLoadTime;
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         public static int sceneCount => loaded.Count;
         public static int sceneCountInBuildSettings => buildSettings.Count;
@@ -73,14 +68,11 @@ namespace UnityEngine.SceneManagement
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded) return false;
-            Scene old = GetActiveScene();
             active = scene.data;
-            activeSceneChanged?.Invoke(old, scene);
             return true;
         }
         public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
         public static Scene GetSceneByName(string name) => new Scene(loaded.FirstOrDefault(s => s.name == name || s.name == SceneUtility.nameOf(name)));
-        public static Scene GetSceneByPath(string path) => GetSceneByName(path);
         public static Scene GetSceneByBuildIndex(int index) => new Scene(loaded.FirstOrDefault(s => s.buildIndex == index));
 
         static int indexOf(string name)
@@ -90,16 +82,6 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string name, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(name, mode);
-        public static void LoadScene(int index, LoadSceneMode mode = LoadSceneMode.Single) => LoadSceneAsync(index, mode);
-        public static AsyncOperation LoadSceneAsync(int index, LoadSceneMode mode = LoadSceneMode.Single)
-        {
-            if (index < 0 || index >= buildSettings.Count)
-            {
-                Debug.LogError("Scene with build index: " + index + " couldn't be loaded because it has not been added to the build settings.");
-                return null;
-            }
-            return LoadSceneAsync(buildSettings[index].name, mode);
-        }
         public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode = LoadSceneMode.Single)
         {
             int index = indexOf(name);
@@ -127,12 +109,8 @@ namespace UnityEngine.SceneManagement
             catch (Exception e) { Debug.LogException(e); }
             finally { building = null; Engine.deferAwake--; }
             if (Engine.deferAwake == 0) Engine.flushDeferred();
-            lastLoadTime = Time.time;
             sceneLoaded?.Invoke(new Scene(data), mode);
         }
-
-        public static AsyncOperation UnloadSceneAsync(string name) => UnloadSceneAsync(GetSceneByName(name));
-        public static AsyncOperation UnloadSceneAsync(int index) => UnloadSceneAsync(GetSceneByBuildIndex(index));
         public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options = UnloadSceneOptions.None)
         {
             if (!scene.isLoaded || loaded.Count <= 1) { Debug.LogError("Unloading the last loaded scene or an invalid scene is not supported"); return null; }
@@ -140,7 +118,6 @@ namespace UnityEngine.SceneManagement
             pending.Add((op, () => unload(scene.data)));
             return op;
         }
-        [Obsolete] public static bool UnloadScene(string name) { var s = GetSceneByName(name); if (!s.isLoaded) return false; unload(s.data); return true; }
 
         static void unload(SceneData d)
         {
@@ -173,6 +150,5 @@ namespace UnityEngine.SceneManagement
         internal static readonly Dictionary<string, string> folders = new Dictionary<string, string>();
         public static string GetScenePathByBuildIndex(int index) => index >= 0 && index < SceneManager.buildSettings.Count
             ? "Assets/Scenes/" + (folders.TryGetValue(SceneManager.buildSettings[index].name, out string f) ? f + "/" : "") + SceneManager.buildSettings[index].name + ".unity" : string.Empty;
-        public static int GetBuildIndexByScenePath(string path) => SceneManager.buildSettings.FindIndex(b => b.name == nameOf(path));
     }
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public string text { get; set; } = string.Empty;
         public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
+        public float characterSize { get; } = 1f;
         public TextAnchor anchor { get; set; }
         public Color color { get; set; } = Color.white;
         public bool richText { get; set; } = true;
