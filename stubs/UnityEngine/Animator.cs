@@ -241,8 +241,13 @@ namespace UnityEngine
     public class Animation : Behaviour
     {
         readonly List<AnimationState> states = new List<AnimationState>();
-        public AnimationClip clip { get; }
+        public AnimationClip clip { get; set; }
         public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            states.RemoveAll(s => s.name == newName);
+            states.Add(new AnimationState { name = newName, clip = clip });
+        }
         public bool Play()
         {
             AnimationState s = states.FirstOrDefault(st => st.clip == clip);

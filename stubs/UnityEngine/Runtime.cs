@@ -31,7 +31,7 @@ namespace UnityEngine
         public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
         public static int targetFrameRate { get => _targetFrameRate; set => _targetFrameRate = value <= 0 ? 30 : value; }
-        public static string persistentDataPath { get; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "homo-machina-" + Environment.ProcessId);
+        public static string persistentDataPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "homo-machina-" + Environment.ProcessId);
         public static string dataPath => AppContext.BaseDirectory;
         public static SystemLanguage systemLanguage { get; } = SystemLanguage.English;
         public static bool isQuitting { get; internal set; }

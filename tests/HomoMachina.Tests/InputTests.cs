@@ -135,6 +135,29 @@ public class InputTests
     }
 
     [Fact]
+    public void J09_a_progress_interactor_pushed_past_half_snaps_full_on_release()
+    {
+        InteractorProgress push = null;
+        Game.load(l =>
+        {
+            PropBase prop = Game.prop(l, "prop-lever");
+            GameObject s = Game.state(prop, "state-default");
+            var clip = new AnimationClip();
+            Animation animation = s.AddComponent<Animation>();
+            animation.clip = clip;
+            animation.AddClip(clip, "test_progress");
+            push = interactor<InteractorProgress>(s, Vector2.zero);
+            push.controller = animation;
+        });
+        Vector2 at = Game.screen(Vector2.zero);
+        Host.touchBegin(0, at);
+        for (int i = 1; i <= 80; i++) { Host.touchMove(0, at + new Vector2(4f * i, 0f)); Host.step(); }
+        Assert.InRange(push.getProgress(), 0.5f, 0.99f);
+        Game.release(2);
+        Assert.Equal(1f, push.getProgress());
+    }
+
+    [Fact]
     public void J13_interactor_watching_modules_end_their_chain_on_a_touch_and_a_click()
     {
         PropBase door = null;
