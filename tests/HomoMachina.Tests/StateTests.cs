@@ -135,7 +135,6 @@ public class StateTests
     [Fact]
     public void J04_sub_state_modules_launch_toggle_and_stop_sub_chains()
     {
-        int blinks = 0;
         level(s =>
         {
             s.AddComponent<PropChangeSubState>().subStateName = "blink";
