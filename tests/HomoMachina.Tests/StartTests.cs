@@ -29,16 +29,22 @@ public class StartTests
     }
 
     [Fact]
-    public void an_engine_object_outside_a_framework_root_is_refused()
+    public void an_engine_object_outside_a_framework_root_is_refused_and_the_rest_of_the_level_sets_up()
     {
-        PropBase lost = null;
+        PropBase lost = null, late = null;
         Game.load(l =>
         {
-            lost = new GameObject("prop-lost").AddComponent<PropBase>();
+            lost = Game.prop(new GameObject("loose-parts"), "prop-stray");
             Game.state(lost, "state-default").AddComponent<PropWait>();
+            late = Game.prop(new GameObject("[late]"), "prop-b");
+            Game.state(late, "state-default").AddComponent<PropWait>().waitingTime = 10f;
+            new GameObject("dropped") { tag = "DestroyAfterLoading" };
         });
         Assert.False(lost.isLive());
-        Assert.Contains(Game.logs, m => m.Contains("prop-lost need to be on a framework carrier"));
+        Assert.Contains(Game.logs, m => m.Contains("prop-stray need to be on a framework carrier"));
+        Assert.Contains(Game.logs, m => m.Contains("loading process/setup done"));
+        Assert.Equal("state-default", Game.stateOf(late));
+        Assert.Null(GameObject.Find("dropped"));
     }
 
     [Fact]

@@ -99,6 +99,17 @@ public class StateTests
     }
 
     [Fact]
+    public void J03_a_change_state_without_a_prop_name_changes_its_own_prop_from_the_first_load()
+    {
+        level(s =>
+        {
+            s.AddComponent<PropWait>().waitingTime = 0.2f;
+            s.AddComponent<PropChangeState>().stateName = "open";
+        });
+        Game.until(() => door.isAtState("open"), 15);
+    }
+
+    [Fact]
     public void a_higher_priority_queued_state_is_not_replaced_by_a_lower_one()
     {
         level(s => s.AddComponent<PropWait>().waitingTime = 10f);

@@ -23,7 +23,7 @@ public class PropChangeState : PropModule
         if (propName.Length > 0)
             propTarget = PropBase.getPropByName(propName);
         else
-            propTarget = this.propParent;
+            propTarget = transform.GetComponentInParent<PropBase>();
 
         if (propTarget == null)
         {

@@ -54,7 +54,7 @@ public class HomoScene
         for (int i = 0; i < eos.Count; i++)
         {
             PropBase prop = eos[i] as PropBase;
-            if (prop != null && prop.gameObject.activeInHierarchy)
+            if (prop != null && prop.gameObject.activeInHierarchy && prop.isLive())
             {
                 prop.sceneLaunch();
             }
