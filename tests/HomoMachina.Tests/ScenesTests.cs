@@ -101,6 +101,24 @@ public class ScenesTests : IDisposable
     }
 
     [Fact]
+    public void J49_debug_key_combos_move_a_live_scenario_to_its_next_state_once_per_press_or_to_solved()
+    {
+        PropScenario level = null;
+        Game.load(l => level = scenario(l, "level-01", ("default", wait), ("next", wait), ("last", wait), ("solved", wait)));
+        void hold(params KeyCode[] keys)
+        {
+            foreach (KeyCode k in keys) Host.key(k, true);
+            Game.frames(5);
+            foreach (KeyCode k in keys) Host.key(k, false);
+            Game.frames(2);
+        }
+        hold(KeyCode.Alpha1, KeyCode.Alpha2);
+        Assert.Equal("state-next", Game.stateOf(level));
+        hold(KeyCode.LeftArrow, KeyCode.RightArrow, KeyCode.UpArrow, KeyCode.DownArrow);
+        Assert.Equal("state-solved", Game.stateOf(level));
+    }
+
+    [Fact]
     public void J49_a_preload_with_nothing_to_preload_goes_on()
     {
         SceneTimeline.timelineStep = 6;

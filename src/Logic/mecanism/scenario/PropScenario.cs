@@ -36,6 +36,11 @@ public class PropScenario : PropBase
 
     }
 
+    protected override void updateEngine() {
+        base.updateEngine();
+        update_debug();
+    }
+
 
 
     #region debug
