@@ -60,6 +60,38 @@ public class AnimationTests
     }
 
     [Fact]
+    public void J59_an_interruptable_clip_held_to_its_end_goes_on_and_released_early_slips_back()
+    {
+        level(new RuntimeAnimatorController().addState("pull", clip("pull", 0.5f)), s =>
+        {
+            s.AddComponent<PropWait>().waitingTime = 10f;
+            GameObject grip = Game.child(door.gameObject, "grip");
+            grip.layer = LayerMask.NameToLayer("input");
+            grip.AddComponent<BoxCollider2D>();
+            GameObject p = Game.state(door, "state-pull");
+            var pull = module<PropAnimatorInterruptable>(p, "pull");
+            (pull.type, pull.interactor) = (PropAnimatorInterruptable.InterruptionType.BackToStart, grip.AddComponent<InteractorButton>());
+            pull.stateOnBackToStart = new PropInfo { propName = "door", propState = "slip" };
+            p.AddComponent<PropChangeStateNext>();
+        }, open =>
+        {
+            open.AddComponent<PropWait>().waitingTime = 10f;
+            Game.state(door, "state-slip").AddComponent<PropWait>().waitingTime = 10f;
+        });
+        void pull(int frames)
+        {
+            Game.press(Vector2.zero, 2);
+            door.queueState("pull");
+            Game.frames(frames);
+            Game.release(5);
+        }
+        pull(25);
+        Assert.Equal("state-open", Game.stateOf(door));
+        pull(8);
+        Game.until(() => door.isAtState("slip"), 20);
+    }
+
+    [Fact]
     public void J59_set_modules_write_the_animator_parameters_and_a_state_check_waits_for_the_trigger_to_act()
     {
         var controller = new RuntimeAnimatorController().addParameter("open", AnimatorControllerParameterType.Bool)

@@ -12,6 +12,7 @@ public class AnimatorPlayer
     protected float time;
     protected bool playing;
     protected bool ended;
+    protected bool launched;
 
     // the end is never reached (the time follows its aim for ever)
     public bool neverEnd;
@@ -38,7 +39,7 @@ public class AnimatorPlayer
     {
         time = owner.getStartValue();
         ended = false;
-        playing = true;
+        playing = launched = true;
         if (owner.animator != null) owner.animator.speed = 0;
         apply();
     }
@@ -65,10 +66,10 @@ public class AnimatorPlayer
         return ended && !neverEnd;
     }
 
-    // the current ratio : the player's own while it plays, else where the animator stands in the clip
+    // the current ratio : the player's own once launched, else where the animator stands in the clip
     public float getTimeRatio()
     {
-        if (!playing && owner.animator != null && owner.animator.runtimeAnimatorController != null)
+        if (!launched && owner.animator != null && owner.animator.runtimeAnimatorController != null)
         {
             AnimatorStateInfo s = owner.animator.GetCurrentAnimatorStateInfo(0);
             if (s.IsName(owner.animName)) return isClipLooping() ? Mathf.Repeat(s.normalizedTime, 1) : Mathf.Clamp01(s.normalizedTime);
