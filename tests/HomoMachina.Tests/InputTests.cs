@@ -104,6 +104,23 @@ public class InputTests
     }
 
     [Fact]
+    public void J08_a_slow_button_fills_while_held_and_falls_back_at_its_speed_on_release()
+    {
+        InteractorButton button = null;
+        Game.load(l =>
+        {
+            button = interactor<InteractorButton>(Game.state(Game.prop(l, "prop-button"), "state-default"), Vector2.zero);
+            button.variationSpeed = 2f;
+        });
+        press(Vector2.zero);
+        Game.until(() => button.isFull(), 20);
+        release();
+        Game.frames(5);
+        Assert.InRange(button.getProgress(), 0.5f, 0.8f);
+        Game.until(() => button.isEmpty(), 12);
+    }
+
+    [Fact]
     public void J09_a_drag_moves_its_target_and_a_slider_gives_its_progress()
     {
         PropBase box = null;

@@ -18,6 +18,7 @@ public class FloatRange
 
     public void setProgress(float value, bool force = false)
     {
+        if (force && Mathf.Clamp01(value) == _progress) return; // a forced set that moves nothing keeps the aim (a released interactor's spent inertia)
         _aim = Mathf.Clamp01(value);
         if (force)
         {
