@@ -15,6 +15,11 @@ public class PropTapCombo : PropModule
         base.engineSetupOnce();
         InputTouchBridge.get().onRelease += bridgeRelease;
     }
+    public override void unlink()
+    {
+        base.unlink();
+        InputTouchBridge.get().onRelease -= bridgeRelease;
+    }
     // a finger released over the input while this module runs
     void bridgeRelease(InputTouchFinger finger)
     {

@@ -134,6 +134,8 @@ public class Machines1Tests
         Game.until(() => drum.isAtState("calm"), 20);
         tap(Vector2.zero);
         Assert.Equal(3, heart.heard.Count);
+        Game.load(l => { });   // the level unloaded, its combo no longer listens to the bridge
+        Assert.DoesNotContain(InputTouchBridge.get().onRelease?.GetInvocationList() ?? new System.Delegate[0], d => d.Target is PropTapCombo);
     }
 
     [Fact]
