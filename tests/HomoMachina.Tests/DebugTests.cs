@@ -151,6 +151,21 @@ public class DebugTests
         Assert.Equal(new Vector3(expected.x, expected.y, 0f), created.transform.position);
         Assert.False(shown("select position"));
         Object.Destroy(created);
+
+        press(100f, 350f); // "drag": the object created drags itself once the next scene load sets it up
+        tap(.5f, .5f);
+        Transform drag = GameObject.Find("(drag-object)(Clone)").transform;
+        Host.registerScene("debug-next", () => new GameObject("(next)"));
+        Game.logs.Clear();
+        SceneFetcher.get().loadScenes(new[] { "debug-next" });
+        Game.until(() => Game.logs.Exists(m => m.Contains("loading process/setup done")));
+        Vector2 at = drag.position;
+        Game.press(at);
+        Game.move(at + new Vector2(1f, 2f), 2);
+        Game.release();
+        Assert.True(Vector2.Distance(at + new Vector2(1f, 2f), drag.position) < .01f, "not dragged: " + drag.position);
+        Object.Destroy(drag.gameObject);
+        SceneFetcher.get().removeScenes(new[] { "debug-next" });
     }
 
     [Fact]
