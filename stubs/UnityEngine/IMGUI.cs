@@ -1,7 +1,8 @@
 // Plain stand-in of Unity (UnityEngine): IMGUI and GL as data holders that draw nothing.
 // GUI.Button answers true when the host part's click lands inside its rect during that frame's OnGUI; the texts drawn in a frame are kept.
 // GUILayout lays its controls in rows of 20 pixels from the top left of the screen (or of its window, under a title row), each as wide as
-// its Width option or the rest of the row; a click in a control answers as a tap would (button true, toggle flipped, slider at that point).
+// its Width or MinWidth option, its text (10 pixels a letter) with ExpandWidth(false), or else the rest of the row;
+// a click in a control answers as a tap would (button true, toggle flipped, slider at that point).
 // GL keeps the vertices given to it since the frame's rendering began.
 using System;
 using System.Collections.Generic;
@@ -35,7 +36,7 @@ namespace UnityEngine
         public GUIStyle label = new GUIStyle();
     }
 
-    public sealed class GUILayoutOption { internal float width, height; internal GUILayoutOption() { } }
+    public sealed class GUILayoutOption { internal float width, height; internal bool fit; internal GUILayoutOption() { } }
 
     public static class GUI
     {
@@ -56,25 +57,25 @@ namespace UnityEngine
         static float x, y, rowStart;
         static bool horizontal;
         internal static void beginArea(Rect r) { area = r; x = r.x; y = r.y; horizontal = false; }
-        static Rect next(GUILayoutOption[] options, float height = line)
+        static Rect next(GUILayoutOption[] options, float height = line, string text = "")
         {
             float w = area.xMax - x, h = height;
-            foreach (GUILayoutOption o in options) { if (o.width > 0f) w = o.width; if (o.height > 0f) h = o.height; }
+            foreach (GUILayoutOption o in options) { if (o.width > 0f) w = o.width; if (o.height > 0f) h = o.height; if (o.fit) w = text.Length * 10f; }
             Rect r = new Rect(x, y, w, h);
             if (horizontal) x += w; else y += h;
             return r;
         }
         public static GUILayoutOption Width(float w) => new GUILayoutOption { width = w };
         public static GUILayoutOption Height(float h) => new GUILayoutOption { height = h };
-        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption();
-        public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption();
+        public static GUILayoutOption MinWidth(float w) => new GUILayoutOption { width = w };
+        public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption { fit = !expand };
         public static void BeginHorizontal(params GUILayoutOption[] options) { horizontal = true; rowStart = x; }
         public static void EndHorizontal() { horizontal = false; x = rowStart; y += line; }
         public static void Space(float pixels) { if (horizontal) x += pixels; else y += pixels; }
         public static void Label(string text, params GUILayoutOption[] options) { next(options); GUI.drawn.Add(text); }
         public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) => Label(text, options);
         public static void Box(string text, params GUILayoutOption[] options) => Label(text, options);
-        public static bool Button(string text, params GUILayoutOption[] options) { GUI.drawn.Add(text); return GUI.clicked(next(options)); }
+        public static bool Button(string text, params GUILayoutOption[] options) { GUI.drawn.Add(text); return GUI.clicked(next(options, line, text)); }
         public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => GUI.clicked(next(options)) ? !value : value;
         public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options)
         {

@@ -749,10 +749,34 @@ namespace UnityEngine
         }
     }
 
-    // The game never sets a gradient's keys or mode: every Gradient is Unity's default one, opaque white at all times.
+    // A gradient holds colour keys and alpha keys in time order, as a scene holds them; Evaluate blends the keys around the time,
+    // clamped at the ends. Without keys it is opaque white.
     [Serializable]
     public class Gradient
     {
-        public Color Evaluate(float time) => Color.white;
+        public GradientColorKey[] colorKeys = new GradientColorKey[0];
+        public GradientAlphaKey[] alphaKeys = new GradientAlphaKey[0];
+
+        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys) { this.colorKeys = colorKeys; this.alphaKeys = alphaKeys; }
+
+        public Color Evaluate(float time)
+        {
+            Color c = blend(colorKeys.Length, i => colorKeys[i].time, i => colorKeys[i].color, time);
+            c.a = blend(alphaKeys.Length, i => alphaKeys[i].time, i => new Color(0f, 0f, 0f, alphaKeys[i].alpha), time).a;
+            return c;
+        }
+
+        static Color blend(int n, Func<int, float> timeOf, Func<int, Color> valueOf, float time)
+        {
+            if (n == 0) return Color.white;
+            int i = 0;
+            while (i < n && timeOf(i) < time) i++;
+            if (i == 0 || i == n) return valueOf(Math.Min(i, n - 1));
+            float t0 = timeOf(i - 1);
+            return Color.Lerp(valueOf(i - 1), valueOf(i), (time - t0) / (timeOf(i) - t0));
+        }
     }
+
+    public struct GradientColorKey { public Color color; public float time; }
+    public struct GradientAlphaKey { public float alpha; public float time; }
 }

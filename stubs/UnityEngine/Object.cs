@@ -38,7 +38,8 @@ namespace UnityEngine
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.moveToScene(SceneManager.dontDestroyScene());
+            if (go != null && go.transform.parent != null) Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+            else if (go != null) go.moveToScene(SceneManager.dontDestroyScene());
         }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.instantiate(original, null, false);

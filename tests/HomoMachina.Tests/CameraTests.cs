@@ -86,6 +86,20 @@ public class CameraTests : IDisposable
     }
 
     [Fact]
+    public void J55_a_camera_rig_under_the_level_root_stays_in_the_level_and_its_props_start()
+    {
+        PropBase prop = null;
+        level(l =>
+        {
+            rig.transform.SetParent(l.transform);
+            prop = Game.prop(l, "prop");
+            Game.state(prop, "state-default").AddComponent<PropWait>().waitingTime = 10f;
+        });
+        Assert.Equal("state-default", Game.stateOf(prop));
+        Assert.Contains(Game.logs, l => l.Contains("DontDestroyOnLoad only works for root GameObjects"));
+    }
+
+    [Fact]
     public void J56_camera_modules_move_and_shake_the_camera_and_a_carrier_drives_it()
     {
         PropBase prop = null;

@@ -259,10 +259,13 @@ public class DebugTests
     {
         GameObject target = null;
         GameObject lamp = null;
+        PropWait wait = null;
         Game.load(l =>
         {
             target = Game.child(l, "inspected");
             target.AddComponent<BoxCollider2D>();
+            wait = target.AddComponent<PropWait>();
+            wait.waitingTime = 2.5f;
             Game.child(l, "inspector").AddComponent<RuntimeInspector>().selectedObject = target;
             lamp = Game.child(l, "lamp");
             Game.child(l, "toggler").AddComponent<ToggleGameObject>().obj = lamp;
@@ -273,6 +276,11 @@ public class DebugTests
         click(10f, 10f);
         Game.frames(1);
         Assert.Contains("BoxCollider2D", Host.guiTexts);
+        click(30f, 70f); // the fourth row, PropWait: its rows waitingTime (a slider from -1000 to 1000) and startChildOnLaunch (a toggle)
+        click(245f, 90f); // a quarter into the slider, after the indent, the name (10 pixels a letter), a gap and the value
+        Assert.Equal(-500f, wait.waitingTime);
+        click(400f, 110f);
+        Assert.True(wait.startChildOnLaunch);
 
         Host.key(KeyCode.P, true);
         Game.frames(1);

@@ -82,6 +82,8 @@ public class VisualsTests
             flow.container = container = Game.child(l, "container").transform;
             flow.startSpeed = 5f; flow.speedVariance = 0f; flow.size = 0f;
             flow.ParticleColor = new Gradient();
+            flow.ParticleColor.SetKeys(new[] { new GradientColorKey { color = Color.red }, new GradientColorKey { color = Color.blue, time = 1f } },
+                new[] { new GradientAlphaKey { alpha = 1f }, new GradientAlphaKey { alpha = 0f, time = 1f } });
             Game.state(prop, "state-default").AddComponent<PropWait>().waitingTime = 10f;
             var off = Game.state(prop, "state-off").AddComponent<PropTransformFlowEmissionSet>();
             off.target = go.transform; off.action = TransformSystemFlow.eFlowSetup.Disable;
@@ -91,6 +93,9 @@ public class VisualsTests
         Assert.InRange(alive.Length, 20, 50);
         Assert.All(alive, t => Assert.True(Mathf.Abs(t.position.x - 2f) <= 1.01f && t.position.y >= 0f && t.position.y <= 10f, "off the path: " + t.position));
         Assert.All(alive, t => Assert.True(t.up.x < -0.99f, "not turned along the path")); // right axis along the path (up)
+        Color[] colors = alive.Select(t => t.GetComponent<SpriteRenderer>().color).ToArray(); // red to blue (and opaque to clear) at a random time
+        Assert.All(colors, c => Assert.True(c.g == 0f && Mathf.Abs(c.r + c.b - 1f) < 0.001f && Mathf.Abs(c.a - c.r) < 0.001f, "not on the gradient: " + c));
+        Assert.Contains(colors, c => c.r > 0.2f && c.r < 0.8f);
         prop.queueState("off");
         Game.frames(75); // 2 seconds to cross the path
         Assert.DoesNotContain(container.Cast<Transform>(), t => t.gameObject.activeSelf);
