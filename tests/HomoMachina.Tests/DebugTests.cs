@@ -156,9 +156,7 @@ public class DebugTests
         tap(.5f, .5f);
         Transform drag = GameObject.Find("(drag-object)(Clone)").transform;
         Host.registerScene("debug-next", () => new GameObject("(next)"));
-        Game.logs.Clear();
-        SceneFetcher.get().loadScenes(new[] { "debug-next" });
-        Game.until(() => Game.logs.Exists(m => m.Contains("loading process/setup done")));
+        Game.loadScenes("debug-next");
         Vector2 at = drag.position;
         Game.press(at);
         Game.move(at + new Vector2(1f, 2f), 2);

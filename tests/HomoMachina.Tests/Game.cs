@@ -54,6 +54,14 @@ static class Game
         return level;
     }
 
+    // scenes loaded beside the current ones, as the game loads them, until their setup is done
+    public static void loadScenes(params string[] names)
+    {
+        logs.Clear();
+        SceneFetcher.get().loadScenes(names);
+        until(() => logs.Exists(l => l.Contains("loading process/setup done")));
+    }
+
     public static GameObject child(GameObject parent, string name)
     {
         GameObject go = new GameObject(name);

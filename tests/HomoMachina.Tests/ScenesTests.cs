@@ -37,12 +37,7 @@ public class ScenesTests : IDisposable
         PropKillScenarioScenes.killGameplays();
         Game.frames(10);
         string[] boot = Array.FindAll(new[] { "mainMenu", "ui", "common", "debug" }, n => !loaded(n));
-        if (boot.Length > 0)
-        {
-            Game.logs.Clear();
-            SceneFetcher.get().loadScenes(boot);
-            Game.until(() => Game.logs.Exists(l => l.Contains("loading process/setup done")));
-        }
+        if (boot.Length > 0) Game.loadScenes(boot);
         if (loaded("splashscreens")) SceneFetcher.get().removeScenes(new[] { "splashscreens" });
         Game.frames(5);
     }
