@@ -344,4 +344,82 @@ public class ModulesTests
         Assert.Equal(1, called);
         Assert.Equal(0.5f, tail.offset.x, 3);
     }
+
+    [Fact]
+    public void targets_added_to_or_removed_from_a_running_procedural_anim_keep_one_animation_each()
+    {
+        PropBase jaw = null, tooth = null, milkTooth = null, crown = null, feeder = null, puller = null;
+        Game.load(l =>
+        {
+            tooth = prop(l, "prop-tooth");
+            milkTooth = prop(l, "prop-milk-tooth");
+            crown = prop(l, "prop-crown");
+            crown.transform.position = new Vector3(7f, 0f, 0f);
+            jaw = prop(l, "prop-jaw", "chew", "rest");
+            GameObject border = Game.child(l, "border");
+            tile(border);
+            var anim = state(jaw, "chew").AddComponent<PropProcAnimAB>();
+            anim.targets.Add(tooth);
+            anim.targets.Add(crown);
+            anim.positions = new[] { Vector3.zero, new Vector3(2f, 0f, 0f) };
+            set(anim, "animSpeed", 2f * Mathf.PI);
+            set(anim, "tilerBorder", border.AddComponent<TilerBorder>());
+            state(jaw, "chew").AddComponent<PropChangeStateNext>();
+            puller = prop(l, "prop-puller", "pull", "done");
+            var pull = state(puller, "pull").AddComponent<PropModifyTarget>();
+            pull.target = crown;
+            pull.module = anim;
+            pull.add = false;
+            state(puller, "pull").AddComponent<PropChangeStateNext>();
+            feeder = prop(l, "prop-feeder", "feed");
+            var feed = state(feeder, "feed").AddComponent<PropModifyTarget>();
+            feed.target = milkTooth;
+            feed.module = anim;
+        });
+        // a target removed before the anim ever ran
+        puller.queueState("pull");
+        Game.until(() => puller.isAtState("done"), 5);
+        // a target added while the first one is on its way: both start again, together
+        jaw.queueState("chew");
+        Game.frames(4);
+        feeder.queueState("feed");
+        Game.frames(2);
+        for (int i = 0; i < 40 && !jaw.isAtState("rest"); i++)
+        {
+            Assert.Equal(tooth.transform.position.x, milkTooth.transform.position.x, 3);
+            Game.frames(1);
+        }
+        Assert.True(jaw.isAtState("rest"));
+        Assert.Equal(Vector3.zero, tooth.transform.position);
+        Assert.Equal(Vector3.zero, milkTooth.transform.position);
+        Assert.Equal(new Vector3(7f, 0f, 0f), crown.transform.position);
+    }
+
+    [Fact]
+    public void a_sprite_treadmill_lays_its_sprites_around_its_root_placed_apart_from_the_module()
+    {
+        PropBase belt = null;
+        Transform track = null;
+        Game.load(l =>
+        {
+            belt = prop(l, "prop-belt", "roll");
+            track = at(l, "track", 10f, 3f).transform;
+            var mill = state(belt, "roll").AddComponent<PropSpriteTreadmill>();
+            mill.sprites = new[] { Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) };
+            mill.root = track;
+            mill.size = new Vector2(4f, 1f);
+            mill.scaleByDistance = AnimationCurve.Constant(0f, 20f, 1f);
+            mill.rangeTarget = Game.child(l, "range").AddComponent<EngineRange>();
+            mill.rangeTarget.startAt = 0.5f;
+        });
+        belt.queueState("roll");
+        Game.frames(2);
+        SpriteRenderer[] tiles = track.GetComponentsInChildren<SpriteRenderer>(true);
+        float[] xs = tiles.Select(t => t.transform.position.x).OrderBy(x => x).ToArray();
+        Assert.Equal(9, xs.Length);
+        Assert.Equal(6.5f, xs[0], 3);
+        for (int i = 1; i < xs.Length; i++) Assert.Equal(1f, xs[i] - xs[i - 1], 3);
+        Assert.All(tiles, t => Assert.Equal(3f, t.transform.position.y, 3));
+        Assert.Equal(6, tiles.Count(t => t.enabled));
+    }
 }

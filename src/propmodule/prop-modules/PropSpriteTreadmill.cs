@@ -67,10 +67,10 @@ public class PropSpriteTreadmill : PropModule
 
         // get alignement between forward and backward position
         Vector3 posBuildForward = rend.getSpriteToWorldPosition(this.forwardAnchor);
-        posBuildForward = this.transform.InverseTransformPoint(posBuildForward);
+        posBuildForward = this.root.InverseTransformPoint(posBuildForward);
 
         Vector3 posBuidBackward =  rend.getSpriteToWorldPosition(this.backwardAnchor);
-        posBuidBackward = this.transform.InverseTransformPoint(posBuidBackward);
+        posBuidBackward = this.root.InverseTransformPoint(posBuidBackward);
 
         int i = 0;
         int failsafe = 2;
@@ -161,7 +161,7 @@ public class PropSpriteTreadmill : PropModule
                 separator.sprite = this.separatorSprite;
 
                 separator.transform.SetParent(this.pivot);
-                separator.transform.position = this.rends[s].transform.position + Vector3.right * this.offsetSeparator;
+                separator.transform.position = this.rends[s].transform.position + (this.direction == eDirection.Left || this.direction == eDirection.Right ? Vector3.right : Vector3.up) * this.offsetSeparator;
 
                 this.separators.Add(separator.transform);
             }

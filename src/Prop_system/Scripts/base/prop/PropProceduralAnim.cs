@@ -90,6 +90,11 @@ public class PropProceduralAnim : PropModuleTarget {
             {
                 _animTargets.Add( new Target( targets[ i].transform));
             }
+            if( _animTargets[i].coroutine != null)
+            {
+                StopCoroutine( _animTargets[i].coroutine);
+                _animTargets[i].coroutine = null;
+            }
             _animTargets[i].reset( targets[ i].transform);
         }
         startAnimatingTarget( );
@@ -103,7 +108,7 @@ public class PropProceduralAnim : PropModuleTarget {
     {
         base.onTargetRemoved(oldTarget);
         Target target = _animTargets.Find( x => x.tr == oldTarget.transform);
-        StopCoroutine( target.coroutine);
+        if( target != null && target.coroutine != null) StopCoroutine( target.coroutine);
         _animTargets.Remove( target);
     }
 
