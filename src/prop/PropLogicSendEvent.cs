@@ -46,7 +46,7 @@ public class PropSendEventToLogics : PropModule
     {
         for (int i = 0; i < logics.Length; i++)
         {
-            if (!logics[i].enabled)
+            if (logics[i] == null || !logics[i].enabled)
                 continue;
 
             if (!logics[i].isPlaying())

@@ -68,11 +68,13 @@ public class PropEventCollision : PropEvent
 		if (touched == null)
 		{
 			Debug.LogError("Missing touched ref!");
+			return;
 		}
 		_lastLogicTouched = MachineLogic.getLogicInParent(touched.transform);
 		if (_lastLogicTouched == null)
 		{
 			Debug.LogError("no logic on touched object " + touched.name);
+			return;
 		}
 		_lastLogicTouched.onEvent(eventName);
 	}

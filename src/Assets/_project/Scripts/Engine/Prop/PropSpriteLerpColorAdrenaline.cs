@@ -20,6 +20,8 @@ public class PropSpriteLerpColorAdrenaline : PropSpriteLerpColor
 
     private void OnValidate()
     {
+        if (spriter == null)
+            return;
         mat = spriter.sharedMaterial;
         mat.SetColor("_ColorSec", target);
     }

@@ -31,7 +31,8 @@ public class PropTransformFlowEmissionSet : PropModule
         }
         else
         {
-            flows = new TransformSystemFlow[] { target.GetComponent<TransformSystemFlow>() };
+            TransformSystemFlow flow = target.GetComponent<TransformSystemFlow>();
+            flows = flow != null ? new TransformSystemFlow[] { flow } : new TransformSystemFlow[0];
         }
     }
 
