@@ -131,4 +131,52 @@ public class CameraTests : IDisposable
         float widest = Mathf.Max(CameraBase.cameraOrthoSize * 0.5f, 10f / (2f * 1080f / 1920f));   // CameraBase keeps a width of 10 at least
         Assert.Equal(widest, rig.GetComponent<Camera>().orthographicSize, 2);
     }
+
+    [Fact]
+    public void J56_a_carrier_enabled_after_another_takes_the_camera_alone()
+    {
+        CameraCarrier first = null, second = null;
+        level(l =>
+        {
+            first = Game.child(l, "carrier-1").AddComponent<CameraCarrier>();
+            first.transform.position = new Vector3(-2f, 1f, 0f);
+            second = Game.child(l, "carrier-2").AddComponent<CameraCarrier>();
+            second.transform.position = new Vector3(2f, -1f, 0f);
+        });
+        first.setCameraCarrierEnabled(true);
+        Game.frames(2);
+        second.setCameraCarrierEnabled(true);
+        Game.frames(2);
+        Assert.Equal(new Vector2(2f, -1f), (Vector2)rig.transform.position);
+        second.setCameraCarrierEnabled(false);
+        Game.frames(2);
+        Assert.Equal(new Vector2(2f, -1f), (Vector2)rig.transform.position);
+    }
+
+    [Fact]
+    public void J56_a_camera_shake_gives_the_camera_back_its_place_and_parent()
+    {
+        Transform mount = null;
+        level(l => rig.transform.SetParent(mount = Game.child(l, "mount").transform));
+        Vector3 start = rig.transform.position;
+        rig.AddComponent<CameraShake>().ShakeCam(0.5f, 0.3f, 0.05f);
+        Game.frames(4);
+        Assert.NotEqual(start, rig.transform.position);   // shaking
+        Game.frames(15);
+        Assert.Equal(start, rig.transform.position);
+        Assert.Same(mount, rig.transform.parent);
+    }
+
+    [Fact]
+    public void J55_a_drag_past_the_zone_holds_the_camera_at_the_zone_border()
+    {
+        level();
+        Host.touchBegin(0, new Vector2(540f, 960f));
+        Game.frames(1);
+        Host.touchMove(0, new Vector2(-3000f, 960f));
+        Game.frames(10);
+        Assert.Equal(10f - 5f * 1080f / 1920f, rig.transform.position.x, 2);
+        Host.touchEnd(0);
+        Game.frames(2);
+    }
 }

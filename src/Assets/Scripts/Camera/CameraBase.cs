@@ -202,7 +202,7 @@ public class CameraBase : EngineObject
 		if(isLocal)
 		{
 			// keep z position untouched
-			realDestination.z = cam.transform.InverseTransformPoint(cam.transform.position).z;
+			realDestination.z = cam.transform.localPosition.z;
 			cam.transform.localPosition = realDestination;
 		}
 		else

@@ -40,6 +40,7 @@ public class CameraCarrier : EngineObject
 				Debug.LogWarning( $"Impossible d'activer le CameraCarrier sur {this.name} car il est déjà actif ?!", this.gameObject );
 				return;
 			}
+			disableCarrier(); // L'ancien CameraCarrier actif ne l'est plus
 			setCurrentCarrier(this); // On est actif !
 		}
 

@@ -142,8 +142,8 @@ public class CameraDragZone : InputObject
 		}
 		else
 		{
-			// destination is still out of zones
-			bool back = camBase.getZoneCrossingPoint(destination) == null;
+			// destination is back in zones
+			bool back = camBase.getZoneCrossingPoint(destination) != null;
 			if(back)
 			{
 				positionOut = false;

@@ -28,6 +28,7 @@ public class CameraShake : MonoBehaviour
 
 		GameObject _ShakeContainer = new GameObject();
 		_ShakeContainer.transform.position = _MainCamera.transform.position;
+		Transform _OriginalParent = _MainCamera.transform.parent;
 		_MainCamera.transform.SetParent(_ShakeContainer.transform);
 			
 		float _Timer = ShakeTime;
@@ -46,13 +47,15 @@ public class CameraShake : MonoBehaviour
 			}
 		}
 
-		_MainCamera.transform.SetParent(null);
+		_MainCamera.transform.position = _ShakeContainer.transform.position;
+		_MainCamera.transform.SetParent(_OriginalParent);
 		Destroy(_ShakeContainer);
 	}
 
 
 	public GameObject GetMainCamera()
 	{
-		return FindObjectOfType<CameraPinchZoom>().gameObject;
+		CameraPinchZoom _PinchZoom = FindObjectOfType<CameraPinchZoom>();
+		return _PinchZoom != null ? _PinchZoom.gameObject : null;
 	}
 }
