@@ -230,4 +230,33 @@ public class InputTests
         Assert.False(button.isTouching());
         release();
     }
+
+    [Fact]
+    public void J13_check_click_modules_pass_on_a_press_and_a_release_on_an_interactor_only()
+    {
+        PropBase down = null, up = null;
+        Game.load(l =>
+        {
+            interactor<InteractorButton>(Game.state(Game.prop(l, "prop-button"), "state-default"), new Vector2(1f, 2f));
+            down = Game.prop(l, "prop-down");
+            up = Game.prop(l, "prop-up");
+            foreach (PropBase p in new[] { down, up })
+            {
+                GameObject s = Game.state(p, "state-default");
+                s.AddComponent<PropCheckClickInterractor>().clickEvent = p == up ? PropCheckClickInterractor.clickState.OnClickUp : PropCheckClickInterractor.clickState.OnClickDown;
+                s.AddComponent<PropChangeStateNext>();
+                Game.state(p, "state-clicked").AddComponent<PropWait>().waitingTime = 10f;
+            }
+        });
+        press(new Vector2(-1f, -2f));
+        release();
+        Game.frames(2);
+        Assert.Equal("state-default", Game.stateOf(down));
+        Assert.Equal("state-default", Game.stateOf(up));
+        press(new Vector2(1f, 2f));
+        Game.until(() => down.isAtState("clicked"), 5);
+        Assert.Equal("state-default", Game.stateOf(up));
+        release();
+        Game.until(() => up.isAtState("clicked"), 5);
+    }
 }
