@@ -67,7 +67,7 @@ namespace UnityEngine
 
     public struct RaycastHit2D
     {
-        public Collider2D collider { get; set; }
+        public Collider2D collider { get; internal set; }
         public Vector2 point { get; set; }
         public Vector2 normal { get; set; }
         public float distance { get; set; }

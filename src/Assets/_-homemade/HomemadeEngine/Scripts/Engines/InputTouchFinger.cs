@@ -45,9 +45,9 @@ public class InputTouchFinger
         while (_momentums.Count > momentumFrames) _momentums.Dequeue();
 
         touchedObjects.Clear();
-        foreach (Collider2D col in Physics2D.OverlapPointAll(worldPosition2, LayerMask.GetMask("input")))
+        foreach (RaycastHit2D hit in Physics2D.RaycastAll(worldPosition2, Vector2.zero, Mathf.Infinity, LayerMask.GetMask("input")))
         {
-            touchedObjects.Add(new RaycastHit2D { collider = col, point = worldPosition2 });
+            touchedObjects.Add(hit);
         }
     }
 
