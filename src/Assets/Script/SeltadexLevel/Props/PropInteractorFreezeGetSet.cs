@@ -39,7 +39,7 @@ public class PropInteractorFreezeGetSet : PropModule
         }
         else
         {
-            return interactor.getFreeze() == freeze;
+            return interactor == null || interactor.getFreeze() == freeze;
         }
     }
 }

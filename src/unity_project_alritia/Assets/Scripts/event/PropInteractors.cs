@@ -101,20 +101,20 @@ public class PropInteractors : PropModule {
     protected bool isReleased() {
         if (this.waitForRangeFull) {
             for (int i = 0; i < this.interactor.Length; i++) {
-                if (this.interactor[i].isFull() && this.combineType == combine_type.or) {
+                if (this.interactor[i].isEmpty() && this.combineType == combine_type.or) {
                     return true;
                 }
-                if (!this.interactor[i].isFull() && this.combineType == combine_type.and) {
+                if (!this.interactor[i].isEmpty() && this.combineType == combine_type.and) {
                     return false;
                 }
             }
             return this.combineType == combine_type.and;
         }
         for (int j = 0; j < this.interactor.Length; j++) {
-            if (this.interactor[j].isTouching() && this.combineType == combine_type.or) {
+            if (!this.interactor[j].isTouching() && this.combineType == combine_type.or) {
                 return true;
             }
-            if (!this.interactor[j].isTouching() && this.combineType == combine_type.and) {
+            if (this.interactor[j].isTouching() && this.combineType == combine_type.and) {
                 return false;
             }
         }
