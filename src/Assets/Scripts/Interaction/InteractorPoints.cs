@@ -234,6 +234,11 @@ public class InteractorPoints : InteractorBase
 		bool loop = false;
 		do
 		{
+			if (exceptions.Count == pts.Length)
+			{
+				seg = new int[]{current, current + 1};
+				break;
+			}
 			seg = getSegment(point, exceptions.ToArray());
 			if (instantMove)
 				break;
@@ -366,7 +371,7 @@ public class InteractorPoints : InteractorBase
 
 	protected Vector2 getWorldPts (int index)
 	{
-		return pts[index] + (Vector2)transform.position;
+		return transform.TransformPoint(pts[index]);
 	}
 
 	public int getNearestIndex (float progress)
