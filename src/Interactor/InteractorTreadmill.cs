@@ -141,7 +141,7 @@ public class InteractorTreadmill : InteractorBase {
         foreach (var n in notches) {
             var ratio2 = n;
             var diffence = ratio2 - ratio;
-            if (Mathf.Abs(diffence)>0.5f) {
+            if (loop && Mathf.Abs(diffence)>0.5f) {
                 ratio2 += sign;
                 diffence = ratio2 - ratio;
             }
