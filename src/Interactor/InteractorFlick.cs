@@ -73,7 +73,8 @@ public class InteractorFlick : InteractorBase
 
     protected override void onNewTouchOver() {
         base.onNewTouchOver();
-        originPoint = transform.position;
+        originPoint = _finger.worldPosition;
+        originPoint.z = transform.position.z;
         time = 0;
     }
 

@@ -22,7 +22,7 @@ public class InteractorSlider : InteractorBase {
 
     protected override void onNewTouchOver() {
         base.onNewTouchOver();
-        fingerPositionOffset = _finger.worldPosition2 - (Vector2)target.position;
+        fingerPositionOffset = (Vector2)target.parent.InverseTransformPoint(_finger.worldPosition) - (Vector2)target.localPosition;
     }
 
     protected override void update_finger() {

@@ -230,4 +230,55 @@ public class InputTests
         Assert.False(button.isTouching());
         release();
     }
+
+    [Fact]
+    public void a_flick_is_measured_from_where_the_touch_began_and_a_turned_slider_keeps_the_grab_point()
+    {
+        InteractorFlick flick = null;
+        InteractorSlider slider = null;
+        int flicks = 0;
+        Game.load(l =>
+        {
+            flick = interactor<InteractorFlick>(Game.state(Game.prop(l, "prop-card"), "state-default"), new Vector2(0f, -3f), 3f);
+            PropBase dial = Game.prop(l, "prop-dial");
+            dial.transform.position = new Vector3(0f, 2f, 0f);
+            dial.transform.rotation = Quaternion.Euler(0f, 0f, 90f);  // its slider runs up the screen
+            slider = interactor<InteractorSlider>(Game.state(dial, "state-default"), new Vector2(3f, 2f), 0.5f);
+            slider.target = Game.child(dial.gameObject, "knob").transform;
+            slider.target.localPosition = new Vector3(-1f, 0f, 0f);
+            slider.target.gameObject.layer = inputLayer;
+            slider.target.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+        });
+        flick.onFlick = () => flicks++;
+        press(new Vector2(1.2f, -3f)); release();          // a touch off its centre that does not move
+        Assert.Equal(0, flicks);
+        press(new Vector2(-1.2f, -3f)); move(new Vector2(0.2f, -3f)); release();
+        Assert.Equal(1, flicks);                           // a swipe of 1.4 along its direction
+
+        press(new Vector2(0.4f, 1f));                      // the knob grabbed off its centre
+        move(new Vector2(0.4f, 2f));
+        Game.frames(2);
+        Assert.Equal(0.5f, slider.getProgress(), 2);
+        Assert.Equal(0f, slider.target.localPosition.x, 2);
+        release();
+    }
+
+    [Fact]
+    public void a_module_lerping_an_interactor_range_reaches_its_target_and_ends()
+    {
+        PropBase prop = null;
+        Game.load(l =>
+        {
+            prop = Game.prop(l, "prop-lid");
+            GameObject s = Game.state(prop, "state-default");
+            var set = s.AddComponent<PropSetInteractorRange>();
+            set.input = interactor<InteractorDrag>(Game.child(s, "lid"), Vector2.zero);
+            set.targetProgress = 1f;
+            set.speedToTarget = 5f;
+            typeof(PropSetInteractorRange).GetField("lerpTowardRange", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(set, true);
+            s.AddComponent<PropChangeStateNext>();
+            Game.state(prop, "state-open").AddComponent<PropWait>().waitingTime = 10f;
+        });
+        Game.until(() => prop.isAtState("open"), 120);
+    }
 }

@@ -400,7 +400,7 @@ public class PropSetInteractorRange : PropModule {
         if (input.getProgress() != targetProgress) {
             float aim;
             if (lerpTowardRange)
-                aim = Mathf.Lerp(input.getProgress(), targetProgress, GameTime.deltaTime * speedToTarget);
+                aim = Mathf.Abs(input.getProgress() - targetProgress) < 0.01f ? targetProgress : Mathf.Lerp(input.getProgress(), targetProgress, GameTime.deltaTime * speedToTarget);
             else
                 aim = Mathf.MoveTowards(input.getProgress(), targetProgress, GameTime.deltaTime * speedToTarget);
 
