@@ -241,12 +241,12 @@ public class PropModInteractorProgress : PropModule {
                 }
                 break;
             case CompareType.Less:
-                if (interactor.getProgress() <= progressTarget) {
+                if (interactor.getProgress() < progressTarget) {
                     return true;
                 }
                 break;
             case CompareType.More:
-                if (interactor.getProgress() >= progressTarget) {
+                if (interactor.getProgress() > progressTarget) {
                     return true;
                 }
                 break;

@@ -228,7 +228,7 @@ public class InteractorInBoxSide : InteractorBase
 			}
 			break;
 		case Side.Left:
-			if (target.position.x == box.xMax)
+			if (target.position.x == box.xMin)
 			{
 				return true;
 			}

@@ -98,7 +98,7 @@ public class InteractorProgress : InteractorBase
 			}
 
 			animationMomentum += (1f / objectWeight * dt);
-			animationMomentum = Mathf.Min(animationMomentum, moveAnimationMomentumFactorMax);
+			animationMomentum = Mathf.Clamp(animationMomentum, -moveAnimationMomentumFactorMax, moveAnimationMomentumFactorMax);
 
 		}
 	}
