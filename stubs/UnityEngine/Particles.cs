@@ -46,7 +46,7 @@ namespace UnityEngine
             public bool loop { get => ps.loop; set => ps.loop = value; }
             public int maxParticles { get => ps.maxParticles; set => ps.maxParticles = value; }
             public float simulationSpeed { get => ps.simulationSpeed; }
-            public MinMaxCurve startDelay { get => ps.startDelay; }
+            public MinMaxCurve startDelay { get => ps.startDelay; set => ps.startDelay = value; }
             public MinMaxCurve startLifetime { get => ps.startLifetime; set => ps.startLifetime = value; }
             public MinMaxCurve startSpeed { get => ps.startSpeed; }
             public MinMaxCurve startSize { get => ps.startSize; }

@@ -299,4 +299,55 @@ public class VisualsTests
         Assert.Equal(4, plane.vertexCount);
         Assert.Equal(new Vector3(1, 0, 0), plane.bounds.center);
     }
+
+    // a transform flow going up its path from (x, 0) to (x, 10) at 5 units a second, its sprites in container
+    static TransformSystemFlow transformFlow(GameObject parent, float x, Transform container)
+    {
+        GameObject go = path(parent, "flow", Vector3.zero, new Vector3(0, 5, 0), new Vector3(0, 10, 0));
+        go.transform.position = new Vector3(x, 0, 0);
+        go.AddComponent<PathCatmullRom>().updatePath();
+        var flow = go.AddComponent<TransformSystemFlow>();
+        (flow.container, flow.startSpeed, flow.speedVariance, flow.ParticleColor) = (container, 5f, 0f, new Gradient());
+        return flow;
+    }
+
+    static int[] alive(Transform sprites) => sprites.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => Mathf.FloorToInt(t.position.y)).ToArray();
+
+    [Fact]
+    public void J62_flows_delayed_once_emit_again_when_switched_off_and_on_and_a_prewarmed_flow_starts_spread()
+    {
+        PropBase prop = null;
+        Transform sprites = null, warm = null;
+        ParticleSystem ps = null;
+        load(l =>
+        {
+            prop = Game.prop(l, "prop-flows");
+            Game.state(prop, "state-default").AddComponent<PropWait>().waitingTime = 10f;
+            GameObject flows = Game.child(prop.gameObject, "flows");
+            transformFlow(flows, 0f, sprites = Game.child(l, "sprites").transform).startDelay = 0.5f;
+            ps = path(flows, "particles", Vector3.zero, new Vector3(10, 0, 0)).AddComponent<ParticleSystemFlow>().GetComponent<ParticleSystem>();
+            var main = ps.main;
+            main.startDelay = 0.5f;
+            foreach (bool on in new[] { false, true })
+            {
+                GameObject s = Game.state(prop, on ? "state-on" : "state-off");
+                var toggle = s.AddComponent<PropToggleGameobjectEnabled>();
+                (toggle.target, toggle.targetState) = (flows, on ? PropToggleGameobjectEnabled.state.Enable : PropToggleGameobjectEnabled.state.Disable);
+                s.AddComponent<PropWait>().waitingTime = 10f;
+            }
+            transformFlow(l, 5f, warm = Game.child(l, "warm").transform).prewarm = true;
+        });
+        int[] y = alive(warm);
+        Assert.True(y.Length >= 45, "prewarmed sprites alive: " + y.Length); // 2 seconds on the path at 25 a second
+        Assert.All(Enumerable.Range(0, 10), i => Assert.Contains(i, y)); // along the whole path
+
+        Game.frames(30);
+        Assert.True(alive(sprites).Length > 0 && ps.particleCount > 0, "not emitting after the delay");
+        prop.queueState("off");
+        Game.frames(5);
+        prop.queueState("on");
+        Game.frames(90); // longer than a sprite's 2 seconds on the path
+        Assert.True(alive(sprites).Length > 0, "the transform flow stopped");
+        Assert.True(ps.particleCount > 0, "the particle flow stopped");
+    }
 }

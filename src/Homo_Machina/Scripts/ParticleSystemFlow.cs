@@ -154,7 +154,7 @@ public class ParticleSystemFlow : MonoBehaviour
 				{
 					float startTime = i*timeStep;
 					particleTrackers[i].Revive(systemRef, startTime);
-					particleTrackers[i].remainingLifetime *= startTime;
+					particleTrackers[i].remainingLifetime *= 1 - startTime;
 					particleTrackers[i].pathProgression = startTime;
 				}
 			}
@@ -175,8 +175,8 @@ public class ParticleSystemFlow : MonoBehaviour
 						hasBeenDelayed = true;
 
 						yield return new WaitForSeconds(delayStartTime);
-						delayEmission = false;
 					}
+					delayEmission = false;
 					
 					break;
 				case eEmissionDelaySetup.EveryTime:

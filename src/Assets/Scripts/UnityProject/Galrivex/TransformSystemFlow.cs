@@ -172,7 +172,6 @@ public class TransformSystemFlow : MonoBehaviour
                 {
                     float progress = i * deltaPrewarm;
                     particleTrackers[i].Revive(this, progress, startSpeed, size);
-                    particleTrackers[i].remainingLifetime *= progress;
                     particleTrackers[i].pathProgression = progress;
                 }
             }
@@ -190,8 +189,8 @@ public class TransformSystemFlow : MonoBehaviour
                         {
                             hasBeenDelayed = true;
                             yield return new WaitForSeconds(delayStartTime);
-                            delayEmission = false;
                         }
+                        delayEmission = false;
                     }
                         break;
                     case eEmissionDelaySetup.EveryTime:
@@ -223,7 +222,7 @@ public class TransformSystemFlow : MonoBehaviour
         }
         else
         {
-            for (int i = 0; i < particleTrackers.Count - recommendedMaxParticles; i++)
+            for (int i = particleTrackers.Count - recommendedMaxParticles; i > 0; i--)
             {                
                 if (particleTrackers[particleTrackers.Count - 1].particle != null)
                     GameObject.Destroy(particleTrackers[particleTrackers.Count - 1].particle.gameObject);
