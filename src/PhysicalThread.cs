@@ -147,6 +147,7 @@ public class PhysicalThread : MonoBehaviour
 
         for (int i = 0; i < threadPoints.Length; i++) { threadPoints[i].storeFramePosition(); }
 
+        bool hasStepped = frameTimeRemainder > subStepTime;
         while (frameTimeRemainder > subStepTime)
         {
             computeSubStep(subStepTime, gravity);
@@ -159,7 +160,7 @@ public class PhysicalThread : MonoBehaviour
 
         refreshVisual();
 
-        if (avgVelocityOverTime < velocitySleepThreshold) { isSleeping = true; }
+        if (hasStepped && avgVelocityOverTime < velocitySleepThreshold) { isSleeping = true; }
     }
 
 
@@ -216,8 +217,8 @@ public class PhysicalThread : MonoBehaviour
                 float distance = delta.magnitude;
                 if (distance == 0) distance = Mathf.Epsilon;
 
-                int segmentIndex = threadPoints[j].segmentIndex;
-                float restDistance = segmentsLength[segmentIndex] / stepPerSegments[segmentIndex];
+                int segmentIndex = threadPoints[j + incStep].segmentIndex;
+                float restDistance = segmentsLength[segmentIndex] / (stepPerSegments[segmentIndex] + 1);
 
                 float factor = ((distance - restDistance) / distance);
 

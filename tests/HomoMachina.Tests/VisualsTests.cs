@@ -203,7 +203,7 @@ public class VisualsTests
             thread = Game.child(l, "thread").AddComponent<PhysicalThread>();
             thread.anchorsPoint = new[] { a, b };
             thread.stepPerSegments = new[] { 4 };
-            thread.segmentsLength = new[] { 4f };
+            thread.segmentsLength = new[] { 5f };
 
             eye = Game.prop(l, "prop-eye");
             Game.state(eye, "state-default").AddComponent<PropWait>().waitingTime = 10f;
@@ -221,7 +221,7 @@ public class VisualsTests
         Assert.Equal(Vector3.zero, rest[0]);
         Assert.Equal(new Vector3(4, 0, 0), rest[5]);
         Assert.True(rest[3].y < -1f, "the thread does not hang: " + rest[3]);
-        Assert.All(Enumerable.Range(0, 5), i => Assert.InRange(Vector3.Distance(rest[i], rest[i + 1]), 0.95f, 1.05f)); // 4 / 4 steps
+        Assert.All(Enumerable.Range(0, 5), i => Assert.InRange(Vector3.Distance(rest[i], rest[i + 1]), 0.95f, 1.05f)); // 5 over 4 steps, 5 links
         Game.frames(30);
         Assert.Equal(rest, Enumerable.Range(0, 6).Select(line.GetPosition).ToArray()); // asleep
         b.position = new Vector3(3, 1, 0);
@@ -349,5 +349,43 @@ public class VisualsTests
         Game.frames(90); // longer than a sprite's 2 seconds on the path
         Assert.True(alive(sprites).Length > 0, "the transform flow stopped");
         Assert.True(ps.particleCount > 0, "the particle flow stopped");
+    }
+
+    // a thread hung between anchors at the given points
+    static PhysicalThread thread(GameObject parent, int[] steps, float[] lengths, params Vector3[] anchors)
+    {
+        var t = Game.child(parent, "thread").AddComponent<PhysicalThread>();
+        t.anchorsPoint = anchors.Select(a => { Transform tr = Game.child(parent, "anchor").transform; tr.position = a; return tr; }).ToArray();
+        (t.stepPerSegments, t.segmentsLength) = (steps, lengths);
+        return t;
+    }
+
+    static Vector3[] positions(PhysicalThread t)
+    {
+        LineRenderer line = t.GetComponent<LineRenderer>();
+        return Enumerable.Range(0, line.positionCount).Select(line.GetPosition).ToArray();
+    }
+
+    [Fact]
+    public void J64_threads_hang_at_60_frames_a_second_and_keep_each_segment_length()
+    {
+        PhysicalThread one = null, two = null;
+        Game.boot(); // the game sets its own rate at boot
+        int rate = Application.targetFrameRate;
+        Application.targetFrameRate = 60;
+        try
+        {
+            load(l =>
+            {
+                one = thread(l, new[] { 4 }, new[] { 5f }, Vector3.zero, new Vector3(4, 0, 0));
+                two = thread(l, new[] { 0, 3 }, new[] { 4f, 6f }, new Vector3(0, 5, 0), new Vector3(4, 5, 0), new Vector3(8, 5, 0));
+            });
+            Game.frames(600);
+        }
+        finally { Application.targetFrameRate = rate; }
+        Assert.True(positions(one)[3].y < -1f, "the thread does not hang: " + positions(one)[3]);
+        Vector3[] p = positions(two); // a straight link, then 6 over 3 steps: 4 links of 1.5
+        Assert.Equal(6, p.Length);
+        Assert.All(Enumerable.Range(1, 4), i => Assert.InRange(Vector3.Distance(p[i], p[i + 1]), 1.45f, 1.55f));
     }
 }
