@@ -374,4 +374,18 @@ public class Machines2Tests
         Assert.Equal(0f, m.progress.getAim());
         Assert.Equal(0f, m.interactor._realTotalAngle);
     }
+
+    [Fact]
+    public void a_seismograph_pen_standing_still_draws_no_growing_trail()
+    {
+        LineRenderer trail = null;
+        load(l =>
+        {
+            GameObject pen = child(l, "pen");
+            var graph = pen.AddComponent<DynamicSismograph>();
+            (graph.lineRenderer, graph.scrollingSpeed) = (trail = pen.AddComponent<LineRenderer>(), Vector3.zero);
+        });
+        frames(60);
+        Assert.True(trail.positionCount <= 1, "trail points: " + trail.positionCount);
+    }
 }

@@ -26,6 +26,7 @@ public class DynamicSismograph : MonoBehaviour {
 	private void Update()
 	{
 		var delta_value = scrollingSpeed * length * GameTime.deltaTime;
+		if(delta_value == Vector3.zero) return;
 		for(int i=0;i<points.Count;++i)
 		{
 			points[i] += delta_value;
