@@ -331,4 +331,19 @@ public class LogicTests
         Host.touchEnd(0);
         Game.frames(1);
     }
+
+    [Fact]
+    public void collision_condition_sees_two_boxes_crossing_with_no_corner_inside_each_other()
+    {
+        Condition hit = null;
+        Game.load(l =>
+        {
+            PropBase p = Game.prop(l, "prop-cross");
+            hold(p, "state-default");
+            BoxCollider2D bar = on<BoxCollider2D>(p.gameObject, "bar", c => c.size = new Vector2(4f, 1f));
+            BoxCollider2D post = on<BoxCollider2D>(p.gameObject, "post", c => c.size = new Vector2(1f, 4f));
+            hit = on<ConditionCollision>(p.gameObject, "hit", c => { set(c, "logicColliders", new Collider2D[] { bar }); set(c, "propColliders", new Collider2D[] { post }); });
+        });
+        Assert.Equal(1f, hit.checkCondition());
+    }
 }

@@ -100,7 +100,7 @@ public static class BoundsExtensions
 				return true;
 			}
 		}
-		return false;
+		return leftBounds.min.x <= rightBounds.max.x && rightBounds.min.x <= leftBounds.max.x && leftBounds.min.y <= rightBounds.max.y && rightBounds.min.y <= leftBounds.max.y;
 	}
 
 	public static bool overlaps(this Bounds leftBounds, Bounds rightBounds)
@@ -119,6 +119,6 @@ public static class BoundsExtensions
 				return true;
 			}
 		}
-		return false;
+		return leftBounds.Intersects(rightBounds);
 	}
 }
