@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 
 public class MathTools
@@ -72,7 +73,7 @@ public class MathTools
             return val;
         }
         var range = max - min;
-        return min + ((val - min) % range);
+        return min + Mathf.Repeat(val - min, range);
     }
 
     public static int indexLoop(int index, int arrayLength)
@@ -103,7 +104,7 @@ public class MathTools
 		strVector.Trim();
 		string[] xy = strVector.Split(',');
 
-		return new Vector2(float.Parse(xy[0]), float.Parse(xy[1]));
+		return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
 	}
 
 	public static float round(float val, float dec)
@@ -165,8 +166,8 @@ public class MathTools
 
 	public static Vector3 getIntersectionOfTwoSegments(Vector3 p, Vector3 r, Vector3 q, Vector3 s)
 	{
-		Vector3 t = vectorDivide(vectorMultiply(vectorSubstract(q, p), r), vectorMultiply(r, s));
-		return t;
+		float t = ((q.x - p.x) * s.y - (q.y - p.y) * s.x) / (r.x * s.y - r.y * s.x);
+		return p + r * t;
 	}
 
 	/// <summary>
