@@ -50,6 +50,7 @@ namespace HomoMachina
                 sizes[i] = childList[i].localScale;
                 upDirections[i] = transform.InverseTransformDirection(childList[i].up);
             }
+            children = childList;
             if (transform.childCount > 1) path.SetPoints(positions, sizes, upDirections);
         }
     }

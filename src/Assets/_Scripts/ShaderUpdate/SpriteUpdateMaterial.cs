@@ -42,6 +42,12 @@ public class SpriteUpdateMaterial : EngineObject
         }
     }
 
+    public override void unlink()
+    {
+        base.unlink();
+        Destroy(this.mat);
+    }
+
 
 
 }
