@@ -203,7 +203,7 @@ public class VisualsTests
             thread = Game.child(l, "thread").AddComponent<PhysicalThread>();
             thread.anchorsPoint = new[] { a, b };
             thread.stepPerSegments = new[] { 4 };
-            thread.segmentsLength = new[] { 4f };
+            thread.segmentsLength = new[] { 5f };
 
             eye = Game.prop(l, "prop-eye");
             Game.state(eye, "state-default").AddComponent<PropWait>().waitingTime = 10f;
@@ -221,7 +221,7 @@ public class VisualsTests
         Assert.Equal(Vector3.zero, rest[0]);
         Assert.Equal(new Vector3(4, 0, 0), rest[5]);
         Assert.True(rest[3].y < -1f, "the thread does not hang: " + rest[3]);
-        Assert.All(Enumerable.Range(0, 5), i => Assert.InRange(Vector3.Distance(rest[i], rest[i + 1]), 0.95f, 1.05f)); // 4 / 4 steps
+        Assert.All(Enumerable.Range(0, 5), i => Assert.InRange(Vector3.Distance(rest[i], rest[i + 1]), 0.95f, 1.05f)); // 5 over 4 steps, 5 links
         Game.frames(30);
         Assert.Equal(rest, Enumerable.Range(0, 6).Select(line.GetPosition).ToArray()); // asleep
         b.position = new Vector3(3, 1, 0);
@@ -298,5 +298,94 @@ public class VisualsTests
         ProceduralMesh.generatePlane(ref plane, new Vector2(2, 1), new Vector3(1, 0, 0));
         Assert.Equal(4, plane.vertexCount);
         Assert.Equal(new Vector3(1, 0, 0), plane.bounds.center);
+    }
+
+    // a transform flow going up its path from (x, 0) to (x, 10) at 5 units a second, its sprites in container
+    static TransformSystemFlow transformFlow(GameObject parent, float x, Transform container)
+    {
+        GameObject go = path(parent, "flow", Vector3.zero, new Vector3(0, 5, 0), new Vector3(0, 10, 0));
+        go.transform.position = new Vector3(x, 0, 0);
+        go.AddComponent<PathCatmullRom>().updatePath();
+        var flow = go.AddComponent<TransformSystemFlow>();
+        (flow.container, flow.startSpeed, flow.speedVariance, flow.ParticleColor) = (container, 5f, 0f, new Gradient());
+        return flow;
+    }
+
+    static int[] alive(Transform sprites) => sprites.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => Mathf.FloorToInt(t.position.y)).ToArray();
+
+    [Fact]
+    public void J62_flows_delayed_once_emit_again_when_switched_off_and_on_and_a_prewarmed_flow_starts_spread()
+    {
+        PropBase prop = null;
+        Transform sprites = null, warm = null;
+        ParticleSystem ps = null;
+        load(l =>
+        {
+            prop = Game.prop(l, "prop-flows");
+            Game.state(prop, "state-default").AddComponent<PropWait>().waitingTime = 10f;
+            GameObject flows = Game.child(prop.gameObject, "flows");
+            transformFlow(flows, 0f, sprites = Game.child(l, "sprites").transform).startDelay = 0.5f;
+            ps = path(flows, "particles", Vector3.zero, new Vector3(10, 0, 0)).AddComponent<ParticleSystemFlow>().GetComponent<ParticleSystem>();
+            var main = ps.main;
+            main.startDelay = 0.5f;
+            foreach (bool on in new[] { false, true })
+            {
+                GameObject s = Game.state(prop, on ? "state-on" : "state-off");
+                var toggle = s.AddComponent<PropToggleGameobjectEnabled>();
+                (toggle.target, toggle.targetState) = (flows, on ? PropToggleGameobjectEnabled.state.Enable : PropToggleGameobjectEnabled.state.Disable);
+                s.AddComponent<PropWait>().waitingTime = 10f;
+            }
+            transformFlow(l, 5f, warm = Game.child(l, "warm").transform).prewarm = true;
+        });
+        int[] y = alive(warm);
+        Assert.True(y.Length >= 45, "prewarmed sprites alive: " + y.Length); // 2 seconds on the path at 25 a second
+        Assert.All(Enumerable.Range(0, 10), i => Assert.Contains(i, y)); // along the whole path
+
+        Game.frames(30);
+        Assert.True(alive(sprites).Length > 0 && ps.particleCount > 0, "not emitting after the delay");
+        prop.queueState("off");
+        Game.frames(5);
+        prop.queueState("on");
+        Game.frames(90); // longer than a sprite's 2 seconds on the path
+        Assert.True(alive(sprites).Length > 0, "the transform flow stopped");
+        Assert.True(ps.particleCount > 0, "the particle flow stopped");
+    }
+
+    // a thread hung between anchors at the given points
+    static PhysicalThread thread(GameObject parent, int[] steps, float[] lengths, params Vector3[] anchors)
+    {
+        var t = Game.child(parent, "thread").AddComponent<PhysicalThread>();
+        t.anchorsPoint = anchors.Select(a => { Transform tr = Game.child(parent, "anchor").transform; tr.position = a; return tr; }).ToArray();
+        (t.stepPerSegments, t.segmentsLength) = (steps, lengths);
+        return t;
+    }
+
+    static Vector3[] positions(PhysicalThread t)
+    {
+        LineRenderer line = t.GetComponent<LineRenderer>();
+        return Enumerable.Range(0, line.positionCount).Select(line.GetPosition).ToArray();
+    }
+
+    [Fact]
+    public void J64_threads_hang_at_60_frames_a_second_and_keep_each_segment_length()
+    {
+        PhysicalThread one = null, two = null;
+        Game.boot(); // the game sets its own rate at boot
+        int rate = Application.targetFrameRate;
+        Application.targetFrameRate = 60;
+        try
+        {
+            load(l =>
+            {
+                one = thread(l, new[] { 4 }, new[] { 5f }, Vector3.zero, new Vector3(4, 0, 0));
+                two = thread(l, new[] { 0, 3 }, new[] { 4f, 6f }, new Vector3(0, 5, 0), new Vector3(4, 5, 0), new Vector3(8, 5, 0));
+            });
+            Game.frames(600);
+        }
+        finally { Application.targetFrameRate = rate; }
+        Assert.True(positions(one)[3].y < -1f, "the thread does not hang: " + positions(one)[3]);
+        Vector3[] p = positions(two); // a straight link, then 6 over 3 steps: 4 links of 1.5
+        Assert.Equal(6, p.Length);
+        Assert.All(Enumerable.Range(1, 4), i => Assert.InRange(Vector3.Distance(p[i], p[i + 1]), 1.45f, 1.55f));
     }
 }
