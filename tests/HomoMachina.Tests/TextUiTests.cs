@@ -317,4 +317,23 @@ public class TextUiTests
         Assert.False(CinematicBorders.isVisible);
         Game.until(() => menu.isAtState("idle"), 5);
     }
+
+    [Fact]
+    public void J53_a_wait_line_reads_its_decimal_point_under_a_comma_locale()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+        try
+        {
+            PropDialogue said = dialogue("dialogue-intro-01\n#0.1\ndialogue-intro-02", out PropBase guide, out _);
+            TextMesh text = said.propDialogueInstance.GetComponentInChildren<TextMesh>();
+            string first = en("dialogue-intro-01");
+            guide.queueState("talk");
+            Game.until(() => text.text == first, 150);
+            Game.frames(5);
+            tap();
+            Game.until(() => text.text.StartsWith("To"), 20);
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+    }
 }

@@ -267,7 +267,7 @@ public class PropDialogue : PropModule{
 			switch (lines [lineIndex] [0]) {
 			case '#':
 				lines [lineIndex] = lines [lineIndex].Remove (0, 1);
-				timer = float.Parse (lines [lineIndex]);
+				timer = float.Parse (lines [lineIndex], System.Globalization.CultureInfo.InvariantCulture);
 				lineIndex ++;
 				return;
 			case '$':
