@@ -207,4 +207,51 @@ public class StateTests
         level(s => s.AddComponent<PropWait>());   // each scene setup tells the language again
         Assert.Equal("fr", heard);
     }
+
+    [Fact]
+    public void J03_a_random_change_with_one_or_no_matching_state_or_no_prop_ends_its_module()
+    {
+        level(s => s.AddComponent<PropWait>().waitingTime = 10f, d =>
+        {
+            Game.state(lamp, "state-random").AddComponent<PropChangeStateRandom>().stateNameFilter = "random";   // only its own state
+            GameObject empty = Game.state(lamp, "state-empty");
+            empty.AddComponent<PropChangeStateRandom>().stateNameFilter = "nothing";
+            empty.AddComponent<PropChangeStateLocal>().stateName = "on";
+            Game.state(lamp, "state-absent").AddComponent<PropChangeStateRandom>().propName = "prop-nowhere";
+        });
+        Assert.Equal("state-default", Game.stateOf(door));   // the level's setup went through
+        lamp.queueState("random");
+        Assert.True(System.Threading.Tasks.Task.Run(() => Game.frames(3)).Wait(5000), "the random change never ended");
+        lamp.queueState("empty");
+        Game.until(() => lamp.isAtState("on"), 5);
+    }
+
+    [Fact]
+    public void J03_a_next_state_module_whose_prop_is_absent_lets_the_chain_go_on()
+    {
+        level(s =>
+        {
+            s.AddComponent<PropChangeStateNext>().propName = "prop-nowhere";
+            s.AddComponent<PropChangeState>().stateName = "open";
+        });
+        Game.until(() => door.isAtState("open"), 10);
+    }
+
+    [Fact]
+    public void J05_a_state_check_on_an_absent_prop_lets_the_level_start_and_holds_its_chain()
+    {
+        level(s => s.AddComponent<PropWait>().waitingTime = 10f, d =>
+        {
+            GameObject wait = Game.state(d, "state-wait");
+            var check = wait.AddComponent<PropCheckState>();
+            (check.propName, check.stateName) = ("prop-nowhere", "on");
+            wait.AddComponent<PropChangeStateNext>();
+        });
+        Assert.Equal("state-default", Game.stateOf(door));   // the level's setup went through
+        door.queueState("wait");
+        Game.frames(5);
+        Assert.Equal("state-wait", Game.stateOf(door));
+        Assert.Contains(Game.logs, g => g.Contains("~PropCheckState~ not prop target ref"));
+        Assert.DoesNotContain(Game.logs, g => g.StartsWith("Exception"));
+    }
 }

@@ -35,7 +35,7 @@ public class PropChangeStateRandom : PropModule
 
         // donc je récup les states que je dois garder pour la suite :
 
-        this._states = this.propTarget.getStatesFiltered(this.stateNameFilter);
+        this._states = (this.propTarget != null) ? this.propTarget.getStatesFiltered(this.stateNameFilter) : new PropState[0];
 
         if (this._states.Length <= 1)
         {
@@ -53,11 +53,13 @@ public class PropChangeStateRandom : PropModule
 
     private void changeStateRandom()
     {
+        if (this._states.Length == 0) return;
+
         // choix du random des states possibles
         PropState state = this._states[Random.Range(0, this._states.Length)];
 
         // si on a déja le state :
-        while (state == this.propTarget.getCurrentState())
+        while (this._states.Length > 1 && state == this.propTarget.getCurrentState())
         {
             state = this._states[Random.Range(0, this._states.Length)];
         }

@@ -30,6 +30,8 @@ public class PropCheckState : PropModule
             this.propTarget = PropBase.getPropByName(this.propName);
         }
 
+        if (this.propTarget == null) return;
+
         this.stateTarget = this.propTarget.getStateByName(this.stateName);
 
         if (this.stateTarget == null)
@@ -60,6 +62,8 @@ public class PropCheckState : PropModule
     protected override bool check()
     {
         bool valid = false;
+
+        if (this.propTarget == null) return (valid);
 
         if (this.propTarget.hasCurrentState() == true)
         {

@@ -19,7 +19,7 @@ public class PropChangeStateNext : PropModule
     {
         base.launch();
         
-        if (propParent == null) return;
+        if (_targetProp == null) return;
 
         _targetProp.queueNextState();
     }
