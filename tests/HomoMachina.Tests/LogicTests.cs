@@ -331,4 +331,45 @@ public class LogicTests
         Host.touchEnd(0);
         Game.frames(1);
     }
+
+    [Fact]
+    public void J16_a_state_change_by_condition_on_an_absent_prop_holds_while_valid_then_goes_on()
+    {
+        PropBase door = null;
+        Game.boot();
+        LocalizationManager.manager.setupLanguage("en");
+        Game.load(l =>
+        {
+            door = Game.prop(l, "prop-door");
+            GameObject s = Game.state(door, "state-default");
+            var byLang = s.AddComponent<PropChangeStateByLanguage>();
+            (byLang.propName, byLang.stateName, byLang.compareLangLabel) = ("prop-nowhere", "open", "en");
+            s.AddComponent<PropChangeState>().stateName = "closed";
+            hold(door, "state-open");
+            hold(door, "state-closed");
+        });
+        Game.frames(3);
+        Assert.Equal("state-default", Game.stateOf(door));
+        LocalizationManager.manager.setupLanguage("fr");
+        Game.until(() => door.isAtState("closed"), 5);
+    }
+
+    [Fact]
+    public void J17_a_range_set_by_range_moves_down_to_a_lower_target()
+    {
+        PropBase valve = null;
+        EngineRange moved = null;
+        Game.load(l =>
+        {
+            valve = Game.prop(l, "prop-valve");
+            moved = range(valve.gameObject, "range-moved", 0.8f);
+            GameObject s = Game.state(valve, "state-default");
+            var set = s.AddComponent<PropEngineRangeSetProgressByRange>();
+            (set.movedRange, set.speedVariationRange, set.targetedValue) = (moved, range(valve.gameObject, "range-speed", 0.5f), 0.2f);
+            s.AddComponent<PropChangeStateNext>();
+            hold(valve, "state-done");
+        });
+        Game.until(() => valve.isAtState("done"), 60);
+        Assert.Equal(0.2f, moved.getProgress(), 3);
+    }
 }

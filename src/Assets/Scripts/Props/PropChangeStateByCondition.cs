@@ -18,7 +18,7 @@ public abstract class PropChangeStateByCondition : PropModule
             propTarget = (propName.Length > 0) ? PropBase.getPropByName(propName) : propParent;
             if (propTarget == null) Debug.LogWarning(GetType() + " | no propTarget for state <b>" + name + "</b> on PropBase : " + propName + " (current scene might not have a 'level-next' prop setup)", gameObject);
         }
-        if (propTarget == null) Debug.LogError("no prop target found ??");
+        if (propTarget == null) { Debug.LogError("no prop target found ??"); return; }
 
         if (conditionValid()) propTarget.queueState(stateName, true, 0);
     }

@@ -22,7 +22,7 @@ public class PropEngineRangeSetProgressByRange : PropModule
             movedRange.setProgress(targetedValue, true);
             return true;
         }
-        movedRange.setProgress(movedRange.getProgress() + speedVariationRange.getProgress() * GameTime.deltaTime, false);
+        movedRange.setProgress(Mathf.MoveTowards(movedRange.getProgress(), targetedValue, speedVariationRange.getProgress() * GameTime.deltaTime), false);
         return false;
     }
 }
