@@ -131,4 +131,24 @@ public class CameraTests : IDisposable
         float widest = Mathf.Max(CameraBase.cameraOrthoSize * 0.5f, 10f / (2f * 1080f / 1920f));   // CameraBase keeps a width of 10 at least
         Assert.Equal(widest, rig.GetComponent<Camera>().orthographicSize, 2);
     }
+
+    [Fact]
+    public void J56_a_lerped_camera_size_reaches_its_target()
+    {
+        PropBase prop = null;
+        Camera cam = null;
+        level(l =>
+        {
+            prop = Game.prop(l, "prop-zoom");
+            cam = Game.child(l, "second-camera").AddComponent<Camera>();
+            cam.orthographicSize = 5f;
+            GameObject s = Game.state(prop, "state-default");
+            var fov = s.AddComponent<PropSetCameraFov>();
+            (fov.target, fov.FOVValueTarget, fov.transitionType) = (cam, 3f, eTransfertType.Lerp);
+            s.AddComponent<PropChangeStateNext>();
+            Game.state(prop, "state-done").AddComponent<PropWait>().waitingTime = 10f;
+        });
+        Game.until(() => prop.isAtState("done"), 300);
+        Assert.Equal(3f, cam.orthographicSize);
+    }
 }

@@ -27,6 +27,7 @@ public class PropSetCameraFov : PropModule
                 return true;
             case eTransfertType.Lerp:
                 target.orthographicSize = Mathf.Lerp(target.orthographicSize, FOVValueTarget, GameTime.deltaTime * transitionSpeed);
+                if (Mathf.Abs(target.orthographicSize - FOVValueTarget) < 0.01f) target.orthographicSize = FOVValueTarget;
                 return Mathf.Approximately(target.orthographicSize, FOVValueTarget);
             case eTransfertType.MoveToward:
                 target.orthographicSize = Mathf.MoveTowards(target.orthographicSize, FOVValueTarget, GameTime.deltaTime * transitionSpeed);
