@@ -25,6 +25,7 @@ public class PropMenuOptionIconToggle : PropModule {
         base.launch();
         if (iconProp == null) {
             Debug.LogWarning("no top icon prop found ?");
+            return;
         }
 
         if (mustSkip()) {

@@ -86,6 +86,6 @@ public class PropEngineRangesSetProgress : PropModule
         if (engineRanges.Length > 0)
             validationPrecent /= engineRanges.Length;
 
-        return validationPrecent >= 1;
+        return engineRanges.Length == 0 || validationPrecent >= 1;
     }
 }

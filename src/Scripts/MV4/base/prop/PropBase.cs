@@ -105,6 +105,7 @@ public class PropBase : EngineObject {
         PropState initState = getDefaultState( );
         if( initState == null) {
             Debug.LogWarning( "no default state ?");
+            return;
         }
 
         LogHomo.prop( "prop <b>" + name + "</b> is launching default state <b>" + initState.owner.name + "</b>", this);
@@ -275,7 +276,7 @@ public class PropBase : EngineObject {
     }
 
     protected PropState getDefaultState() {
-        return _states[0];
+        return _states.isNullOrEmpty( ) ? null : _states[0];
     }
 
     public PropState getCurrentState() {
@@ -412,6 +413,7 @@ public class PropBase : EngineObject {
                 }
             } else {
                 Debug.LogError( "getPropBaseComponent Cannot find object at path '" + path + "'", context);
+                return null;
             }
             return GameObject.Find( path).GetComponent<T>( );
         } else {

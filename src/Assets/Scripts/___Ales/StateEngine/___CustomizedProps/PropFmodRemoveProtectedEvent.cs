@@ -13,6 +13,7 @@ public class PropFmodRemoveProtectedEvent : PropModule
         if (CheckProtectedEventExistence(eventPath)) 
         {
            eventIndex = FmodAudioManager.get().protectedPaths.FindIndex(x => x == eventPath);
+           error = false;
 
         }
         else

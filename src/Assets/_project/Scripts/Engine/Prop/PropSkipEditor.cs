@@ -10,7 +10,7 @@ public class PropSkipEditor : PropModule
     protected override void build()
     {
         base.build();
-        disable = true;
+        if (!Application.isEditor) disable = true;
     }
 
     protected override void endProcess()
