@@ -300,4 +300,39 @@ public class ScenesTests : IDisposable
         Game.frames(15);
         Assert.Equal(1, PlayerPrefs.GetInt("homo_ppref_review"));
     }
+
+    [Fact]
+    public void J49_a_preload_of_scenes_that_are_all_loaded_already_calls_back()
+    {
+        chapter("level-02");
+        Game.loadScenes("level-02");
+        bool done = false;
+        SceneFetcher.get().preloadScenes(new[] { "level-02" }, () => done = true);
+        Assert.True(done, "the preload never called back");
+    }
+
+    [Fact]
+    public void J50_replaying_after_a_soft_clear_saves_the_step_and_keeps_the_furthest_one()
+    {
+        SaveGameManager.Save(4);
+        SceneTimeline.timelineStep = 1;
+        PropBase menu = null;
+        try
+        {
+            Game.load(l =>
+            {
+                menu = Game.prop(l, "prop-menu");
+                GameObject s = Game.state(menu, "state-default");
+                s.AddComponent<PropSaveClear>();
+                s.AddComponent<PropSaveProgression>().saveMode = PropSaveProgression.savemode.NextStep;
+                s.AddComponent<PropChangeStateNext>();
+                wait(Game.state(menu, "state-saved"));
+            });
+            Game.until(() => menu.isAtState("saved"));
+            Assert.Equal(2, PlayerPrefs.GetInt("lastTimelineStep"));
+            Assert.Equal(4, PlayerPrefs.GetInt("maxTimelineStep"));
+            Assert.Equal(4, SaveGameManager.maxTimelineStep);
+        }
+        finally { SaveGameManager.ClearSave(true); }
+    }
 }

@@ -149,6 +149,8 @@ public class SceneFetcher {
 		// empty ?
 		if (sceneNames.Length <= 0) {
 			Debug.LogWarning("asked for adding scene(s) filtered array length == 0");
+			if(callback != null)
+				callback();
 			return;
 		}
 		
@@ -301,7 +303,7 @@ public class SceneFetcher {
 
 		Log.loading("all asyncs is done");
 
-		Scene sc = SceneManager.GetSceneByName(_sceneNamesToLoad[0]);
+		Scene sc = SceneManager.GetSceneByName(extractSceneNameFromScenePath(_sceneNamesToLoad[0]));
 
 		if (sc.name != null && 
 			sc.name.Length > 0 && 

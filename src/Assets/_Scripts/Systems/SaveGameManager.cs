@@ -14,9 +14,10 @@ public static class SaveGameManager
 
     public static void Save(int index)
     {
-        PlayerPrefs.SetInt(keyMax, index);
+        PlayerPrefs.SetInt(keyMax, Mathf.Max(index, PlayerPrefs.GetInt(keyMax)));
         PlayerPrefs.SetInt(keyLast, index);
-        SaveGameManager.maxTimelineStep = SaveGameManager.lastTimelineStep = index;
+        SaveGameManager.maxTimelineStep = PlayerPrefs.GetInt(keyMax);
+        SaveGameManager.lastTimelineStep = index;
         Log.loading("TimelineStep " + index + " Saved");
     }
 
