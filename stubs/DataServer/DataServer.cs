@@ -16,6 +16,7 @@ public sealed class DataServer : IDisposable
 
     public string address { get; }
     public string pong = "0"; // what ping.php answers: "0" means online to the game
+    public string refused; // a level name whose forms send.php answers "0", a failed query, instead of "1"
     public int pings { get; private set; }
 
     public DataServer()
@@ -59,7 +60,7 @@ public sealed class DataServer : IDisposable
                 .Select(p => p.Split('='))
                 .ToDictionary(p => WebUtility.UrlDecode(p[0]), p => p.Length > 1 ? WebUtility.UrlDecode(p[1]) : string.Empty);
             lock (_received) _received.Add(form);
-            answer = "1";
+            answer = form.TryGetValue("level_name", out string level) && level == refused ? "0" : "1";
         }
         else context.Response.StatusCode = 404;
         byte[] bytes = Encoding.UTF8.GetBytes(answer);

@@ -242,4 +242,50 @@ public class DeviceDataTests
         Assert.Equal(saved, DataManager.countPp());
         Assert.Contains(DataManager.get().getDatas(), d => d.getStringValue(DataInfos.DataLabelsString.level_name) == scenario.gameObject.scene.name);
     }
+
+    [Fact]
+    public void J70_an_answer_over_one_half_is_a_yes_and_a_refused_record_stays_saved_alone_while_the_accepted_ones_go()
+    {
+        PropBase first = null;
+        CallEngineRange like = null;
+        Game.load(l =>
+        {
+            first = trackedLevel(l, s =>
+            {
+                s.AddComponent<PropWait>().waitingTime = 1.5f; // the answer eases to its value
+                s.AddComponent<PropDataSetLevelDone>();
+                s.AddComponent<DataAssignAsk>();
+                s.AddComponent<PropWait>().waitingTime = 10f;
+            });
+            PropBase tracking = Game.prop(l, "prop-data-tracking");
+            Game.state(tracking, "state-default").AddComponent<PropWait>().waitingTime = 10f;
+            GameObject r = Game.child(tracking.gameObject, "range-like");
+            like = r.AddComponent<CallEngineRange>();
+            like.engineRange = r.AddComponent<EngineRange>();
+        });
+        like.setValue(0.75f);
+        Game.frames(50);
+        Assert.Equal(1f, DataManager.get().getData().getFloatValue(DataInfos.DataLabelsFloat.ask_like));
+        DataManager.get().stopTracking();
+        string accepted = first.gameObject.scene.name;
+        try
+        {
+            string refused = server.refused = Game.load(l => trackedLevel(l, s =>
+            {
+                s.AddComponent<PropWait>().waitingTime = 0.2f;
+                s.AddComponent<PropDataSender>();
+            })).scene.name;
+            untilServed(() => server.received.Any(f => f["level_name"] == refused) && server.received.Any(f => f["level_name"] == accepted));
+            untilServed(() => DataManager.get().getDatas().Length == 1);
+            Assert.Equal(refused, DataManager.get().getDatas()[0].getStringValue(DataInfos.DataLabelsString.level_name));
+            Assert.Equal(1, DataManager.countPp());
+            Assert.Equal(refused, PlayerPrefs.GetString(DataInfos.getDataPatternForIndex(0) + "-level_name"));
+        }
+        finally
+        {
+            server.refused = null;
+            DataManager.send_datas();
+            untilServed(() => DataManager.get().getDatas().Length == 0);
+        }
+    }
 }

@@ -100,7 +100,7 @@ public class DataInfos {
             modifyValue(label, -1);
         }else if (rangeVal <= 0.5f){
             modifyValue(label, 0);
-        }else if (rangeVal >= 1){
+        }else{
             modifyValue(label, 1);
         }
     }
@@ -380,11 +380,11 @@ public class DataManager : EngineObject {
 
 		LogHomo.tracking("SendToDatabase() | url : " + url);
 		yield return null;
-        www = new WWW( url, form );
+        WWW request = new WWW( url, form );
 		this.timeoutTimer = Time.time;
 
 		yield return null;
-		while ( !www.isDone ) {
+		while ( !request.isDone ) {
 			if ( Time.time - this.timeoutTimer > this.timeoutTime ){
 				this.eventTimeout( "sending" );
 				yield break;
@@ -395,6 +395,7 @@ public class DataManager : EngineObject {
 		LogHomo.tracking("SendToDatabase() www finished properly");
 
 		yield return null;
+		www = request;
 		callback( data );
     }
 
@@ -420,7 +421,8 @@ public class DataManager : EngineObject {
 
     protected void removeData(DataInfos data) {
         _datas.Remove(data);
-        DataInfos.clearPref( data.saveIndex );
+        DataInfos.clearPref( _datas.Count );
+        save();
     }
 
 
