@@ -342,4 +342,25 @@ public class AnimationTests
         Assert.Equal("red", run.GetComponent<SkeletonAnimator>().skeleton.Skin.name);
         Assert.Equal("run", red.Find("anim : run/run").GetComponent<TextMesh>().text);
     }
+
+    [Fact]
+    public void J59_a_stopped_animation_object_holds_its_animation_until_it_plays_again()
+    {
+        AnimationObject mouth = null;
+        Game.load(l =>
+        {
+            animator(l, "mouth", new RuntimeAnimatorController().addParameter("state", AnimatorControllerParameterType.Int).addState("default", clip("talk", 1f, true)));
+            mouth = l.transform.Find("mouth").gameObject.AddComponent<AnimationObject>();
+        });
+        Animator anim = mouth.GetComponent<Animator>();
+        mouth.play(1);
+        Game.frames(6);
+        mouth.stop();
+        float at = info(anim).normalizedTime;
+        Game.frames(6);
+        Assert.Equal(at, info(anim).normalizedTime);
+        mouth.play(1);
+        Game.frames(3);
+        Assert.True(info(anim).normalizedTime > at);
+    }
 }

@@ -43,6 +43,7 @@ public class AnimationObject : MonoBehaviour
         {
             return;
         }
+        _controller.enabled = true;
         _controller.Play("default");
         setState(state);
     }
@@ -53,7 +54,7 @@ public class AnimationObject : MonoBehaviour
         {
             return;
         }
-        _controller.StopPlayback();
+        _controller.enabled = false;
     }
     public void restart()
     {
