@@ -104,11 +104,11 @@ public class RuntimeInspector : MonoBehaviour
 
             //Get publically accessible properties of the components and
             //add them under the badge component node in inspection tree
-            PropertyInfo[] properties = compType.GetProperties(BindingFlags.GetProperty);
+            PropertyInfo[] properties = compType.GetProperties(BindingFlags.Public | BindingFlags.Instance);
             for (int k = 0; k <= (properties.Length - 1); k++)
             {
-                //Skip obselet fields and properties
-                if (Attribute.IsDefined(properties[k], typeof(ObsoleteAttribute)))
+                //Skip obselet and indexed properties
+                if (Attribute.IsDefined(properties[k], typeof(ObsoleteAttribute)) || properties[k].GetIndexParameters().Length > 0)
                 {
                     continue;
                 }
@@ -185,7 +185,7 @@ public class RuntimeInspector : MonoBehaviour
                 {
                     ((FieldInfo)node._object).SetValue(node.parentNode._object, valueControlAsFloat);
                 }
-                else
+                else if (((PropertyInfo)node._object).CanWrite)
                 {
                     ((PropertyInfo)node._object).SetValue(node.parentNode._object, valueControlAsFloat, null);
                 }
@@ -202,7 +202,7 @@ public class RuntimeInspector : MonoBehaviour
                 {
                     ((FieldInfo)node._object).SetValue(node.parentNode._object, valueControl);
                 }
-                else
+                else if (((PropertyInfo)node._object).CanWrite)
                 {
                     ((PropertyInfo)node._object).SetValue(node.parentNode._object, valueControl, null);
                 }

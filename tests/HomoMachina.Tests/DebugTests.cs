@@ -301,4 +301,23 @@ public class DebugTests
         Game.frames(1);
         Assert.False(lamp.activeSelf);
     }
+
+    [Fact]
+    public void J67_the_runtime_inspector_shows_the_public_properties_of_the_components_it_unfolds()
+    {
+        Game.load(l =>
+        {
+            GameObject target = Game.child(l, "inspected");
+            target.AddComponent<AudioSource>();
+            target.AddComponent<Animation>();
+            Game.child(l, "inspector").AddComponent<RuntimeInspector>().selectedObject = target;
+        });
+        click(10f, 10f);
+        click(30f, 70f); // the fourth row, Animation (a property by name)
+        click(30f, 50f); // the third row, AudioSource (isPlaying and time only read)
+        Game.frames(1);
+        Assert.Contains("isPlaying", Host.guiTexts);
+        Assert.Contains("clip", Host.guiTexts.Skip(Host.guiTexts.ToList().IndexOf("Animation")));
+        Assert.DoesNotContain(Game.logs, m => m.StartsWith("Exception"));
+    }
 }
