@@ -47,6 +47,7 @@ public class DebugLayerSceneSwitch : DebugLayer
 		if (SceneManager.sceneCountInBuildSettings <= 0)
 		{
 			Debug.LogWarning("there is <b>0</b> scene defined in build settings");
+			levels = _datas.ToArray();
 			return;
 		}
 

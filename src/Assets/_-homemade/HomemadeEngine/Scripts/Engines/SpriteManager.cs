@@ -79,7 +79,7 @@ public class SpriteManager {
             float timer = 0f;
             while (render.color != colorTarget) {
                 timer += Time.deltaTime;
-                render.color = Color.Lerp(origin,colorTarget,Mathf.InverseLerp(0f,time,timer));
+                render.color = Color.Lerp(origin,colorTarget,time > 0f ? Mathf.InverseLerp(0f,time,timer) : 1f);
                 yield return null;
             }
         }

@@ -166,7 +166,7 @@ public class DebugManager : MonoBehaviour
 		debugRect.height = screenHeight;
 
 		debugInfoRect.x = debugRect.x + debugRect.width + debugRect.x;
-		debugInfoRect.width = 0.96f - debugRect.width;
+		debugInfoRect.width = screenWidth * 0.96f - debugRect.width;
 		debugInfoRect.height = debugRect.height;
 	}
 	void OnGUI()
