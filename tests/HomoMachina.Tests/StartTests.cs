@@ -96,4 +96,17 @@ public class StartTests
         Game.frames(2);
         Assert.Equal("state-open", Game.stateOf(door));
     }
+
+    [Fact]
+    public void a_sprite_fade_reaches_its_colour_and_calls_back_even_with_no_time()
+    {
+        Game.load(l => { });
+        SpriteRenderer slow = new GameObject("slow").AddComponent<SpriteRenderer>(), instant = new GameObject("instant").AddComponent<SpriteRenderer>();
+        int done = 0;
+        SpriteManager.fadeSprite(slow, 0.2f, Color.red, () => done++);
+        SpriteManager.fadeSprite(instant, 0f, Color.red, () => done++);
+        Game.until(() => done == 2, 15);
+        Assert.Equal(Color.red, slow.color);
+        Assert.Equal(Color.red, instant.color);
+    }
 }
