@@ -374,4 +374,33 @@ public class Machines2Tests
         Assert.Equal(0f, m.progress.getAim());
         Assert.Equal(0f, m.interactor._realTotalAngle);
     }
+
+    [Fact]
+    public void ossicles_find_their_target_across_a_whole_turn_and_past_it_and_lose_life_only_on_the_wrong_way()
+    {
+        OssiclesMachine wrong = null, near = null;
+        OssiclesMachineNew quick = null;
+        Vector2 c1 = new Vector2(0f, 3f), c2 = new Vector2(0f, -3f), c3 = new Vector2(3f, 0f);
+        load(l =>
+        {
+            wrong = ossicles<OssiclesMachine>(l, c1, (0.75f, Rot.Counterclockwise), (0.25f, Rot.Counterclockwise));   // its way wraps past zero
+            near = ossicles<OssiclesMachine>(l, c2, (0.5f, Rot.Counterclockwise), (0.95f, Rot.Counterclockwise));
+            quick = ossicles<OssiclesMachineNew>(l, c3, (180f, Rot.Counterclockwise));
+        });
+        turn(c1, 90f, 180f, 260f);                         // level 2 starts at 260 degrees
+        move(at(c1, 220f));                                 // back clockwise, the wrong way: 110 degrees, more than a quarter turn
+        move(at(c1, 180f));
+        move(at(c1, 150f));
+        release();
+        Assert.Equal("state-reset", st(wrong));
+
+        turn(c2, 45f, 90f, 135f, 150f, 200f, 250f, 300f, 330f);   // within a tenth of a turn below 0.95
+        release();
+        Assert.Equal("state-done", st(near));
+
+        turn(c3, 90f, 210f);                                // past 180 in one move, beyond its 20 degrees of tolerance
+        release();
+        frames(2);
+        Assert.Equal("state-done", st(quick));
+    }
 }

@@ -186,7 +186,7 @@ public class OssiclesMachine : MachineLogic
                 }
                 else
                 {
-                    return IsBetween(b, a, startPoint);
+                    return !IsBetween(b, a, startPoint);
                 }
             default:
                 Debug.LogWarning("What the fuckydy fuck ?");
@@ -223,7 +223,7 @@ public class OssiclesMachine : MachineLogic
     {
         bool cond1 = a <= CircleSum(b, tolerance);
         bool cond2 = a >= CircleSum(b, -tolerance);
-        return cond1 && cond2;
+        return (CircleSum(b, tolerance) < CircleSum(b, -tolerance)) ? (cond1 || cond2) : (cond1 && cond2);
     }
 
     private bool AlmostEqual(Quaternion a, Quaternion b, float tolerance)

@@ -74,7 +74,7 @@ public class OssiclesMachineNew : MachineLogic
 
             if (IsInValidPos()) ComputeProgress();
 
-            if (AlmostEqual(interactor._realTotalAngle, targetAngle, tolerance))
+            if (AlmostEqual(interactor._realTotalAngle, targetAngle, tolerance) || Mathf.Sign(lastAngle - targetAngle) != Mathf.Sign(interactor._realTotalAngle - targetAngle))
             {
                 NextLevel();
             }
