@@ -391,4 +391,34 @@ public class Machines3Tests
         Assert.Equal(at + 1f, x(0), 2);
         Assert.Equal(at + 33f, x(2), 2);                  // room 2 laid out after room 1
     }
+
+    [Fact]
+    public void a_carrousel_of_one_room_lays_it_out_and_holds_it_when_scrolled()
+    {
+        MachineCarrousel carrousel = null;
+        Sprite sprite = new Sprite();
+        Game.load(l =>
+        {
+            new GameObject("(props-rooms)");
+            GameObject prefabs = Game.child(l, "prefabs");
+            prefabs.SetActive(false);
+            PropBase prefab = prop(prefabs, "prop-object", "idle");
+            add<SpriteRenderer>(prefab.gameObject, "visual");
+            var s = add<SpriteRenderer>(prefabs, "static");
+            (s.sprite, s.transform.localPosition) = (sprite, new Vector3(1f, 2f, 0f));
+            var data = ScriptableObject.CreateInstance<ScriptableCarrouselData>();
+            data.rooms = new[] { new CarrouselRoom { statics = new[] { (CarrouselStatic)new CarrouselStatic().setupBasic(s.transform) }, items = new CarrouselItem[0] } };
+            carrousel = logic<MachineCarrousel>(l, "prop-carrousel", "idle");
+            (carrousel.data, carrousel.prefab_static, carrousel.prefab_item) = (data, prefab, prefab);
+            carrousel.scroller = interactor<InteractorScroll>(carrousel.gameObject, "scroller", Vector2.zero, new Vector2(6f, 10f));
+        });
+        PropSymbolSprite shown() => Object.FindObjectsOfType<PropSymbolSprite>().Single(p => p.isVisible() && p.getRenderByName("visual").sprite == sprite);
+        Assert.Equal("state-idle", Game.stateOf(carrousel.GetComponent<PropBase>()));   // the level's setup went through
+        Assert.Equal(1f, shown().transform.position.x);
+        press(new Vector2(2.5f, 0f));
+        for (int i = 1; i <= 10; i++) move(new Vector2(2.5f - i * 0.5f, 0f));
+        release();
+        Assert.Equal(0f, carrousel.refPosition);
+        Assert.Equal(1f, shown().transform.position.x);
+    }
 }

@@ -48,7 +48,7 @@ public class MachineCarrousel : MachineLogic
 
         scroller.onScroll += onScroll;
         setupRoom( 1 , data.rooms[0] );
-        setupRoom( 2 , data.rooms[1] );
+        setupRoom( 2 , (data.rooms.Length > 1) ? data.rooms[1] : null );
         updateVisual();
         onScroll( 0f );
     }
