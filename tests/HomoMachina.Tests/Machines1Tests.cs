@@ -362,4 +362,30 @@ public class Machines1Tests
             Assert.True(Vector3.Distance(new Vector3(x, y, 0), carrier.position) < 0.01f, e + " : " + carrier.position);
         }
     }
+
+    [Fact]
+    public void memory_camera_accelerating_starts_each_room_change_from_rest()
+    {
+        MachineLogicMemoryCamera memory = null;
+        PropBase buttons = null;
+        Game.load(l =>
+        {
+            memory = logic<MachineLogicMemoryCamera>(l, "prop-memory");
+            memory.roomContainer = Game.child(memory.gameObject, "rooms").transform;
+            foreach (int x in new[] { 0, 1 })
+                Game.child(memory.roomContainer.gameObject, "room_" + x + "_0").transform.position = new Vector3(x * 10, 0, 0);
+            memory.cameraCarrier = on<CameraCarrier>(l, "carrier");
+            (memory.rangeHorizontale, memory.rangeVerticale) = (range(memory, "range-h", 0.5f), range(memory, "range-v", 0.5f));
+            (memory.movementType, memory.cameraSpeed) = (eTransfertType.Accelerate, 30f);   // one more unit per second each frame
+            buttons = sender(l, memory, "right", "left");
+        });
+        Transform carrier = memory.cameraCarrier.transform;
+        foreach (var (e, x) in new[] { ("right", 10f), ("left", 0f) })
+        {
+            Game.frames(150);                               // a while in the room
+            send(buttons, e);
+            Assert.InRange(Mathf.Abs(carrier.position.x - x), 9f, 10f);   // two frames: barely moved
+            Game.until(() => carrier.position.x == x, 40);
+        }
+    }
 }

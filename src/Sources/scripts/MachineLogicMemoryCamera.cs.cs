@@ -29,6 +29,7 @@ public class MachineLogicMemoryCamera : MachineLogic
 	public override void eventSolving(string eventId)
 	{
 		base.eventSolving(eventId);
+		Transform fromRoom = targetRoom;
 
 
 		if(eventId.ToLower() == "left")
@@ -52,6 +53,7 @@ public class MachineLogicMemoryCamera : MachineLogic
 		{
 		    targetRoom = getRoom(parseGoTo(eventId));
 		}
+		if(targetRoom != fromRoom) transferAcceleration = 0;
 
 	}
 	protected override void updateEngine()
