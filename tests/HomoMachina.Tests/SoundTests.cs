@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using FMOD.Studio;
 using FMODUnity;
 using UnityEngine;
@@ -293,5 +294,27 @@ public class SoundTests
         chime.SetActive(false);
         chime.SetActive(true);
         Assert.Single(playing(ding));
+    }
+
+    [Fact]
+    public void footsteps_overlap_on_their_own_instances_and_the_phone_follows_the_sound_pref_too()
+    {
+        SkeletonStep walker = null;
+        Game.load(l =>
+        {
+            walker = Game.child(l, "walker").AddComponent<SkeletonStep>();
+            (walker._event, walker._phoneHangUp) = ("event:/FX/Test/Step", "event:/FX/Test/Hang-up");
+        });
+        FmodAudioManager fmod = FmodAudioManager.get();
+        EventInstance[] all(string path) => fmod.loadedEvents.Where((e, i) => fmod.loadedPaths[i] == path).ToArray();
+        fmod.setSound(true);
+        walker.StepNoise();
+        walker.StepNoise();                                 // the first step still sounds
+        Assert.Equal(new[] { PLAYBACK_STATE.PLAYING, PLAYBACK_STATE.PLAYING }, all(walker._event).Select(playback));
+        fmod.setSound(false);
+        walker.HangUp();
+        object data = typeof(EventInstance).GetField("data", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(all(walker._phoneHangUp)[0]);
+        Assert.Equal(0f, data.GetType().GetField("volume").GetValue(data));
+        fmod.setSound(true);
     }
 }

@@ -23,9 +23,9 @@ public class SkeletonStep : MonoBehaviour {
         hangup = FmodAudioManager.get().loadEvent(this._phoneHangUp,false);
         unhook = FmodAudioManager.get().loadEvent(this._phoneUnhook, false);
     }
-    void reload(FMOD.Studio.EventInstance instance)
+    void reload(ref FMOD.Studio.EventInstance instance, string path)
     {
-        instance = FmodAudioManager.get().reloadEvent(this._event);
+        instance = FmodAudioManager.get().reloadEvent(path);
     }
     public void StepNoise()
     {
@@ -33,7 +33,7 @@ public class SkeletonStep : MonoBehaviour {
         {
             return;
         }
-        this.reload(this.step);
+        this.reload(ref this.step, this._event);
         this.step.start();
         this.OnSoundChange();
     }
@@ -43,7 +43,7 @@ public class SkeletonStep : MonoBehaviour {
         {
             return;
         }
-        this.reload(this.hangup);
+        this.reload(ref this.hangup, this._phoneHangUp);
         this.hangup.start();
 
         this.OnSoundChange();
@@ -54,12 +54,14 @@ public class SkeletonStep : MonoBehaviour {
         {
             return;
         }
-        this.reload(this.unhook);
+        this.reload(ref this.unhook, this._phoneUnhook);
         this.unhook.start();
         this.OnSoundChange();
     }
     public void OnSoundChange()
     {
         this.step.setVolume(FmodAudioManager.get().isSoundOn() ? 1 : 0);
+        this.hangup.setVolume(FmodAudioManager.get().isSoundOn() ? 1 : 0);
+        this.unhook.setVolume(FmodAudioManager.get().isSoundOn() ? 1 : 0);
     }
 }
