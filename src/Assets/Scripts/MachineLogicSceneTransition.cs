@@ -35,7 +35,7 @@ public class MachineLogicSceneTransition : MachineLogic {
             Vector4 worldPositionV4 = worldPosition;
             _instance.fadeScreen.transform.position = worldPosition;
             _instance.matFadeScreen.SetVector("_CenterPosition", worldPositionV4);
-            _instance.onTransitionComplete = onTransitionComplete;
+            _instance.onTransitionComplete += onTransitionComplete;
             switch (fadeType)
             {
                 case eFadeType.Off:

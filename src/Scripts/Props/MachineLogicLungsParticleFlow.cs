@@ -163,21 +163,22 @@ public class MachineLogicLungsParticleFlow : MachineLogic {
 
         public bool removeFirstParticle(ParticleSystem system)
         {
-            int count = system.GetParticles(particlesInBox1);
+            ParticleSystem.Particle[] particles = (system == box2) ? particlesInBox2 : particlesInBox1;
+            int count = system.GetParticles(particles);
             if (count <= 0)
                 return false;
 
             for (int i = 0; i < count; i++)
             {
-                if (i == particlesInBox1.Length - 1)
+                if (i == particles.Length - 1)
                     break;
 
-                particlesInBox1[i] = particlesInBox1[i + 1];
+                particles[i] = particles[i + 1];
             }
 
             count--;
 
-            system.SetParticles(particlesInBox1, count);
+            system.SetParticles(particles, count);
 
             return true;
         }

@@ -266,7 +266,7 @@ public class MachineLogicOlfactif : MachineLogic
 
     protected int getLearningSequenceQty()
     {
-        return seqsLearningLength[sequenceWinCount];
+        return seqsLearningLength[Mathf.Min(sequenceWinCount, seqsLearningLength.Length - 1)];
     }
 
     protected PropBase getTile(Vector2 coord)

@@ -53,7 +53,7 @@ public class SafeLockLogic : MachineLogic
         float step = _input.getAngle() - (_lastStep * 360);
         
 
-        float val = Mathf.Clamp01((step / range));
+        float val = (range == 0) ? 0f : Mathf.Clamp01((step / range));
 
         _range.setProgress(((_progressIdx * 1f) + val) / (turnSteps.Length*1f),false);
     }
