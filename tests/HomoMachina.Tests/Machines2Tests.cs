@@ -376,7 +376,7 @@ public class Machines2Tests
     }
 
     [Fact]
-    public void ossicles_find_their_target_across_a_whole_turn_and_past_it_and_lose_life_only_on_the_wrong_way()
+    public void ossicles_find_their_target_across_a_whole_turn_and_past_it_lose_life_only_the_wrong_way_and_rest_while_reset()
     {
         OssiclesMachine wrong = null, near = null;
         OssiclesMachineNew quick = null;
@@ -393,6 +393,9 @@ public class Machines2Tests
         move(at(c1, 150f));
         release();
         Assert.Equal("state-reset", st(wrong));
+        turn(c1, 30f, 60f);                                 // turned while the reset runs: not counted
+        release();
+        Assert.Equal(0f, wrong.progress.getAim());
 
         turn(c2, 45f, 90f, 135f, 150f, 200f, 250f, 300f, 330f);   // within a tenth of a turn below 0.95
         release();

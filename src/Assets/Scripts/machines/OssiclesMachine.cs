@@ -145,7 +145,7 @@ public class OssiclesMachine : MachineLogic
 
     private bool ResetInProgress()
     {
-        return ((_prop.getCurrentState() != null) && (_prop.getCurrentState().name == "reset")) || interactor.enabled == false;
+        return _prop.isAtState("reset") || interactor.enabled == false;
     }
 
     private void NextLevel()
