@@ -236,7 +236,7 @@ public class OssiclesMachineNew : MachineLogic
 
     private bool ResetInProgress()
     {
-        return ((_prop.getCurrentState() != null) && (_prop.getCurrentState().name == "reset")) || interactor.enabled == false;
+        return _prop.isAtState("reset") || interactor.enabled == false;
     }
 
     private void Reset()
