@@ -74,7 +74,7 @@ public class OssiclesMachineNew : MachineLogic
 
             if (IsInValidPos()) ComputeProgress();
 
-            if (AlmostEqual(interactor._realTotalAngle, targetAngle, tolerance))
+            if (AlmostEqual(interactor._realTotalAngle, targetAngle, tolerance) || Mathf.Sign(lastAngle - targetAngle) != Mathf.Sign(interactor._realTotalAngle - targetAngle))
             {
                 NextLevel();
             }
@@ -236,7 +236,7 @@ public class OssiclesMachineNew : MachineLogic
 
     private bool ResetInProgress()
     {
-        return ((_prop.getCurrentState() != null) && (_prop.getCurrentState().name == "reset")) || interactor.enabled == false;
+        return _prop.isAtState("reset") || interactor.enabled == false;
     }
 
     private void Reset()
