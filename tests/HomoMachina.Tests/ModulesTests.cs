@@ -252,12 +252,12 @@ public class ModulesTests
         Game.load(l =>
         {
             belt = prop(l, "prop-belt", "roll");
-            track = Game.child(l, "track").transform;
+            track = at(l, "track", 10f, 3f).transform;   // its root placed apart from the module
             var mill = state(belt, "roll").AddComponent<PropSpriteTreadmill>();
             mill.sprites = new[] { Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) };
             mill.root = track;
             mill.size = new Vector2(4f, 1f);
-            mill.scaleByDistance = AnimationCurve.Constant(0f, 10f, 1f);
+            mill.scaleByDistance = AnimationCurve.Constant(0f, 20f, 1f);
             mill.rangeTarget = Game.child(l, "range").AddComponent<EngineRange>();
             mill.rangeTarget.startAt = 0.5f;
         });
@@ -266,8 +266,9 @@ public class ModulesTests
         SpriteRenderer[] tiles = track.GetComponentsInChildren<SpriteRenderer>(true);
         float[] xs = tiles.Select(t => t.transform.position.x).OrderBy(x => x).ToArray();
         Assert.Equal(9, xs.Length);
-        Assert.Equal(-3.5f, xs[0], 3);
+        Assert.Equal(6.5f, xs[0], 3);
         for (int i = 1; i < xs.Length; i++) Assert.Equal(1f, xs[i] - xs[i - 1], 3);
+        Assert.All(tiles, t => Assert.Equal(3f, t.transform.position.y, 3));
         Assert.Equal(6, tiles.Count(t => t.enabled));
     }
 
@@ -393,33 +394,5 @@ public class ModulesTests
         Assert.Equal(Vector3.zero, tooth.transform.position);
         Assert.Equal(Vector3.zero, milkTooth.transform.position);
         Assert.Equal(new Vector3(7f, 0f, 0f), crown.transform.position);
-    }
-
-    [Fact]
-    public void a_sprite_treadmill_lays_its_sprites_around_its_root_placed_apart_from_the_module()
-    {
-        PropBase belt = null;
-        Transform track = null;
-        Game.load(l =>
-        {
-            belt = prop(l, "prop-belt", "roll");
-            track = at(l, "track", 10f, 3f).transform;
-            var mill = state(belt, "roll").AddComponent<PropSpriteTreadmill>();
-            mill.sprites = new[] { Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f)) };
-            mill.root = track;
-            mill.size = new Vector2(4f, 1f);
-            mill.scaleByDistance = AnimationCurve.Constant(0f, 20f, 1f);
-            mill.rangeTarget = Game.child(l, "range").AddComponent<EngineRange>();
-            mill.rangeTarget.startAt = 0.5f;
-        });
-        belt.queueState("roll");
-        Game.frames(2);
-        SpriteRenderer[] tiles = track.GetComponentsInChildren<SpriteRenderer>(true);
-        float[] xs = tiles.Select(t => t.transform.position.x).OrderBy(x => x).ToArray();
-        Assert.Equal(9, xs.Length);
-        Assert.Equal(6.5f, xs[0], 3);
-        for (int i = 1; i < xs.Length; i++) Assert.Equal(1f, xs[i] - xs[i - 1], 3);
-        Assert.All(tiles, t => Assert.Equal(3f, t.transform.position.y, 3));
-        Assert.Equal(6, tiles.Count(t => t.enabled));
     }
 }
