@@ -24,7 +24,7 @@ public class PropAnimator : PropModule
 
         if (!string.IsNullOrEmpty(animatorName))
         {
-            animator = (Animator) PropBase.getPropBaseComponent<Animator>(this, animatorName);
+            animator = PropBase.getPropBaseComponent<Animator>(this, animatorName);
             if (animator == null)
             {
                 Debug.LogWarning("couldn't find animator of name " + animatorName + " on " + propParent.name, gameObject);

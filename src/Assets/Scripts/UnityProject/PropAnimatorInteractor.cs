@@ -16,7 +16,7 @@ public class PropAnimatorInteractor : PropAnimator
 
         if (!string.IsNullOrEmpty(inputName))
         {
-            input = (EngineRange)PropBase.getPropBaseComponent<EngineRange>(this, inputName);
+            input = PropBase.getPropBaseComponent<EngineRange>(this, inputName);
         }
     }
 

@@ -34,7 +34,7 @@ public class PropAnimatorSetBool : PropModule {
         base.engineSetupOnce();
         if (!string.IsNullOrEmpty(animatorName) && animator == null)
         {
-            animator = (Animator) PropBase.getPropBaseComponent<Animator>(this, animatorName);
+            animator = PropBase.getPropBaseComponent<Animator>(this, animatorName);
         }
     }
 

@@ -20,7 +20,7 @@ public class PropAnimatorSetEnabled : PropModule {
         if (!string.IsNullOrEmpty(animatorName))
         {
             animator =
-                (Animator) PropBase.getPropBaseComponent<Animator>(this, animatorName);
+                PropBase.getPropBaseComponent<Animator>(this, animatorName);
         }
     }
 

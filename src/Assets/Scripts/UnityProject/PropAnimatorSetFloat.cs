@@ -28,7 +28,7 @@ public class PropAnimatorSetFloat : PropModule {
         base.engineSetupOnce();
         if (!string.IsNullOrEmpty(animatorName) && animator == null)
         {
-            animator = (Animator) PropBase.getPropBaseComponent<Animator>(this, animatorName);
+            animator = PropBase.getPropBaseComponent<Animator>(this, animatorName);
         }
     }
 

@@ -25,7 +25,7 @@ public class PropParticleSystemEmissionSet : PropModule {
         base.build();
         if (!string.IsNullOrEmpty(targetName))
         {
-            target = (Transform)PropBase.getPropBaseComponent<Transform>(this, targetName);
+            target = PropBase.getPropBaseComponent<Transform>(this, targetName);
         }
 
         if (withChildren)

@@ -28,7 +28,7 @@ public class PropParticleSystemSetup : PropModule {
         
         if (!string.IsNullOrEmpty(targetName))
         {
-            target = (Transform)PropBase.getPropBaseComponent<Transform>(this, targetName);
+            target = PropBase.getPropBaseComponent<Transform>(this, targetName);
         }        
         
         if (withChildren)

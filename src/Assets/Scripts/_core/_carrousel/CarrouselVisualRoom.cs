@@ -47,7 +47,7 @@ public class CarrouselVisualRoom
     protected PropBase duplicate( PropBase propRef )
     {
 
-        GameObject go = GameObject.Instantiate( propRef.gameObject, carry ) as GameObject;
+        GameObject go = GameObject.Instantiate( propRef.gameObject, carry );
         PropBase pb = go.GetComponent<PropBase>();
         return pb;
 
