@@ -85,9 +85,7 @@ public class SceneStartuper {
 	}
 
 	public static EngineObject[] getEngineObjects() {
-		EngineObject[] engines = GameObject.FindObjectsOfType<EngineObject>();
-		
-		return engines;
+		return GameObject.FindObjectsOfType<EngineObject>();
 	}
 	
 }

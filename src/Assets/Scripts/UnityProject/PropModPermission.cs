@@ -96,8 +96,7 @@ public class PropModPermission : PropModule{
         if (Application.platform != RuntimePlatform.Android) {
             return true;
         }
-        bool perm = AndroidPermissionsManager.IsPermissionGranted(STORAGE_PERMISSION);
-        return perm;
+        return AndroidPermissionsManager.IsPermissionGranted(STORAGE_PERMISSION);
     }
 
     public void OnGrantButtonPress() {

@@ -48,8 +48,7 @@ public class CarrouselVisualRoom
     {
 
         GameObject go = GameObject.Instantiate( propRef.gameObject, carry );
-        PropBase pb = go.GetComponent<PropBase>();
-        return pb;
+        return go.GetComponent<PropBase>();
 
     }
 

@@ -78,8 +78,7 @@ public class TasteLogic : MachineLogic
 
     public static PropBase[] getLights()
     {
-        PropBase[] lights = PropBase.getPropsByName("lightbulb-");
-        return lights;
+        return PropBase.getPropsByName("lightbulb-");
     }
 
     
