@@ -21,6 +21,6 @@ public class ConditionComparePosition : Condition
 
         float positionToCheck = (Axe == e2DAxe.Horizontal) ? targetToCompare.position.x : targetToCompare.position.y;
 
-        return (MathTools.comparisonCheck(positionToCheck, compareType, targetComparaison) ? 1 : 0);
+        return (MathTools.comparisonCheck(positionToCheck, compareType, targetComparaison) ? CONDITION_COMPLETE : CONDITION_UNCOMPLETE);
     }
 }

@@ -23,7 +23,7 @@ public class ConditionIsFingerInCollider : ConditionTouchBase
     {
         if( !isTouching() ) return CONDITION_UNCOMPLETE;
 
-        return checkCollider.OverlapPoint( finger.worldPosition2) ? 1 : 0;
+        return checkCollider.OverlapPoint( finger.worldPosition2) ? CONDITION_COMPLETE : CONDITION_UNCOMPLETE;
     }
 
 }

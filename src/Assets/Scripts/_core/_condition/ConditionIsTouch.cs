@@ -6,7 +6,7 @@ public class ConditionIsTouch : ConditionTouchBase
     {
         if( !isTouching() ) return CONDITION_UNCOMPLETE;
 
-        return (InputTouchBridge.get().hasFingers()) ? 1 : 0;
+        return (InputTouchBridge.get().hasFingers()) ? CONDITION_COMPLETE : CONDITION_UNCOMPLETE;
     }
 
 }

@@ -17,9 +17,9 @@ public class ConditionsCombine : Condition {
         switch (Operator)
         {
             case combineType.and :
-                return (condition1.checkCondition() == CONDITION_COMPLETE && condition2.checkCondition() == CONDITION_COMPLETE) ? 1 : 0;
+                return (condition1.checkCondition() == CONDITION_COMPLETE && condition2.checkCondition() == CONDITION_COMPLETE) ? CONDITION_COMPLETE : CONDITION_UNCOMPLETE;
             case combineType.or :
-                 return (condition1.checkCondition() == CONDITION_COMPLETE || condition2.checkCondition() == CONDITION_COMPLETE) ? 1 : 0; 
+                 return (condition1.checkCondition() == CONDITION_COMPLETE || condition2.checkCondition() == CONDITION_COMPLETE) ? CONDITION_COMPLETE : CONDITION_UNCOMPLETE; 
             case combineType.nand:
                 return (condition1.checkCondition() == CONDITION_COMPLETE && condition2.checkCondition() == CONDITION_COMPLETE) ? CONDITION_UNCOMPLETE : CONDITION_COMPLETE;
             case combineType.nor:
