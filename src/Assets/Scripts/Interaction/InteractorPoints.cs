@@ -253,8 +253,7 @@ public class InteractorPoints : InteractorBase
 		}
 		while (loop);
 
-		float res = getIndexRatio(seg[0], seg[1], MathTools.projectPointOnSegment2D( getWorldPts(seg[0]), getWorldPts(seg[1]), point));
-		return res;
+		return getIndexRatio(seg[0], seg[1], MathTools.projectPointOnSegment2D( getWorldPts(seg[0]), getWorldPts(seg[1]), point));
 	}
 
 	/// <summary>
