@@ -30,7 +30,6 @@ public static class SaveGameManager
 
     public static bool continueWillStartNewGame()
     {
-        int value = PlayerPrefs.GetInt(keyLast, 0);
         return (PlayerPrefs.GetInt(keyLast, 0) == 0);
     }
 

@@ -300,7 +300,7 @@ public class DebugWindowSettings : MonoBehaviour
     {
         GUILayout.BeginHorizontal();
         drawLabel(fieldName + " = " + val);
-        val = GUILayout.HorizontalSlider((float)val, min, max, options);
+        val = GUILayout.HorizontalSlider(val, min, max, options);
         val = MathTools.round(val, 100f);
         GUILayout.EndHorizontal();
         return val;

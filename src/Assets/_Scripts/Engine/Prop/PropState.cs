@@ -14,7 +14,7 @@ public class PropState
         this.owner = stateOwner;
         this.prop = stateProp;
         this.name = owner.name;
-        this.moduleFirst = this.owner.GetComponent<PropModule>() as PropModule;
+        this.moduleFirst = this.owner.GetComponent<PropModule>();
         if (this.moduleFirst == null)
         {
             return;
