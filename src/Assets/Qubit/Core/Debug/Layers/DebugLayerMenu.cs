@@ -56,7 +56,7 @@ public class DebugLayerMenu : DebugLayer
 
         if (createdObject != null)
         {
-            GUI.Label(new Rect(buttonPosX, buttonPosY, 300, 100), "select position for new object");
+            GUI.Label(new Rect(buttonPosX, buttonPosY, buttonWidth, buttonHeight), "select position for new object");
         }
         else
         {

@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 public class DebugLayerPropBase : DebugLayer
 {
     ///////////////////////////////////////////////// vars
-    float lineHeightRatio = 1f / 42f;
+    float lineHeightRatio = 1f / nbLines;
     const int nbLines = 42;
     PropBase[] propBases = new PropBase[0];
 

@@ -70,7 +70,7 @@ public class MachineLogicBrainSymbol : MachineLogic {
 	private const string screenCellName = "screen-cell";
 	private const string screenCellStateOff = "off";
 	private const string screenCellStateOn = "on";
-	private bool[] screenCellStates = new bool[9];
+	private bool[] screenCellStates = new bool[screenCellCount];
 	private PropBase[] screenCells = new PropBase[0];
 	private const string screenCellLedName = "screen-led";
 	private const string screenCellLedStateOff = "off";
@@ -127,7 +127,7 @@ public class MachineLogicBrainSymbol : MachineLogic {
 	private void clearData(){
 		indexPunchCardPosition = 0;
 		indexScreenCellLeds = 0;
-		screenCellStates = new bool[9];
+		screenCellStates = new bool[screenCellCount];
 	}
 
 	public override void eventSolving(string eventId){
