@@ -225,7 +225,7 @@ public class DataManager : EngineObject {
 	private List<DataInfos> _datas = new List<DataInfos>();
 
 	protected float timeoutTime = 30f;
-	protected bool debug_noInternetConnection = true;
+	protected bool debug_internetConnection = true;
 
 	/**
 	 * Create a manager of this type into scene if it doesn't exists yet
@@ -505,12 +505,12 @@ public class DataManager : EngineObject {
 	//           DEBUG           //
 	///////////////////////////////
     public void debugToggleInternet(bool flag) {
-        debug_noInternetConnection = flag;
+        debug_internetConnection = flag;
     }
 
 	// return true if internet is allowed
     public bool canInternet() {
-        return debug_noInternetConnection;
+        return debug_internetConnection;
     }
 
 	public void toggleRecordTouches(bool state){
