@@ -138,7 +138,6 @@ public class MachineLogicMemoryCamera : MachineLogic
 		eventID = eventID.remove( "go to ");
 		string[] coord = eventID.Split('_') ;
 
-		Vector2 res = new Vector2( int.Parse(coord[0]), int.Parse(coord[1]));
-		return res;
+		return new Vector2( int.Parse(coord[0]), int.Parse(coord[1]));
 	}
 }

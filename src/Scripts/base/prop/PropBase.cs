@@ -230,8 +230,7 @@ public class PropBase : EngineObject {
             Debug.LogError( "state is null ? ", gameObject);
             return null;
         }
-        PropModule module = state.GetComponent<PropModule>( );
-        return module;
+        return state.GetComponent<PropModule>( );
     }
 
     public bool hasCurrentState() {
