@@ -140,7 +140,7 @@ public class VoiceAtlas : MonoBehaviour
 		float num = 0f;
 		if (!assocs.isNullOrEmpty())
 		{
-			float num2 = 1f / (float)assocs.Length;
+			float num2 = 1f / assocs.Length;
 			num2 /= 9f;
 			for (int i = 0; i < assocs.Length; i++)
 			{
@@ -149,7 +149,7 @@ public class VoiceAtlas : MonoBehaviour
 					num += num2;
 				}
 			}
-			num += (float)state / 3f;
+			num += state / 3f;
 		}
 		rangeCompletion.setProgress(num);
 		return num;
