@@ -137,22 +137,22 @@ public class VoiceAtlas : MonoBehaviour
 
 	private float computeProgress()
 	{
-		float num = 0f;
+		float progress = 0f;
 		if (!assocs.isNullOrEmpty())
 		{
-			float num2 = 1f / assocs.Length;
-			num2 /= 9f;
+			float letterProgress = 1f / assocs.Length;
+			letterProgress /= 9f;
 			for (int i = 0; i < assocs.Length; i++)
 			{
 				if (assocs[i].unlocked)
 				{
-					num += num2;
+					progress += letterProgress;
 				}
 			}
-			num += state / 3f;
+			progress += state / 3f;
 		}
-		rangeCompletion.setProgress(num);
-		return num;
+		rangeCompletion.setProgress(progress);
+		return progress;
 	}
 
 	public void incrementState()
@@ -241,22 +241,22 @@ public class VoiceAtlas : MonoBehaviour
 
 	public char[] getCharReplacementAlternatives(char c)
 	{
-		List<VoiceCharReplacement> list = charReplacement.FindAll((VoiceCharReplacement x) => x.inputChar == c);
-		List<char> list2 = new List<char>();
-		if (list.Count > 0)
+		List<VoiceCharReplacement> replacements = charReplacement.FindAll((VoiceCharReplacement x) => x.inputChar == c);
+		List<char> alternatives = new List<char>();
+		if (replacements.Count > 0)
 		{
-			for (int i = 0; i < list.Count; i++)
+			for (int i = 0; i < replacements.Count; i++)
 			{
-				list2.Add(list[i].realChar);
+				alternatives.Add(replacements[i].realChar);
 			}
 		}
 		string buffer = getBuffer();
 		char item = c.ToString().ToUpper()[0];
 		if (buffer.Contains(item))
 		{
-			list2.Add(item);
+			alternatives.Add(item);
 		}
-		return list2.ToArray();
+		return alternatives.ToArray();
 	}
 
 	public bool charReplacementExists(char c)
