@@ -44,7 +44,7 @@ public class InteractorMultiPath : InteractorBase
 				int idx = -1;
 				float angleIdx = maxAngleBestCandidate;
 
-				bool useMaxAngleCheck = ( allowedAngleDirection > 0 && allowedAngleDirection < 180);
+				bool useMaxAngleCheck = ( allowedAngleDirection > 0 && allowedAngleDirection < maxAngleBestCandidate);
 
 				for (int i = 0; i < endPositions.Length; i++)
 				{
