@@ -172,13 +172,13 @@ public class RuntimeInspector : MonoBehaviour
             else if (nodeValue.GetType() == typeof(float))
             {
                 float floatValue = (float)nodeValue;
-                float maxValue = -1000;
-                float minValue = 1000;
+                float minValue = -1000;
+                float maxValue = 1000;
                 //Show the current value as a label
                 GUILayout.Label(System.Convert.ToString(floatValue), GUILayout.Width(60));
 
                 //render the control
-                float valueControlAsFloat = GUILayout.HorizontalSlider(floatValue, maxValue, minValue, GUILayout.MinWidth(100));
+                float valueControlAsFloat = GUILayout.HorizontalSlider(floatValue, minValue, maxValue, GUILayout.MinWidth(100));
 
                 //Finally replace the inspected value with the new value from the slider
                 if (node.nodeType == NODE_TYPE_FIELD)

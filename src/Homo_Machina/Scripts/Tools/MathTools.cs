@@ -109,8 +109,8 @@ public class MathTools
 
 	public static float round(float val, float dec)
 	{
-		float fifvondec=Mathf.FloorToInt(val*dec);
-		return fifvondec/dec;
+		float floored=Mathf.FloorToInt(val*dec);
+		return floored/dec;
 	}
 
     public static Vector2 projectPointOnSegment2D(Vector2 segmentStart, Vector2 segmentEnd, Vector2 point, bool clamp = false)
