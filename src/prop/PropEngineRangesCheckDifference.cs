@@ -41,15 +41,13 @@ public class PropEngineRangesCheckDifference : PropModule
 
     private float CheckDifference(float value1, float value2, float tolerance)
     {
-        float continuity = 0;
         float dif = Mathf.Abs(value1 - value2);
 
         if (dif <= tolerance)
             return 1;
 
         float precent = Mathf.Abs(tolerance - dif);
-        continuity = Mathf.Lerp(1, 0, precent);
-        return continuity;
+        return Mathf.Lerp(1, 0, precent);
     }
 
     public override string getSummary()

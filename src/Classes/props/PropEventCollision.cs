@@ -93,9 +93,7 @@ public class PropEventCollision : PropEvent
 		}
 		else
 		{
-			PropEventCollision propEventCollision = this;
-			string text = propEventCollision.info;
-			propEventCollision.info = text + "\n touched collider ? " + _propContactCollider + " of " + _propContactCollider.gameObject.name;
+			info = info + "\n touched collider ? " + _propContactCollider + " of " + _propContactCollider.gameObject.name;
 		}
 		if (_lastLogicTouched != null)
 		{
@@ -103,9 +101,7 @@ public class PropEventCollision : PropEvent
 		}
 		info = info + "\n event valid ? " + isEventValid();
 		info = info + "\n event type : " + type.ToString();
-		PropEventCollision propEventCollision2 = this;
-		string text2 = propEventCollision2.info;
-		propEventCollision2.info = text2 + "\n isInEvent() ? " + isInEvent() + " | inEvent : " + inEvent;
+		info = info + "\n isInEvent() ? " + isInEvent() + " | inEvent : " + inEvent;
 		return info;
 	}
 }

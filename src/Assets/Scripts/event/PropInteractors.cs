@@ -127,9 +127,8 @@ public class PropInteractors : PropModule {
 
     public override string toString() {
         base.toString();
-        PropInteractors self = this;
-        self.info = string.Concat(new object[] {
-            self.info,
+        this.info = string.Concat(new object[] {
+            this.info,
             "\n (input) touched ?",
             this.isTouched(),
             ", release?",

@@ -307,9 +307,7 @@ public class MathTools
 
 		float s = (ab + bc + ca) / 2;
 
-		float ar = Mathf.Abs(Mathf.Sqrt(s * (s - ab) * (s - bc) * (s - ca)));
-
-		return ar;
+		return Mathf.Abs(Mathf.Sqrt(s * (s - ab) * (s - bc) * (s - ca)));
 	}
 
 	/// <summary>
