@@ -15,7 +15,7 @@ public class InteractorStringGravity : InteractorString {
         var distance = Vector2.Distance(fingerPosition, (Vector2)originTarget.position);
         var progress = Mathf.Clamp01(distance / length);
         var desiredPosition = offsetPositionFinger + (Vector2)originTarget.position + (fingerPosition - (Vector2)originTarget.position).normalized * length * progress;
-        target.position = (Vector3)clampPosition(desiredPosition);
+        target.position = clampPosition(desiredPosition);
         if (distance > length + controlOffsetLength) {
             releaseMyFinger();
         }
