@@ -68,10 +68,10 @@ public class PropFollow : PropModule {
     private void Follow() {
 
 
-        if ((((int)followType) & (1 << 0)) != 0) {
+        if ((followType & FollowType.Position) != 0) {
             parent.position = target.position;
         }
-        if ((((int)followType) & (1 << 1)) != 0) {
+        if ((followType & FollowType.Rotation) != 0) {
             parent.rotation = target.rotation;
         }
         
