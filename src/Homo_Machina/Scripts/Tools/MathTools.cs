@@ -109,8 +109,8 @@ public class MathTools
 
 	public static float round(float val, float dec)
 	{
-		float fifvondec=Mathf.FloorToInt(val*dec);
-		return fifvondec/dec;
+		float floored=Mathf.FloorToInt(val*dec);
+		return floored/dec;
 	}
 
     public static Vector2 projectPointOnSegment2D(Vector2 segmentStart, Vector2 segmentEnd, Vector2 point, bool clamp = false)
@@ -307,9 +307,7 @@ public class MathTools
 
 		float s = (ab + bc + ca) / 2;
 
-		float ar = Mathf.Abs(Mathf.Sqrt(s * (s - ab) * (s - bc) * (s - ca)));
-
-		return ar;
+		return Mathf.Abs(Mathf.Sqrt(s * (s - ab) * (s - bc) * (s - ca)));
 	}
 
 	/// <summary>
