@@ -32,18 +32,18 @@ public class VoiceLogic : MachineLogic
 	public override void launch()
 	{
 		base.launch();
-		string[] array;
+		string[] nameParts;
 		List<PropBase> list = new List<PropBase>();
 		for (int i = 0; i < keyCarry.childCount; i++)
 		{
 			for (int j = 0; j < keyCarry.childCount; j++)
 			{
-				array = keyCarry.GetChild(j).name.Split('-');
-				int num = int.Parse(array[array.Length - 1]);
-				if (num == i)
+				nameParts = keyCarry.GetChild(j).name.Split('-');
+				int keyIndex = int.Parse(nameParts[nameParts.Length - 1]);
+				if (keyIndex == i)
 				{
-					PropBase component = keyCarry.GetChild(j).GetComponent<PropBase>();
-					list.Add(component);
+					PropBase key = keyCarry.GetChild(j).GetComponent<PropBase>();
+					list.Add(key);
 				}
 			}
 		}
@@ -60,11 +60,11 @@ public class VoiceLogic : MachineLogic
 		}
 		if (eventId.ToLower().Contains("refresh_char"))
 		{
-			string[] array = eventId.Split(';');
-			if (_atlas.charReplacementExists(array[1][0]))
+			string[] eventParts = eventId.Split(';');
+			if (_atlas.charReplacementExists(eventParts[1][0]))
 			{
-				_panel.updatePanelsByChar(_atlas.solveBuffer(), array[1][0]);
-				char[] charReplacementAlternatives = _atlas.getCharReplacementAlternatives(array[1][0]);
+				_panel.updatePanelsByChar(_atlas.solveBuffer(), eventParts[1][0]);
+				char[] charReplacementAlternatives = _atlas.getCharReplacementAlternatives(eventParts[1][0]);
 				foreach (char c in charReplacementAlternatives)
 				{
 					_panel.updatePanelsByChar(_atlas.solveBuffer(), c);
@@ -72,7 +72,7 @@ public class VoiceLogic : MachineLogic
 			}
 			else
 			{
-				_panel.updatePanelsByChar(_atlas.solveBuffer(), array[1][0]);
+				_panel.updatePanelsByChar(_atlas.solveBuffer(), eventParts[1][0]);
 			}
 			propValidationFeedback.queueState("animation");
 		}
