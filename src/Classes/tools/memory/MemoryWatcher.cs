@@ -16,19 +16,19 @@ public class MemoryWatcher
 
 	protected void check()
 	{
-		long num = 0L;
-		int num2 = 0;
+		long texturesMemory = 0L;
+		int textureCount = 0;
 		HideFlags hideFlags = HideFlags.HideAndDontSave | HideFlags.HideInInspector;
-		HideFlags hideFlags2 = HideFlags.DontUnloadUnusedAsset | HideFlags.NotEditable | HideFlags.DontSaveInEditor | HideFlags.HideInHierarchy;
-		Texture[] array = Resources.FindObjectsOfTypeAll<Texture>();
-		foreach (Texture texture in array)
+		HideFlags editorHideFlags = HideFlags.DontUnloadUnusedAsset | HideFlags.NotEditable | HideFlags.DontSaveInEditor | HideFlags.HideInHierarchy;
+		Texture[] textures = Resources.FindObjectsOfTypeAll<Texture>();
+		foreach (Texture texture in textures)
 		{
-			if (texture.hideFlags != HideFlags.HideAndDontSave && texture.hideFlags != hideFlags && texture.hideFlags != hideFlags2)
+			if (texture.hideFlags != HideFlags.HideAndDontSave && texture.hideFlags != hideFlags && texture.hideFlags != editorHideFlags)
 			{
-				num2++;
-				long num3 = Profiler.GetRuntimeMemorySizeLong(texture);
-				Debug.Log("{MemoryChecker} texture name : " + texture.name + " || hideFlags: " + texture.hideFlags.ToString() + ", Memory: " + num3 + " bytes");
-				num += num3;
+				textureCount++;
+				long textureMemory = Profiler.GetRuntimeMemorySizeLong(texture);
+				Debug.Log("{MemoryChecker} texture name : " + texture.name + " || hideFlags: " + texture.hideFlags.ToString() + ", Memory: " + textureMemory + " bytes");
+				texturesMemory += textureMemory;
 			}
 		}
 		Debug.Log("total memory : " + Profiler.GetTotalAllocatedMemoryLong());
@@ -38,15 +38,15 @@ public class MemoryWatcher
 
 	public void startFetchingTextures()
 	{
-		Renderer[] array = Object.FindObjectsOfType<Renderer>();
+		Renderer[] renderers = Object.FindObjectsOfType<Renderer>();
 		string text = string.Empty;
 		Debug.Log("fetching textures ...");
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			text = getTextureInfo(array[i]);
+			text = getTextureInfo(renderers[i]);
 			if (text.Length > 0)
 			{
-				Debug.Log("  #" + i + "  " + text, array[i].gameObject);
+				Debug.Log("  #" + i + "  " + text, renderers[i].gameObject);
 			}
 		}
 		check();
