@@ -368,7 +368,7 @@ public class CameraBase : EngineObject
 	/// adapt to device ratio if needed
 	public void adaptResolution()
 	{
-		float ratio = (float)Screen.currentResolution.width / (float)Screen.currentResolution.height;
+		float ratio = (float)Screen.currentResolution.width / Screen.currentResolution.height;
 
 		if(cam.orthographicSize * 2f * ratio < minWidth)
 		{

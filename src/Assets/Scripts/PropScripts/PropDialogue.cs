@@ -111,7 +111,7 @@ public class PropDialogue : PropModule{
 		if (initDone)
 			return;
 		initDone = true;
-		GameObject obj = Object.Instantiate (Resources.Load<GameObject> ("dialogues/prop-bulle-dialogue")) as GameObject;	
+		GameObject obj = Object.Instantiate (Resources.Load<GameObject> ("dialogues/prop-bulle-dialogue"));	
 		propDialogueInstance = obj.GetComponent<PropBase>();
 		obj.transform.SetParent(transform);
 		obj.transform.position = transform.position;

@@ -152,7 +152,7 @@ public class OssiclesMachine : MachineLogic
     {
         levelIndex++;
         lifepoints = resetTolerance;
-        progress.setProgress(((float)levelIndex) / (float)ld.Length);
+        progress.setProgress(((float)levelIndex) / ld.Length);
         if (levelIndex >= ld.Length)
         {
             Debug.Log("Win!!!");

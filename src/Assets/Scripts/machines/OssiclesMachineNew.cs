@@ -116,7 +116,7 @@ public class OssiclesMachineNew : MachineLogic
     private void ComputeProgress()
     {
         float res = Mathf.InverseLerp(startingAngle, targetAngle, interactor._realTotalAngle);
-        float val = ((float)levelIndex / 3f) + res / 3f;
+        float val = (levelIndex / 3f) + res / 3f;
         progress.setProgress(val, true);
     }
 
