@@ -49,7 +49,7 @@ public class DebugManager : MonoBehaviour
 		style_normal.wordWrap = true;
 		// Make the font size relative to the screen size
 		int idealFontWidth = 32;
-		float logFontRatio = (float)idealFontWidth / 1920F;
+		float logFontRatio = idealFontWidth / 1920F;
 		logFontRatio *= Screen.width;
 		style_normal.fontSize = Mathf.FloorToInt(logFontRatio);
 
