@@ -14,9 +14,10 @@ public static class SaveGameManager
 
     public static void Save(int index)
     {
-        PlayerPrefs.SetInt(keyMax, Mathf.Max(index, PlayerPrefs.GetInt(keyMax)));
+        int max = Mathf.Max(index, PlayerPrefs.GetInt(keyMax));
+        PlayerPrefs.SetInt(keyMax, max);
         PlayerPrefs.SetInt(keyLast, index);
-        SaveGameManager.maxTimelineStep = PlayerPrefs.GetInt(keyMax);
+        SaveGameManager.maxTimelineStep = max;
         SaveGameManager.lastTimelineStep = index;
         Log.loading("TimelineStep " + index + " Saved");
     }
