@@ -221,9 +221,11 @@ public class OssiclesMachine : MachineLogic
 
     private bool AlmostEqual(float a, float b, float tolerance)
     {
-        bool cond1 = a <= CircleSum(b, tolerance);
-        bool cond2 = a >= CircleSum(b, -tolerance);
-        return (CircleSum(b, tolerance) < CircleSum(b, -tolerance)) ? (cond1 || cond2) : (cond1 && cond2);
+        float upper = CircleSum(b, tolerance);
+        float lower = CircleSum(b, -tolerance);
+        bool cond1 = a <= upper;
+        bool cond2 = a >= lower;
+        return (upper < lower) ? (cond1 || cond2) : (cond1 && cond2);
     }
 
     private bool AlmostEqual(Quaternion a, Quaternion b, float tolerance)
