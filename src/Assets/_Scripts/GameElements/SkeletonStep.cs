@@ -60,8 +60,9 @@ public class SkeletonStep : MonoBehaviour {
     }
     public void OnSoundChange()
     {
-        this.step.setVolume(FmodAudioManager.get().isSoundOn() ? 1 : 0);
-        this.hangup.setVolume(FmodAudioManager.get().isSoundOn() ? 1 : 0);
-        this.unhook.setVolume(FmodAudioManager.get().isSoundOn() ? 1 : 0);
+        float volume = FmodAudioManager.get().isSoundOn() ? 1 : 0;
+        this.step.setVolume(volume);
+        this.hangup.setVolume(volume);
+        this.unhook.setVolume(volume);
     }
 }
