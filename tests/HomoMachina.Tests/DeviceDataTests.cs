@@ -197,6 +197,40 @@ public class DeviceDataTests
     }
 
     [Fact]
+    public void J70_a_send_during_the_level_leaves_its_record_to_the_send_at_its_end()
+    {
+        PropBase scenario = null;
+        Game.load(l =>
+        {
+            scenario = trackedLevel(l, s => s.AddComponent<PropWait>().waitingTime = 10f);
+            PropBase gate = Game.prop(l, "prop-gate");
+            GameObject upload = Game.state(gate, "state-upload");
+            upload.AddComponent<PropWait>().waitingTime = 0.2f;
+            upload.AddComponent<PropDataSender>().saveCurrentData = false;
+            upload.AddComponent<PropChangeStateNext>();
+            GameObject play = Game.state(gate, "state-play");
+            play.layer = LayerMask.NameToLayer("input");
+            play.AddComponent<BoxCollider2D>().size = new Vector2(2, 2);
+            play.AddComponent<PropInteractor>().interactor = play.AddComponent<InteractorButton>();
+            play.AddComponent<PropChangeStateNext>();
+            GameObject end = Game.state(gate, "state-end");
+            end.AddComponent<PropDataSetLevelDone>();
+            end.AddComponent<PropDataSender>();
+        });
+        string levelName = scenario.gameObject.scene.name;
+        int pings = server.pings;
+        untilServed(() => server.pings > pings);
+        Game.frames(10);
+        tap(new Vector2(100, 200));
+        tap(new Vector2(100, 200));
+        tap(new Vector2(540, 960));
+        untilServed(() => server.received.Any(f => f["level_name"] == levelName));
+        Dictionary<string, string> sent = server.received.Single(f => f["level_name"] == levelName);
+        Assert.Equal(("3", "2", "1"), (sent["click_count"], sent["click_void_count"], sent["level_ended"]));
+        untilServed(() => DataManager.get().getDatas().Length == 0);
+    }
+
+    [Fact]
     public void recording_can_be_paused_and_data_stays_saved_while_the_server_is_off_or_internet_disabled()
     {
         PropBase scenario = null;

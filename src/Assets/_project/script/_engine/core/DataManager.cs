@@ -332,6 +332,7 @@ public class DataManager : EngineObject {
     protected void sendDatas() {
 		LogHomo.tracking( "  ... sending " + _datas.Count + " data(s) to db ! ...", this );
 		for ( int i=0; i<_datas.Count; ++i )
+			if ( _datas[ i ] != _data ) // the level still tracked is sent once its tracking stops
 	        CoroutineManager.launch(
 				SendToDatabase(
 		            _datas[ i ],
