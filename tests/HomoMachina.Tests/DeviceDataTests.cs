@@ -18,6 +18,7 @@ public class DeviceDataTests
     {
         PropBase scenario = Game.child(level, "prop-scenario").AddComponent<PropScenario>();
         scenario.gameObject.tag = "DataTracking";
+        DataManager.get().toggleRecordTouches(true); // a PropScenarioUnload run by an earlier test leaves the touches unrecorded
         chain(Game.state(scenario, "state-default"));
         return scenario;
     }
